@@ -1,0 +1,16 @@
+using TMPro;
+using UI.screens.game;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Assets.game.views.game
+{
+    /// <summary>
+    /// Animated view with no behaviour of its own beyond the base class.
+    /// </summary>
+    public sealed class GameDoorView : UIAnimatedView<GameDoorViewModel>
+    {
+
+    }
+
+}

@@ -1,0 +1,13 @@
+using DraneTro.Async;
+using DraneTro.ExtensionMethods;
+namespace Assets.game.views.game
+{
+       /// <summary>
+       /// Holds no state; serves only as the model type for GameDoorView.
+       /// </summary>
+       public class GameDoorViewModel
+    {
+        
+    }
+
+}
