@@ -1,9 +1,5 @@
-using Assets.game.logic.data.assets;
-using Assets.game.logic.data.events;
 using DraneTro;
 using DraneTro.Async;
-using DraneTro.Profiles;
-using DraneTro.ViewFramework;
 using UnityEngine;
 
 /// <summary>

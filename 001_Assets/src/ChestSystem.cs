@@ -1,6 +1,5 @@
 using Assets.GetOverIt.Framework.Systems;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// Spins and bobs every enabled chest in step, all sharing one rotation and one offset.

@@ -1,6 +1,5 @@
 using Assets.GetOverIt.Framework.Systems;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// Spins and bobs every enabled coin in step. It works the same way as ChestSystem, but its default

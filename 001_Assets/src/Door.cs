@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Assertions;
 
 [RequireComponent(typeof(Collider))]
 public sealed class Door : MonoBehaviour

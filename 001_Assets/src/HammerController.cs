@@ -58,7 +58,7 @@ public class HammerController : MonoBehaviour {
 
         // With no pointer down the target is left as is; during the delay the aim is computed
         // twice in one step when a finger is down.
-        if (FingerUtilities.GetFingerState () == FingerUtilities.FingerState.Off) {
+        if (FingerUtilities.GetFingerState () == FingerState.None) {
             return;
         }
         mousePos = Input.mousePosition;

@@ -1,11 +1,7 @@
 using System;
-using Assets.game.model.account.pieces;
 using Assets.game.scenes;
-using Assets.game.views.types;
 using DraneTro;
-using Frode.Utility;
 using UnityEngine;
-using DraneTro.QAssets;
 using DraneTro.Unity;
 
 namespace Assets.game

@@ -3,6 +3,20 @@ using DraneTro.Async;
 namespace Assets.game
 {
     /// <summary>
+    /// Marker for commands that have no result; dispatched by their runtime type.
+    /// </summary>
+    public interface ICommand
+    {
+    }
+
+    /// <summary>
+    /// Marker for commands whose handler produces a TResult.
+    /// </summary>
+    public interface ICommand<TResult>
+    {
+    }
+
+    /// <summary>
     /// Handler for commands that have no result; the constraint ties TCommand to ICommand.
     /// </summary>
     public interface ICommandHandler<TCommand> : IHasWrapper where TCommand : ICommand

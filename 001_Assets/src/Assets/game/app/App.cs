@@ -59,7 +59,6 @@ using DraneTro.Switchers;
 using DraneTro.Switchers.Probability;
 using DraneTro.Switchers.Random;
 using DraneTro.Switchers.Single;
-using DraneTro.Unity;
 using SimpleAndroidNotifications;
 using UnityEngine;
 using Object = UnityEngine.Object;

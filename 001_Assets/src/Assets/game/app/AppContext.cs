@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Assets.game.commands;
-using Assets.game.services;
-using Assets.game.services.authors;
 using Assets.game.views.currencies;
 using DraneTro;
 using DraneTro.Async;
 using DraneTro.Audio;
-using DraneTro.QAssets;
 using DraneTro.Unity;
 using UnityEngine;
 

@@ -1,6 +1,4 @@
 using System;
-using Assets.game.logic.rate;
-using Assets.game.logic.story;
 using Assets.game.model.shared.award;
 using Assets.game.scenes.alertBox;
 using Assets.game.scenes.authors;
@@ -19,8 +17,6 @@ using Assets.game.scenes.settings;
 using Assets.game.scenes.starterpack;
 using Assets.game.scenes.store;
 using Assets.game.scenes.storeGrab;
-using Assets.game.services;
-using Assets.game.views.storyPopUp;
 using DraneTro;
 using DraneTro.Async;
 using DraneTro.Unity;

@@ -1,10 +1,7 @@
 using DraneTro;
-using DraneTro.Debug;
-using DraneTro.Haptic;
 using DraneTro.Logging;
 using DraneTro.Logging.Unity;
 using DraneTro.Unity;
-using I2.Loc;
 using UnityEngine;
 
 namespace Assets.game.app
@@ -78,7 +75,7 @@ namespace Assets.game.app
         {
             public SceneState sceneState
             {
-                get { return SceneState.Active; }
+                get { return SceneState.Focused; }
             }
 
             public void ApplySceneEvent(SceneEvent sceneEvent)

@@ -1,7 +1,6 @@
 using Assets.game.logic.account;
 using Assets.game.model.shared.award;
 using Assets.game.scenes;
-using Assets.game.services;
 using DraneTro;
 using DraneTro.Async;
 using DraneTro.Logging;

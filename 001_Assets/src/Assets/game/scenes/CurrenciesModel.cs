@@ -2,8 +2,6 @@ using System;
 using Assets.game.logic.account;
 using Assets.game.views.currencies;
 using DraneTro.Async;
-using DraneTro.StateMachine;
-using DraneTro.ViewCore;
 using DraneTro.Unity;
 
 namespace Assets.game.scenes

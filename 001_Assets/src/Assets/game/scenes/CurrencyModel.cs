@@ -1,8 +1,6 @@
 using System;
 using Assets.game.views.currencies;
 using DraneTro.Async;
-using DraneTro.StateMachine;
-using DraneTro.ViewCore;
 
 namespace Assets.game.scenes
 {

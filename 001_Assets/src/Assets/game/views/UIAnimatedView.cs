@@ -1,7 +1,6 @@
 using DraneTro.Async;
 using DraneTro.Tweening;
 using UnityEngine;
-using UnityEngine.Serialization;
 using UnityEngine.UI;
 
 namespace Assets.game.views

@@ -1,4 +1,3 @@
-using UnityEngine.Assertions;
 
 namespace Assets.game.logic.account {
     /// <summary>

@@ -10,11 +10,6 @@ using UnityEngine;
 
 namespace Assets.game.logic.roulette
 {
-	public interface IRouletteAmount
-	{
-		int Get();
-	}
-
 	public class SingleAmount : IRouletteAmount
 	{
 		public SingleAmount(int amount)

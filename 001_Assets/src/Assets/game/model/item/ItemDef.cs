@@ -71,7 +71,7 @@ namespace Assets.game.model.item {
         /// <summary>
         /// Only "common", "rare" and "epic" are accepted, matching GetRarityKey.
         /// </summary>
-        public static ItemRarity GetRarity(string rarityStr) {
+        public static ItemRarity GetRarity(this string rarityStr) {
             switch (rarityStr) {
                 case "common":
                     return ItemRarity.Common;
@@ -84,7 +84,7 @@ namespace Assets.game.model.item {
             }
         }
 
-        public static string GetRarityKey(ItemRarity rarity) {
+        public static string GetRarityKey(this ItemRarity rarity) {
             switch (rarity) {
                 case ItemRarity.Common:
                     return "common";

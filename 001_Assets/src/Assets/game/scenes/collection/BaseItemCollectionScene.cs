@@ -89,7 +89,7 @@ namespace Assets.game.scenes.collection
 
 					// Ad-priced items get their own state so the view can show the rewarded-ad
 					// button.
-					return def.price.type == model.shared.price.PriceType.Ads ? KnifeState.BuyByRewardedAd : KnifeState.Buyable;
+					return def.price.type == model.shared.price.PriceType.Ads ? KnifeState.LockedAdsBuy : KnifeState.LockedBuy;
 				});
 
 				return new CollectionKnifeViewModel
@@ -98,9 +98,9 @@ namespace Assets.game.scenes.collection
 					state: Atom.Func(() => getState(), null),
 					price: price,
 					rarity: Atom.Func(() => ItemUtils.GetRarityKey(def.rarity), null),
-					image: Atom.Func(() => m_resources.LoadSprite(def.icon), null),
+					sprite: Atom.Func(() => m_resources.LoadSprite(def.icon), null),
 					requirement: Atom.Func(() => m_priceHelper.GetLocalizedRequirement(itemAward), null),
-					onClick: delegate()
+					onTap: delegate()
 					{
 						// Owned items are activated on click; unowned ones only start a purchase
 						// when affordable, otherwise the click does nothing.

@@ -86,7 +86,7 @@ namespace Assets.game.scenes.collection
 						.Select((def) => CreateKnife(def, onChoice))
 						.ToArray(),
 					null),
-				count: Atom.Func(() => Int32.MaxValue, null)
+				scrollableItemsCount: Atom.Func(() => Int32.MaxValue, null)
 			));
 		}
 
@@ -105,7 +105,7 @@ namespace Assets.game.scenes.collection
 						.Select((def) => CreateCharacter(def, onChoice))
 						.ToArray(),
 					null),
-				count: Atom.Func(() => Int32.MaxValue, null)
+				scrollableItemsCount: Atom.Func(() => Int32.MaxValue, null)
 			));
 		}
 
@@ -119,7 +119,7 @@ namespace Assets.game.scenes.collection
 						.Select((def) => CreateBox(def, onChoice))
 						.ToArray(),
 					null),
-				count: Atom.Func(() => Int32.MaxValue, null)
+				scrollableItemsCount: Atom.Func(() => Int32.MaxValue, null)
 			));
 		}
 	}

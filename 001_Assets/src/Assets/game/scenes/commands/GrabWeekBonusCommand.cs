@@ -5,7 +5,6 @@ using DraneTro.Unity;
 using Assets.game.commands;
 using Assets.game.logic.analytics;
 using Assets.game.logic.weekBonus;
-using Assets.game.views.grabs;
 
 namespace Assets.game.scenes.commands
 {

@@ -23,9 +23,7 @@ using Assets.game.model.levels;
 using Assets.game.model.item;
 using Assets.game.scenes.interators;
 using Assets.game.views;
-using Assets.game.views.item;
 using Assets.game.views.currencies;
-using Assets.game.views.queries;
 using Assets.game.views.game;
 using Assets.game.views.gameLose;
 using Assets.game.views.collection;
@@ -216,23 +214,23 @@ namespace Assets.game.scenes.game {
 		IGameChestViewModel CreateChest() {
 			return new GameChestViewModel(
 				m_chestTitle,
-				unlock: () => UnlockChest()
+				onUnlock: () => UnlockChest()
 			);
 		}
 
 		IGameJoystickViewModel CreateJoystick() {
 			return new GameJoystickViewModel(
-				unlock: () => UnlockJoystick()
+				onUnlock: () => UnlockJoystick()
 			);
 		}
 
 		IGameLose CreateGameLoseModel() {
 			return new GameLose(
-				levelName: Atom.Func<string>(() => 
+				levelNum: Atom.Func<string>(() => 
 					Localization.Localize("GAMERESULT_LEVEL_NUM", "level", m_bundle.levelNum)
 				),
 				backpack: CreateBackpack(),
-				relive: () => {
+				onRelive: () => {
 					// Revive runs only after the rewarded ad succeeds; the character is revived
 					// before the Death pause is lifted and before the lose view closes.
 					Future.Value()
@@ -252,14 +250,14 @@ namespace Assets.game.scenes.game {
 								? Localization.Localize("NO_ADS_AVAILABLE_FAST_DESC")
 								: Localization.Localize("NO_ADS_AVAILABLE_DESC");
 							string ok = Localization.Localize("NO_ADS_AVAILABLE_OK");
-							return router.Alert(title, desc, cancellable: true, okButton: ok, noButton: null, mode: AlertMode.Default);
+							return router.Alert(title, desc, cancellable: true, positive: ok, negative: null, alertMode: AlertMode.Default);
 						})
 						.Catch<OperationCanceledException>(ex => {
 							//do nothing
 						});
 				},
-				restart: () => ShowBackpackLoseAlert(() => router.OpenLoader(progress => router.OpenPlayground(progress, m_bundle))),
-				menu: () => ShowBackpackLoseAlert(() => router.OpenLoader(progress => router.OpenMainMenu(progress)))
+				onReplay: () => ShowBackpackLoseAlert(() => router.OpenLoader(progress => router.OpenPlayground(progress, m_bundle))),
+				onQuit: () => ShowBackpackLoseAlert(() => router.OpenLoader(progress => router.OpenMainMenu(progress)))
 			);
 		}
 
@@ -273,8 +271,8 @@ namespace Assets.game.scenes.game {
 					onParticlesStop = this.OnAllGameCoinsSimulated
 				},
 				joystick: CreateJoystick(),
-				settings: () => PauseGame(showUI: true),
-				pause: () => PauseGame(showUI: true)
+				onSettingsClick: () => PauseGame(showUI: true),
+				onBackpackClick: () => PauseGame(showUI: true)
 			);
 		}
 
@@ -294,13 +292,13 @@ namespace Assets.game.scenes.game {
 					string name = def.key;
 					var link = Atom.Func<string>(() => string.Empty);
 					return new CollectionKnifeViewModel(
-						name: name,
+						key: name,
 						state: Atom.Func<KnifeState>(() => KnifeState.None),
-						link: link,
+						price: link,
 						rarity: Atom.Func<string>(() => ItemUtils.GetRarityKey(def.rarity)),
-						icon: Atom.Func<Sprite>(() => m_resources.LoadSprite(def.icon)),
-						key: Atom.Func<string>(() => string.Empty),
-						onChanged: () => {}
+						sprite: Atom.Func<Sprite>(() => m_resources.LoadSprite(def.icon)),
+						requirement: Atom.Func<string>(() => string.Empty),
+						onTap: () => {}
 					);
 				default:
 					throw new ArgumentException("Unknown award type " + award.type);
@@ -357,7 +355,7 @@ namespace Assets.game.scenes.game {
 				string title = Localization.Localize("NO_ADS_AVAILABLE_TITLE");
 				string desc = Localization.Localize("NO_ADS_AVAILABLE_FAST_DESC");
 				string ok = Localization.Localize("NO_ADS_AVAILABLE_OK");
-				router.Alert(title, desc, cancellable: true, okButton: ok, noButton: null);
+				router.Alert(title, desc, cancellable: true, positive: ok, negative: null);
 				return;
 			}
 			// m_lastChestId is cleared right after use; a second unlock with no chest opened in

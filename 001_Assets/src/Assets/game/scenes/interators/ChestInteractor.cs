@@ -11,15 +11,10 @@ namespace Assets.game.scenes.interators
     using DraneTro.Switchers.Random;
     using DraneTro.Switchers.Probability;
     using Assets.game.model;
-    using Assets.game.model.help;
     using Assets.game.model.roulette;
     using Assets.game.model.item;
     using Assets.game.model.shared.award;
-    using Assets.game.model.spin;
-    using Assets.game.scenes.popUps.fastLoseShop;
-    using Assets.game.scenes.shop;
     using Assets.game.logic.account;
-    using Assets.game.logic.levels;
     using Assets.game.logic.itemRepo;
     using Assets.game.logic.roulette;
     using Assets.game.logic.analytics;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using DraneTro.Async;
 using DraneTro.Switchers;
 using DraneTro.Switchers.Single;
-using DraneTro.Switchers.Weighted;
 using DraneTro.Unity;
 using JetBrains.Annotations;
 using UnityEngine;

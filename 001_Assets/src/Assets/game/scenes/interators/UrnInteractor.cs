@@ -3,7 +3,6 @@ using DraneTro.Unity;
 using Assets.game.model.shared.award;
 using Assets.game.logic.roulette;
 using Assets.game.logic.account;
-using Assets.game.logic.settings.audio;
 using Assets.game.logic.analytics;
 using Assets.game.logic.ads;
 

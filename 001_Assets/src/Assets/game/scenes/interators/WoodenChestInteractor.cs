@@ -3,7 +3,6 @@ using DraneTro.Config;
 using DraneTro.Storage;
 using DraneTro.Switchers;
 using DraneTro.Switchers.Single;
-using DraneTro.Switchers.Weighted;
 using DraneTro.Unity;
 using JetBrains.Annotations;
 using OEPFramework;
@@ -13,12 +12,9 @@ using Assets.game.model.item;
 using Assets.game.model.shared.award;
 using Assets.game.model.roulette;
 using Assets.game.logic.analytics;
-using Assets.game.logic.config;
 using Assets.game.logic.account;
 using Assets.game.logic.itemRepo;
 using Assets.game.logic.roulette;
-using Assets.game.logic.ticket;
-using Assets.game.logic.shop;
 
 namespace Assets.game.scenes.interators
 {

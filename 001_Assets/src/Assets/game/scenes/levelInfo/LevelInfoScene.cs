@@ -9,7 +9,6 @@ using Assets.game.model.shared.award;
 using Assets.game.logic.ads;
 using Assets.game.logic.account;
 using Assets.game.scenes;
-using Assets.game.views.levelInfo.popup;
 using Assets.game.views.levelInfo;
 
 namespace Assets.game.scenes.levelInfo
@@ -65,9 +64,9 @@ namespace Assets.game.scenes.levelInfo
                 Atom.Func(() => Localization.Localize("GAMERESULT_REWARD", "gold", m_bundle.levelDef.reward)),
                 Atom.Func(() => m_ads.IsGameRewardedReady),
                 () => {
-                    // Ignores taps that arrive after the scene stopped being active, preventing a
-                    // second loader.
-                    if (sceneState != SceneState.Active) return;
+                    // Ignores taps that arrive after the scene lost focus, preventing a second
+                    // loader.
+                    if (sceneState != SceneState.Focused) return;
 
                     GameBundle bundle;
                     bundle.levelNum = m_bundle.levelNum;

@@ -1,13 +1,9 @@
 using System;
 using System.Linq;
 using DraneTro.Async;
-using DraneTro.Assets;
-using DraneTro.ViewBuilder;
 using DraneTro.Unity;
 using UnityEngine;
-using Assets.game.model.shared.mask;
 using Assets.game.views.loader;
-using Assets.game.scenes.menu;
 
 namespace Assets.game.scenes.loader
 {

@@ -101,7 +101,7 @@ namespace Assets.game.scenes.mainScrollView
 
 		public void GoToScreen(ScreenType screenType)
         {
-            if (sceneState != SceneState.InFocus)
+            if (sceneState != SceneState.Focused)
                 return;
 
 			var index = (int)screenType;
@@ -114,7 +114,7 @@ namespace Assets.game.scenes.mainScrollView
 
         void OnSelectionPageChanged(int index)
         {
-            if (sceneState != SceneState.InFocus)
+            if (sceneState != SceneState.Focused)
                 return;
 			if (index >= 0 && index <= m_scenes.Length)
             {
@@ -122,7 +122,7 @@ namespace Assets.game.scenes.mainScrollView
                 {
                     // Only the old and new pages get events, so at most one child scene is in
                     // focus at a time.
-                    m_activeScene.ApplySceneEvent(SceneEvent.Background);
+                    m_activeScene.ApplySceneEvent(SceneEvent.FocusLost);
                     m_activeScene = m_scenes[index];
                     m_activeScene.ApplySceneEvent(SceneEvent.Focus);
                 }
@@ -166,18 +166,18 @@ namespace Assets.game.scenes.mainScrollView
 		protected override void OnFocusLost()
 		{
 			base.OnFocusLost();
-            m_activeScene.ApplySceneEvent(SceneEvent.Background);
+            m_activeScene.ApplySceneEvent(SceneEvent.FocusLost);
         }
 
 		protected override void OnResume()
 		{
 			base.OnResume();
 
-			// Return, pause and dispose go to every page, not only the active one, since all of
+			// Resume, pause and destroy go to every page, not only the active one, since all of
 			// them stay alive together.
 			foreach (var scene in m_scenes)
 			{
-				scene.ApplySceneEvent(SceneEvent.Return);
+				scene.ApplySceneEvent(SceneEvent.Resume);
 			}
             SetMenuControllActualProfile();
             m_ads.CheckBanner();
@@ -197,7 +197,7 @@ namespace Assets.game.scenes.mainScrollView
 		{
 			foreach (var scene in m_scenes)
 			{
-				scene.ApplySceneEvent(SceneEvent.Dispose);
+				scene.ApplySceneEvent(SceneEvent.Destroy);
 			}
 
 			base.OnDrop();

@@ -1,5 +1,4 @@
 using System;
-using DraneTro.Analytics;
 using DraneTro.Async;
 using DraneTro.Audio;
 using DraneTro.Config;

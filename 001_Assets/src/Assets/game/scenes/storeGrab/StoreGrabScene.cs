@@ -62,8 +62,8 @@ namespace Assets.game.scenes.storeGrab
                 titleAtom,
                 Atom.Func(() =>
                 {
-                    // The button state follows the account's active item: shows Unselect when the
-                    // award is already active, Select when it is not, and Unselectable for
+                    // The button state follows the account's active item: shows Selected when the
+                    // award is already active, CanSelect when it is not, and Unselectable for
                     // non-item types.
                     bool isSelected = false;
                     switch (m_def.type) {
@@ -79,7 +79,7 @@ namespace Assets.game.scenes.storeGrab
                     default:
                         return SelectType.Unselectable;
                     }
-                    return isSelected ? SelectType.Unselect : SelectType.Select;
+                    return isSelected ? SelectType.Selected : SelectType.CanSelect;
                 }),
                 () => Grab(),
                 () => {

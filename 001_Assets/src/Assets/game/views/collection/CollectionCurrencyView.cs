@@ -7,11 +7,6 @@ using UnityEngine.UI;
 namespace Assets.game.views.collection {
 	#region Model
 
-	public interface ICollectionCurrencyViewModel : ICollectionItemViewModel {
-		IAtom<int> amount { get; }
-		IAtom<string> type { get; }
-	}
-
 	public class CollectionCurrencyViewModel : ICollectionCurrencyViewModel {
 		public string key { get; set; }
 		public IAtom<int> amount { get; set; }

@@ -8,15 +8,6 @@ using UnityEngine.UI;
 namespace Assets.game.views.collection {
 	#region Model
 
-	public interface ICollectionKnifeViewModel : ICollectionItemViewModel {
-		IAtom<KnifeState> state { get; }
-		IAtom<string> price { get; }
-		IAtom<string> rarity { get; }
-		IAtom<Sprite> sprite { get; }
-		IAtom<string> requirement { get; }
-		Action onTap { get; }
-	}
-
 	public class CollectionKnifeViewModel : ICollectionKnifeViewModel {
 		public CollectionKnifeViewModel(string key, IAtom<KnifeState> state, IAtom<string> price, IAtom<string> rarity,
 				IAtom<Sprite> sprite, IAtom<string> requirement, Action onTap) {

@@ -1,5 +1,4 @@
 using DraneTro.Async;
-using DraneTro.Async.Loaders;
 using JetBrains.Annotations;
 using TMPro;
 using UnityEngine;
@@ -8,16 +7,6 @@ using UnityEngine.UI;
 
 namespace Assets.game.views.collection {
 	#region Model
-
-	public interface ICollectionLevelViewModel : ICollectionItemViewModel {
-		IAtom<Sprite> preview { get; }
-		IAtom<bool> revealed { get; }
-		IAtom<bool> active { get; }
-		IAtom<bool> isNew { get; }
-		IAtom<string> requirement { get; }
-
-		void OnSelectClick();
-	}
 
 	public class CollectionLevelViewModel : ICollectionLevelViewModel {
 		public string key { get; set; }

@@ -1,4 +1,3 @@
-using DraneTro.ExtensionMethods;
 using DraneTro.Tweening;
 using TMPro;
 using UnityEngine;

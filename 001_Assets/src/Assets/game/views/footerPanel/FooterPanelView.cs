@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using DraneTro.Async;
-using DraneTro.ExtensionMethods;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using DraneTro.ExtensionMethods;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using System;
 using DraneTro.Async;
-using DraneTro.ExtensionMethods;
 
 namespace Assets.game.views.game {
 

@@ -1,5 +1,4 @@
 using TMPro;
-using UI.screens.game;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using DraneTro.Async;
-using DraneTro.ExtensionMethods;
 namespace Assets.game.views.game
 {
        /// <summary>

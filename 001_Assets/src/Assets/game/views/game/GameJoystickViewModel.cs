@@ -1,6 +1,5 @@
 using System;
 using DraneTro.Async;
-using DraneTro.ExtensionMethods;
 using UnityEngine;
 
 namespace Assets.game.views.game {

@@ -1,5 +1,4 @@
 using Assets.game.views.collection;
-using DraneTro.ExtensionMethods;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using Assets.game.views.currencies;
 using DraneTro.Async;
 using DraneTro.Tweening;
-using DraneTro.ExtensionMethods;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

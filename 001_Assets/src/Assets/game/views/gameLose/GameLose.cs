@@ -1,7 +1,6 @@
 using System;
 using Assets.game.views.collection;
 using DraneTro.Async;
-using DraneTro.ExtensionMethods;
 
 namespace Assets.game.views.gameLose {
 

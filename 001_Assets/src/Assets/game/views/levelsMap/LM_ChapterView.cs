@@ -1,4 +1,3 @@
-using Assets.game.data;
 using Assets.game.views.common;
 using Assets.game.views.common.list;
 using DraneTro.Async;

@@ -1,4 +1,3 @@
-using Assets.game.data;
 using DraneTro.Async;
 
 namespace Assets.game.views.levelsMap {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Assets.game.views.weekBonus.items;
 using DraneTro.Async;
-using DraneTro.ViewFramework;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -124,9 +124,9 @@ namespace Assets.game.logic.account.local
 			IAccount iaccount = this;
 			// These are computed atoms over ownership, so granting an award shrinks the droppable
 			// pools without being rebuilt by hand.
-			m_droppableKnives = Atom.Func(() => getDroppable(m_itemRepo.GetAllKnifes(), iaccount.HasItem));
-			m_droppableCharacters = Atom.Func(() => getDroppable(m_itemRepo.GetAllCharacters(), iaccount.HasItem));
-			m_droppableBoxes = Atom.Func(() => getDroppable(m_itemRepo.GetAllBoxes(), iaccount.HasItem));
+			m_droppableKnives = Atom.Func(() => getDroppable(m_itemRepo.GetKnives(), iaccount.HasKnife));
+			m_droppableCharacters = Atom.Func(() => getDroppable(m_itemRepo.GetCharacters(), iaccount.HasCharacter));
+			m_droppableBoxes = Atom.Func(() => getDroppable(m_itemRepo.GetBoxes(), iaccount.HasBox));
 
 			foreach (var r in ItemUtils.AllItemRarities)
 			{

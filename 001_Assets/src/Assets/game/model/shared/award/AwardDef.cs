@@ -109,7 +109,7 @@ namespace Assets.game.model.shared.award {
         /// <summary>
         /// Inverse of GetAwardType. The two switches must stay in step when a type is added.
         /// </summary>
-        public static string GetAwardTypeKey(AwardType type) {
+        public static string GetAwardTypeKey(this AwardType type) {
             switch (type) {
                 case AwardType.Gold:
                     return "gold";

@@ -1,4 +1,3 @@
-using Assets.game.data;
 using UnityEngine;
 
 namespace Assets.game.views.levelsMap.chapters {

@@ -1,4 +1,3 @@
-using Assets.game.data;
 using Assets.game.views.common.grid;
 using UnityEngine;
 

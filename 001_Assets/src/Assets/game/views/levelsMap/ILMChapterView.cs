@@ -1,0 +1,8 @@
+using Assets.game.views.common.list;
+
+namespace Assets.game.views.levelsMap
+{
+    public interface ILMChapterView : IListItemView<ILMChapter>
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using DraneTro.Async;
+
+namespace Assets.game.views.starterpack
+{
+    public interface IStarterpackViewModel
+    {
+        IAtom<string> price { get; }
+
+        void OnBuyClick();
+        void OnCloseClick();
+    }
+}

@@ -1,0 +1,6 @@
+namespace Assets.game.views.weekBonus
+{
+    public interface IWeekBonusItemView : IView<IWeekBonusItemViewModel>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace AssetBundles
+{
+    public enum AssetBundleLoadState
+    {
+        Downloading,
+        Creating,
+        Completed
+    }
+}

@@ -1,0 +1,4 @@
+namespace DraneTro.Achievements
+{
+    public delegate void AchievementChanged(Achievement achievement);
+}

@@ -1,0 +1,10 @@
+namespace DraneTro.Logging
+{
+    /// <summary>
+    /// Makes the logger that writes a named log's messages.
+    /// </summary>
+    public interface ILoggerFactory
+    {
+        ILog GetLogger(string name);
+    }
+}

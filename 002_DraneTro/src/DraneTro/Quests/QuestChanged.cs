@@ -1,0 +1,4 @@
+namespace DraneTro.Quests
+{
+    public delegate void QuestChanged(Quest quest);
+}

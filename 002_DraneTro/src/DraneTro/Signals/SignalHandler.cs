@@ -1,0 +1,4 @@
+namespace DraneTro.Signals
+{
+    public delegate void SignalHandler(params object[] args);
+}

@@ -1,0 +1,11 @@
+namespace DraneTro.Unity
+{
+    public enum SceneEvent
+    {
+        Resume,
+        Focus,
+        FocusLost,
+        Pause,
+        Destroy
+    }
+}

@@ -1,0 +1,184 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using Assets.game.app;
+using GetOverIt;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// The engine's part, as the boot scene and the Unity player would play it: the data and save paths, the Canvas and
+/// the GameLoop object (both kept across scene loads), the menu scene's objects when it loads, frames, the back key,
+/// button presses and a text print of the screen.
+/// </summary>
+public class GameHost
+{
+    public const string MenuSceneName = "Scene-Menu_Lightmap";
+
+    public Transform canvas { get; private set; }
+
+    public static string FindDataPath()
+    {
+        for (var dir = new DirectoryInfo(System.AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+        {
+            var candidate = Path.Combine(dir.FullName, "001_Assets", "src", "Assets");
+            if (Directory.Exists(Path.Combine(candidate, "Resources")))
+            {
+                return candidate;
+            }
+        }
+        throw new DirectoryNotFoundException("001_Assets/src/Assets/Resources not found above " + System.AppContext.BaseDirectory);
+    }
+
+    /// <summary>
+    /// Creates what the boot scene holds and lets the game start; the GameLoop's Awake builds the app.
+    /// </summary>
+    public void Boot(string savePath)
+    {
+        Application.dataPath = FindDataPath();
+        Application.persistentDataPath = Path.GetFullPath(savePath);
+        Directory.CreateDirectory(Application.persistentDataPath);
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            if (scene.name == MenuSceneName)
+            {
+                BuildMenuScene();
+            }
+        };
+
+        var root = new GameObject("Canvas");
+        root.AddComponent<RectTransform>();
+        root.AddComponent<Canvas>();
+        UnityEngine.Object.DontDestroyOnLoad(root);
+        canvas = root.transform;
+
+        var loop = new GameObject("GameLoop");
+        UnityEngine.Object.DontDestroyOnLoad(loop);
+        loop.AddComponent<GameLoop>();
+    }
+
+    /// <summary>
+    /// The menu scene is an engine scene and is not written: it loads empty, so its part is played here with the
+    /// objects the game looks up in it (MenuControl with its camera controller and the character preview).
+    /// </summary>
+    static void BuildMenuScene()
+    {
+        var camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        var cameraController = camera.AddComponent<MainMenuCameraController>();
+
+        var character = new GameObject("Character");
+        var characterControl = character.AddComponent<CharacterControl>();
+        characterControl.m_characters = new CharacterControl.Item[0];
+        characterControl.m_knives = new CharacterControl.Item[0];
+        characterControl.m_boxes = new CharacterControl.Item[0];
+
+        var menu = new GameObject("MenuControl");
+        menu.SetActive(false);
+        var menuControl = menu.AddComponent<MenuControl>();
+        menuControl.m_characterControl = characterControl;
+        typeof(MenuControl).GetField("mainMenuCamera", BindingFlags.Instance | BindingFlags.NonPublic)
+            .SetValue(menuControl, cameraController);
+        menu.SetActive(true);
+    }
+
+    public void Frames(float seconds)
+    {
+        EngineRunner.RunSeconds(seconds);
+    }
+
+    public void Back()
+    {
+        EngineRunner.PressKey(KeyCode.Escape);
+        EngineRunner.Frame();
+    }
+
+    /// <summary>
+    /// Presses the active, interactable button with that object name; with several, the Nth (1-based, in screen
+    /// order) or else the last one, which is drawn above the others. Returns false when there is none.
+    /// </summary>
+    public bool Press(string name, int index = 0)
+    {
+        var buttons = canvas.GetComponentsInChildren<Button>()
+            .Where(b => b.gameObject.activeInHierarchy && b.interactable && b.gameObject.name == name)
+            .ToList();
+        if (buttons.Count == 0)
+        {
+            return false;
+        }
+        var button = index > 0 && index <= buttons.Count ? buttons[index - 1] : buttons[buttons.Count - 1];
+        button.onClick.Invoke();
+        return true;
+    }
+
+    /// <summary>
+    /// The active views under the canvas with their texts, buttons, sliders and toggles, one per line.
+    /// </summary>
+    public string Screen()
+    {
+        var text = new StringBuilder();
+        for (int i = 0; i < canvas.childCount; i++)
+        {
+            var view = canvas.GetChild(i);
+            if (view.gameObject.activeInHierarchy)
+            {
+                text.AppendLine("== " + view.name);
+                Print(view, 1, text);
+            }
+        }
+        return text.ToString();
+    }
+
+    static void Print(Transform node, int depth, StringBuilder text)
+    {
+        for (int i = 0; i < node.childCount; i++)
+        {
+            var child = node.GetChild(i);
+            if (!child.gameObject.activeInHierarchy)
+            {
+                continue;
+            }
+            var line = Describe(child.gameObject);
+            if (line != null)
+            {
+                text.Append(' ', depth * 2).AppendLine(line);
+            }
+            Print(child, line != null ? depth + 1 : depth, text);
+        }
+    }
+
+    static string Describe(GameObject gameObject)
+    {
+        var button = gameObject.GetComponent<Button>();
+        if (button != null)
+        {
+            return "[" + gameObject.name + "]" + (button.interactable ? "" : " (disabled)");
+        }
+        var label = gameObject.GetComponent<Text>();
+        if (label != null && !string.IsNullOrEmpty(label.text))
+        {
+            return gameObject.name + ": " + label.text;
+        }
+        var tmp = gameObject.GetComponent<TMP_Text>();
+        if (tmp != null && !string.IsNullOrEmpty(tmp.text))
+        {
+            return gameObject.name + ": " + tmp.text;
+        }
+        var slider = gameObject.GetComponent<Slider>();
+        if (slider != null)
+        {
+            return gameObject.name + ": " + slider.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
+        }
+        var toggle = gameObject.GetComponent<Toggle>();
+        if (toggle != null)
+        {
+            return gameObject.name + ": " + (toggle.isOn ? "on" : "off");
+        }
+        return null;
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.Purchasing.PurchaseFailureReason (Unity IAP): why a purchase failed.
+namespace UnityEngine.Purchasing
+{
+    public enum PurchaseFailureReason
+    {
+        UserCancelled,
+        PaymentDeclined,
+        DuplicateTransaction
+    }
+}

@@ -1,0 +1,275 @@
+// Stand-in for UnityEngine.Networking.UnityWebRequest (Unity engine): real HTTP with HttpClient on a background
+// task. Results are applied on the game thread at the start of the next frame (EngineRunner waits for requests
+// in flight, up to 10 s real time), so the network is instant in simulated time.
+// Post(url, string) sends the string as it is (UTF-8), not URL-encoded.
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace UnityEngine.Networking
+{
+    public class UnityWebRequest : IDisposable
+    {
+        public enum Result
+        {
+            InProgress = 0,
+            Success = 1,
+            ConnectionError = 2,
+            ProtocolError = 3,
+            DataProcessingError = 4
+        }
+
+        public const string kHttpVerbGET = "GET";
+        public const string kHttpVerbHEAD = "HEAD";
+        public const string kHttpVerbPOST = "POST";
+        public const string kHttpVerbPUT = "PUT";
+        public const string kHttpVerbDELETE = "DELETE";
+
+        sealed class Response
+        {
+            public int status;
+            public string reason;
+            public byte[] body;
+            public Dictionary<string, string> headers;
+        }
+
+        static readonly HttpClient s_client = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
+        static readonly List<UnityWebRequest> s_inFlight = new List<UnityWebRequest>();
+
+        readonly Dictionary<string, string> m_requestHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        Dictionary<string, string> m_responseHeaders;
+        Task<Response> m_task;
+        CancellationTokenSource m_cancel;
+        UnityWebRequestAsyncOperation m_operation;
+
+        public UnityWebRequest()
+        {
+            method = kHttpVerbGET;
+        }
+
+        public UnityWebRequest(string url)
+            : this()
+        {
+            this.url = url;
+        }
+
+        public UnityWebRequest(string url, string method)
+        {
+            this.url = url;
+            this.method = method;
+        }
+
+        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
+            : this(url, method)
+        {
+            this.downloadHandler = downloadHandler;
+            this.uploadHandler = uploadHandler;
+        }
+
+        public static UnityWebRequest Get(string uri)
+        {
+            return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
+        }
+
+        public static UnityWebRequest Post(string uri, string postData)
+        {
+            var upload = new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(postData ?? ""));
+            upload.contentType = "application/x-www-form-urlencoded";
+            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), upload);
+        }
+
+        public string url { get; set; }
+        public string method { get; set; }
+        public int timeout { get; set; }
+        public DownloadHandler downloadHandler { get; set; }
+        public UploadHandler uploadHandler { get; set; }
+        public bool isDone { get; private set; }
+        public long responseCode { get; private set; }
+        public string error { get; private set; }
+        public Result result { get; private set; }
+        public bool isNetworkError { get { return result == Result.ConnectionError; } }
+        public bool isHttpError { get { return result == Result.ProtocolError; } }
+        public bool isModifiable { get { return m_task == null; } }
+        public float downloadProgress { get { return isDone ? 1f : 0f; } }
+        public float uploadProgress { get { return isDone ? 1f : 0f; } }
+        public ulong downloadedBytes { get { return downloadHandler?.data != null ? (ulong)downloadHandler.data.Length : 0UL; } }
+
+        public void SetRequestHeader(string name, string value)
+        {
+            m_requestHeaders[name] = value;
+        }
+
+        public string GetRequestHeader(string name)
+        {
+            return m_requestHeaders.TryGetValue(name, out var v) ? v : null;
+        }
+
+        public string GetResponseHeader(string name)
+        {
+            return m_responseHeaders != null && m_responseHeaders.TryGetValue(name, out var v) ? v : null;
+        }
+
+        public Dictionary<string, string> GetResponseHeaders()
+        {
+            return m_responseHeaders;
+        }
+
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            if (m_operation != null)
+                return m_operation;
+            m_operation = new UnityWebRequestAsyncOperation(this);
+            m_cancel = new CancellationTokenSource();
+            if (timeout > 0)
+                m_cancel.CancelAfter(TimeSpan.FromSeconds(timeout));
+            var token = m_cancel.Token;
+            try
+            {
+                var message = BuildMessage();
+                m_task = Task.Run(() => Send(message, token));
+            }
+            catch (Exception e)
+            {
+                // a malformed URL fails the request, as in Unity, rather than throwing here
+                m_task = Task.FromException<Response>(e);
+            }
+            s_inFlight.Add(this);
+            return m_operation;
+        }
+
+        public AsyncOperation Send()
+        {
+            return SendWebRequest();
+        }
+
+        HttpRequestMessage BuildMessage()
+        {
+            var message = new HttpRequestMessage(new HttpMethod(method ?? kHttpVerbGET), url);
+            if (uploadHandler != null)
+            {
+                message.Content = new ByteArrayContent(uploadHandler.data ?? new byte[0]);
+                var contentType = GetRequestHeader("Content-Type") ?? uploadHandler.contentType;
+                if (contentType != null)
+                    message.Content.Headers.TryAddWithoutValidation("Content-Type", contentType);
+            }
+            foreach (var kv in m_requestHeaders)
+            {
+                if (string.Equals(kv.Key, "Content-Type", StringComparison.OrdinalIgnoreCase))
+                    continue;
+                if (!message.Headers.TryAddWithoutValidation(kv.Key, kv.Value) && message.Content != null)
+                    message.Content.Headers.TryAddWithoutValidation(kv.Key, kv.Value);
+            }
+            return message;
+        }
+
+        static async Task<Response> Send(HttpRequestMessage message, CancellationToken token)
+        {
+            using (message)
+            using (var response = await s_client.SendAsync(message, token).ConfigureAwait(false))
+            {
+                var r = new Response
+                {
+                    status = (int)response.StatusCode,
+                    reason = response.ReasonPhrase,
+                    body = await response.Content.ReadAsByteArrayAsync(token).ConfigureAwait(false),
+                    headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+                };
+                foreach (var h in response.Headers)
+                    r.headers[h.Key] = string.Join(", ", h.Value);
+                foreach (var h in response.Content.Headers)
+                    r.headers[h.Key] = string.Join(", ", h.Value);
+                return r;
+            }
+        }
+
+        // Called by the frame loop: waits for requests in flight, then applies the finished ones.
+        internal static void CompleteInFlight(float maxSeconds)
+        {
+            if (s_inFlight.Count == 0)
+                return;
+            var tasks = new List<Task>();
+            foreach (var r in s_inFlight)
+                tasks.Add(r.m_task);
+            try
+            {
+                Task.WaitAll(tasks.ToArray(), TimeSpan.FromSeconds(maxSeconds));
+            }
+            catch (AggregateException)
+            {
+            }
+            foreach (var r in s_inFlight.ToArray())
+            {
+                if (r.m_task.IsCompleted)
+                {
+                    s_inFlight.Remove(r);
+                    r.Finish();
+                }
+            }
+        }
+
+        void Finish()
+        {
+            if (m_task.Status == TaskStatus.RanToCompletion)
+            {
+                var response = m_task.Result;
+                responseCode = response.status;
+                m_responseHeaders = response.headers;
+                downloadHandler?.Receive(response.body, url);
+                if (response.status >= 400)
+                {
+                    result = Result.ProtocolError;
+                    error = "HTTP/1.1 " + response.status + " " + response.reason;
+                }
+                else
+                    result = Result.Success;
+            }
+            else
+            {
+                result = Result.ConnectionError;
+                var e = m_task.Exception?.GetBaseException();
+                error = m_task.IsCanceled ? "Request timeout" : e is HttpRequestException ? "Cannot connect to destination host" : e?.Message;
+                downloadHandler?.Abort();
+            }
+            isDone = true;
+            m_operation.Complete();
+        }
+
+        public void Abort()
+        {
+            m_cancel?.Cancel();
+        }
+
+        public void Dispose()
+        {
+            if (!isDone && m_task != null)
+                m_cancel?.Cancel();
+            downloadHandler?.Dispose();
+            uploadHandler?.Dispose();
+        }
+    }
+
+    public class UnityWebRequestAsyncOperation : AsyncOperation
+    {
+        internal UnityWebRequestAsyncOperation(UnityWebRequest request)
+        {
+            webRequest = request;
+        }
+
+        public UnityWebRequest webRequest { get; private set; }
+    }
+
+    public static class UnityWebRequestTexture
+    {
+        public static UnityWebRequest GetTexture(string uri)
+        {
+            return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerTexture(), null);
+        }
+
+        public static UnityWebRequest GetTexture(string uri, bool nonReadable)
+        {
+            return GetTexture(uri);
+        }
+    }
+}
