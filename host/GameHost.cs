@@ -8,7 +8,9 @@ using GetOverIt;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using UnityEngine.UI.Extensions;
 
 /// <summary>
 /// The engine's part, as the boot scene and the Unity player would play it: the data and save paths, the Canvas and
@@ -117,6 +119,27 @@ public class GameHost
     }
 
     /// <summary>
+    /// Swipes the main menu to the next page (+1, a finger drag to the left) or the previous one (-1).
+    /// </summary>
+    public bool Swipe(int direction)
+    {
+        var snap = canvas.GetComponentsInChildren<HorizontalScrollSnap>().FirstOrDefault(s => s.gameObject.activeInHierarchy);
+        if (snap == null)
+        {
+            return false;
+        }
+        // Dragging the finger to the left shows the next page.
+        snap.OnEndDrag(new PointerEventData(EventSystem.current) { delta = new Vector2(-direction * 300f, 0f) });
+        return true;
+    }
+
+    static Transform Pages(HorizontalScrollSnap snap)
+    {
+        var scroll = snap.GetComponent<ScrollRect>();
+        return scroll != null && scroll.content != null ? scroll.content : snap.transform;
+    }
+
+    /// <summary>
     /// The active views under the canvas with their texts, buttons, sliders and toggles, one per line.
     /// </summary>
     public string Screen()
@@ -136,10 +159,13 @@ public class GameHost
 
     static void Print(Transform node, int depth, StringBuilder text)
     {
+        // A scroll snap shows one page; the others are outside its viewport.
+        var snap = node.GetComponentInParent<HorizontalScrollSnap>();
+        var pages = snap != null ? Pages(snap) : null;
         for (int i = 0; i < node.childCount; i++)
         {
             var child = node.GetChild(i);
-            if (!child.gameObject.activeInHierarchy)
+            if (!child.gameObject.activeInHierarchy || (pages == node && i != snap.CurrentPage))
             {
                 continue;
             }

@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// The start: boots the game and reads commands from standard input, printing the screen after each one.
-/// Commands: press NAME[#N] | back | wait SECONDS | pause | resume | screen | quit. Argument: the save folder.
+/// Commands: press NAME[#N] | swipe left|right | back | wait SECONDS | pause | resume | screen | quit. Argument: the save folder.
 /// </summary>
 public static class Program
 {
@@ -38,6 +38,9 @@ public static class Program
                     {
                         Console.WriteLine("no active button named " + argument);
                     }
+                    break;
+                case "swipe":
+                    host.Swipe(argument == "left" ? 1 : -1);
                     break;
                 case "back":
                     host.Back();

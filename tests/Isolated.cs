@@ -25,6 +25,16 @@ namespace Game.Tests
             {
                 return false;
             }
+            Call(test, method);
+            return true;
+        }
+
+        /// <summary>
+        /// Runs an instance method of the test's class, with arguments, in a fresh context of its own: e.g. a second
+        /// start of the game on the save folder of the first.
+        /// </summary>
+        public static void Call(object test, string method, params object[] args)
+        {
             var context = new Context();
             try
             {
@@ -37,7 +47,7 @@ namespace Game.Tests
                 try
                 {
                     type.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                        .Invoke(instance, null);
+                        .Invoke(instance, args.Length == 0 ? null : args);
                 }
                 catch (TargetInvocationException ex)
                 {
@@ -52,7 +62,6 @@ namespace Game.Tests
             {
                 context.Unload();
             }
-            return true;
         }
 
         /// <summary>

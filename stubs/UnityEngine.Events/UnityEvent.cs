@@ -1,6 +1,8 @@
-// Stand-in for UnityEngine.Events.UnityEventBase / UnityEvent / UnityEvent<T0> (Unity engine): runtime listener lists.
+// Stand-in for UnityEngine.Events.UnityEventBase / UnityEvent / UnityEvent<T0> (Unity engine): runtime listener lists,
+// and the persistent calls a prefab wires in the inspector ("m_PersistentCalls": [{"m_Target": "./path", "m_MethodName": "M"}]).
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -29,6 +31,51 @@ namespace UnityEngine.Events
         {
             return m_calls == null ? Array.Empty<Delegate>() : m_calls.ToArray();
         }
+
+        [Serializable]
+        public class PersistentCall
+        {
+            public GameObject m_Target;
+            public string m_MethodName;
+        }
+
+        [SerializeField]
+        private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
+        // Calls the method of that name on the first component of the target that has one taking these arguments
+        // (or none), as the inspector wiring does.
+        protected void InvokePersistent(params object[] args)
+        {
+            foreach (var call in m_PersistentCalls.ToArray())
+            {
+                if (call.m_Target == null)
+                {
+                    continue;
+                }
+                foreach (var component in call.m_Target.GetComponents<Component>())
+                {
+                    var method = Find(component.GetType(), call.m_MethodName, args.Length)
+                        ?? Find(component.GetType(), call.m_MethodName, 0);
+                    if (method != null)
+                    {
+                        method.Invoke(component, method.GetParameters().Length == 0 ? null : args);
+                        break;
+                    }
+                }
+            }
+        }
+
+        static MethodInfo Find(Type type, string name, int parameters)
+        {
+            foreach (var method in type.GetMethods(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (method.Name == name && method.GetParameters().Length == parameters)
+                {
+                    return method;
+                }
+            }
+            return null;
+        }
     }
 
     [Serializable]
@@ -41,6 +88,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistent();
             foreach (var call in GetCalls())
             {
                 ((UnityAction)call)();
@@ -58,6 +106,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistent(arg0);
             foreach (var call in GetCalls())
             {
                 ((UnityAction<T0>)call)(arg0);
