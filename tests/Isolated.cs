@@ -60,9 +60,13 @@ namespace Game.Tests
             }
             finally
             {
-                context.Unload();
+                s_contexts.Add(context);
             }
         }
+
+        // Contexts are kept, not unloaded: the game scans every loaded assembly for command handlers, and an assembly
+        // of a context being unloaded can't be read while another test boots.
+        static readonly System.Collections.Generic.List<Context> s_contexts = new System.Collections.Generic.List<Context>();
 
         /// <summary>
         /// Loads the game, the stand-ins and the tests again; the test framework itself stays shared.
@@ -71,7 +75,7 @@ namespace Game.Tests
         {
             readonly string m_dir = Path.GetDirectoryName(typeof(Isolated).Assembly.Location);
 
-            public Context() : base(isCollectible: true)
+            public Context() : base(isCollectible: false)
             {
             }
 
