@@ -1,3 +1,4 @@
+// Stand-in for the JSONObject library, which the code names under DraneTro.Serialization.Json: a small JSON tree over System.Text.Json.
 using System;
 using System.Collections;
 using System.Collections.Generic;
