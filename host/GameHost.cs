@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -101,13 +102,14 @@ public class GameHost
     }
 
     /// <summary>
-    /// Presses the active, interactable button with that object name; with several, the Nth (1-based, in screen
+    /// Presses the interactable button on screen with that object name; with several, the Nth (1-based, in screen
     /// order) or else the last one, which is drawn above the others. Returns false when there is none.
     /// </summary>
     public bool Press(string name, int index = 0)
     {
-        var buttons = canvas.GetComponentsInChildren<Button>()
-            .Where(b => b.gameObject.activeInHierarchy && b.interactable && b.gameObject.name == name)
+        var buttons = OnScreenTree(canvas)
+            .Select(t => t.GetComponent<Button>())
+            .Where(b => b != null && b.gameObject.name == name && b.interactable)
             .ToList();
         if (buttons.Count == 0)
         {
@@ -140,6 +142,31 @@ public class GameHost
     }
 
     /// <summary>
+    /// Active, not faded out by a CanvasGroup, and not on a scroll snap page outside its viewport.
+    /// </summary>
+    static bool OnScreen(Transform node)
+    {
+        if (!node.gameObject.activeInHierarchy)
+        {
+            return false;
+        }
+        for (var child = node; child.parent != null; child = child.parent)
+        {
+            var group = child.GetComponent<CanvasGroup>();
+            if (group != null && group.alpha <= 0f)
+            {
+                return false;
+            }
+            var snap = child.parent.GetComponentInParent<HorizontalScrollSnap>();
+            if (snap != null && Pages(snap) == child.parent && child.GetSiblingIndex() != snap.CurrentPage)
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+
+    /// <summary>
     /// The active views under the canvas with their texts, buttons, sliders and toggles, one per line.
     /// </summary>
     public string Screen()
@@ -148,7 +175,7 @@ public class GameHost
         for (int i = 0; i < canvas.childCount; i++)
         {
             var view = canvas.GetChild(i);
-            if (view.gameObject.activeInHierarchy)
+            if (OnScreen(view))
             {
                 text.AppendLine("== " + view.name);
                 Print(view, 1, text);
@@ -159,13 +186,9 @@ public class GameHost
 
     static void Print(Transform node, int depth, StringBuilder text)
     {
-        // A scroll snap shows one page; the others are outside its viewport.
-        var snap = node.GetComponentInParent<HorizontalScrollSnap>();
-        var pages = snap != null ? Pages(snap) : null;
-        for (int i = 0; i < node.childCount; i++)
+        foreach (var child in Children(node))
         {
-            var child = node.GetChild(i);
-            if (!child.gameObject.activeInHierarchy || (pages == node && i != snap.CurrentPage))
+            if (!OnScreen(child))
             {
                 continue;
             }
@@ -175,6 +198,35 @@ public class GameHost
                 text.Append(' ', depth * 2).AppendLine(line);
             }
             Print(child, line != null ? depth + 1 : depth, text);
+        }
+    }
+
+    /// <summary>
+    /// A node's children in reading order: top to bottom, then left to right (lists place their items by position,
+    /// not by sibling order); children at the same place keep their order.
+    /// </summary>
+    static IEnumerable<Transform> Children(Transform node)
+    {
+        var children = new List<Transform>();
+        for (int i = 0; i < node.childCount; i++)
+        {
+            children.Add(node.GetChild(i));
+        }
+        return children.OrderBy(c => -c.localPosition.y).ThenBy(c => c.localPosition.x);
+    }
+
+    static IEnumerable<Transform> OnScreenTree(Transform node)
+    {
+        foreach (var child in Children(node))
+        {
+            if (OnScreen(child))
+            {
+                yield return child;
+                foreach (var below in OnScreenTree(child))
+                {
+                    yield return below;
+                }
+            }
         }
     }
 
@@ -204,6 +256,11 @@ public class GameHost
         if (toggle != null)
         {
             return gameObject.name + ": " + (toggle.isOn ? "on" : "off");
+        }
+        var image = gameObject.GetComponent<Image>();
+        if (image != null && image.sprite != null)
+        {
+            return gameObject.name + ": <" + image.sprite.name + ">";
         }
         return null;
     }

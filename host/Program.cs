@@ -70,6 +70,11 @@ public static class Program
                 Console.WriteLine("--");
             }
         }
+        // The end of the input closes the app as the quit command does, so progress is saved.
+        if (!EngineRunner.quitRequested)
+        {
+            Application.Quit();
+        }
         Console.WriteLine("[quit]");
         return 0;
     }

@@ -38,11 +38,12 @@ namespace Game.Tests
 
         public void ToMainMenu()
         {
-            if (host.Press("playButton"))
+            // The sign-in question and the ads notice come on the first start only.
+            if (Shows("[authButton]") && host.Press("playButton"))
             {
                 Wait(1f);
             }
-            if (host.Press("positioveButton"))
+            if (Shows("== AlertBox_ads") && host.Press("positioveButton"))
             {
                 Wait(1f);
             }

@@ -52,6 +52,10 @@ public class CharacterDeath : MonoBehaviour
         {
             m_gameControl = FindObjectOfType<GameControl>();
         }
+        // The character respawns where it starts, then at the last checkpoint saved.
+        spawnPoint = new GameObject("SpawnPoint").transform;
+        spawnPoint.position = transform.position;
+        m_gameControl.checkpointSaved += id => spawnPoint.position = m_gameControl.m_checkpoints.GetCheckpointPositionByID(id) ?? spawnPoint.position;
     }
 
     /// <summary>

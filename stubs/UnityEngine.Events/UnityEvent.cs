@@ -42,8 +42,8 @@ namespace UnityEngine.Events
         [SerializeField]
         private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
-        // Calls the method of that name on the first component of the target that has one taking these arguments
-        // (or none), as the inspector wiring does.
+        // Calls the method of that name on the target object (e.g. SetActive) or else on the first of its components
+        // that has one taking these arguments (or none), as the inspector wiring does.
         protected void InvokePersistent(params object[] args)
         {
             foreach (var call in m_PersistentCalls.ToArray())
@@ -52,13 +52,15 @@ namespace UnityEngine.Events
                 {
                     continue;
                 }
-                foreach (var component in call.m_Target.GetComponents<Component>())
+                var targets = new List<object> { call.m_Target };
+                targets.AddRange(call.m_Target.GetComponents<Component>());
+                foreach (var target in targets)
                 {
-                    var method = Find(component.GetType(), call.m_MethodName, args.Length)
-                        ?? Find(component.GetType(), call.m_MethodName, 0);
+                    var method = Find(target.GetType(), call.m_MethodName, args.Length)
+                        ?? Find(target.GetType(), call.m_MethodName, 0);
                     if (method != null)
                     {
-                        method.Invoke(component, method.GetParameters().Length == 0 ? null : args);
+                        method.Invoke(target, method.GetParameters().Length == 0 ? null : args);
                         break;
                     }
                 }

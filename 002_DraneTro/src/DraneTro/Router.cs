@@ -14,6 +14,11 @@ namespace DraneTro
 
         private readonly List<Entry> m_stack = new List<Entry>();
 
+        // Scenes asked for while another one is being created (e.g. a pop-up its constructor
+        // opens) are opened once that one is on the stack, so they land above it.
+        private readonly Queue<Action> m_deferred = new Queue<Action>();
+        private bool m_creating;
+
         #endregion
 
         #region Calls
@@ -37,6 +42,11 @@ namespace DraneTro
         /// </summary>
         public void PushScene(Func<TScene> factory, bool overlay, Action onClosed = null)
         {
+            if (m_creating)
+            {
+                m_deferred.Enqueue(() => PushScene(factory, overlay, onClosed));
+                return;
+            }
             if (m_stack.Count > 0)
             {
                 var top = activeScene;
@@ -58,6 +68,11 @@ namespace DraneTro
         /// </summary>
         public void SetScene(Func<TScene> factory)
         {
+            if (m_creating)
+            {
+                m_deferred.Enqueue(() => SetScene(factory));
+                return;
+            }
             while (m_stack.Count > 0)
             {
                 var entry = m_stack[m_stack.Count - 1];
@@ -124,10 +139,28 @@ namespace DraneTro
 
         private void Open(Func<TScene> factory, Action onClosed)
         {
-            var scene = factory();
+            TScene scene;
+            m_creating = true;
+            try
+            {
+                scene = factory();
+            }
+            catch
+            {
+                m_deferred.Clear();
+                throw;
+            }
+            finally
+            {
+                m_creating = false;
+            }
             m_stack.Add(new Entry { scene = scene, onClosed = onClosed });
             OnCreated(scene);
             scene.ApplySceneEvent(SceneEvent.Focus);
+            while (m_deferred.Count > 0)
+            {
+                m_deferred.Dequeue()();
+            }
         }
 
         private struct Entry

@@ -331,7 +331,9 @@ namespace Assets.game.app
 					;
 			}
 
-			if (state == "none")
+			// The state is read again when the chain gets here: a failed silent sign-in above turns
+			// "gplay" into "none".
+			if (state != "anon")
 			{
 				// Declared first and assigned after so the lambda can call itself. Each social
 				// failure shows an alert and then asks again, until the player signs in or chooses
@@ -379,7 +381,7 @@ namespace Assets.game.app
 					})
 					;
 
-				result = result.Then(() => authUntilSuccess());
+				result = result.Then(() => state == "none" ? authUntilSuccess() : Future.Value());
 			}
 
 			return result;
@@ -450,8 +452,8 @@ namespace Assets.game.app
 			Locator.Register<ISwitcher<RouletteCategory>>(m_categorySwitcher = GetRouletteCategorySwitcher(), Defines.ServiceNames.Switcher.ROULETTE_CATEGORY);
 			Locator.Register<ISwitcher<RouletteItem>>(GetRouletteItemSwitcher(), Defines.ServiceNames.Switcher.ROULETTE_ITEM);
 			Locator.Register<ISwitcher<string>>(m_knifeSwitcher = GetRouletteKnifeSwitcher(), Defines.ServiceNames.Switcher.ROULETTE_KNIVES);
-			Locator.Register<ISwitcher<string>>(m_knifeSwitcher = GetRouletteCharacterSwitcher(), Defines.ServiceNames.Switcher.ROULETTE_CHARACTERS);
-			Locator.Register<ISwitcher<string>>(m_knifeSwitcher = GetRouletteBoxSwitcher(), Defines.ServiceNames.Switcher.ROULETTE_BOXES);
+			Locator.Register<ISwitcher<string>>(m_characterSwitcher = GetRouletteCharacterSwitcher(), Defines.ServiceNames.Switcher.ROULETTE_CHARACTERS);
+			Locator.Register<ISwitcher<string>>(m_boxSwitcher = GetRouletteBoxSwitcher(), Defines.ServiceNames.Switcher.ROULETTE_BOXES);
 			Locator.Register(GetRoulette(m_config, m_storage));
 			Locator.Register(m_account = GetAccount(m_config));
 			Locator.Register(m_store = GetStore());
@@ -611,7 +613,8 @@ namespace Assets.game.app
 			{
 				var roulette = Locator.Resolve<Roulette>();
 
-				m_knifeSwitcher.Override(new SingleSwitcher<string>(item), () => when(item));
+				var switcher = type == "knife" ? m_knifeSwitcher : type == "character" ? m_characterSwitcher : m_boxSwitcher;
+				switcher.Override(new SingleSwitcher<string>(item), () => when(item));
 				var category = new RouletteCategory(roulette, string.Empty, new RouletteCategoryDef()
 				{
 					type = type,
@@ -882,10 +885,11 @@ namespace Assets.game.app
 					break;
 
 				// A starter pack is restored by treating each award key as a product id and
-				// recursing. Ads are disabled again on each call, and unknown types grant nothing.
+				// recursing. Ads are disabled again on each call; gold and ticket awards have no key
+				// and, like unknown types, grant nothing.
 				case "starterpack":
 					var starterpackItem = m_starterpack.GetItem(productId);
-					foreach (var award in starterpackItem.awards)
+					foreach (var award in starterpackItem.awards.Where(a => !string.IsNullOrEmpty(a.awardKey)))
 					{
 						OnProductRestored(award.awardKey);
 					}
@@ -1108,6 +1112,8 @@ namespace Assets.game.app
 		private IStore m_store;
 		private IAccount m_account;
 		private SwitcherOverride<string> m_knifeSwitcher;
+		private SwitcherOverride<string> m_characterSwitcher;
+		private SwitcherOverride<string> m_boxSwitcher;
 		private SwitcherOverride<RouletteCategory> m_categorySwitcher;
 		private AdsTimeBonus m_adsTimeBonus;
 		private Ads m_ads;

@@ -243,8 +243,10 @@ namespace Assets.game.logic.server
 						var newDataHash = (string)response["hash"];
 						m_log.DebugFormat("UploadUserData success: hash={0}", newDataHash);
 						// The server's returned hash is kept rather than the local one, so later
-						// comparisons use the server's value.
+						// comparisons use the server's value. The server now holds this copy, so
+						// autosave is no longer blocked.
 						this.localDataHash = newDataHash;
+						this.serverDataHash = newDataHash;
 					})
 					.Timeout(m_timeout, () =>
 					{

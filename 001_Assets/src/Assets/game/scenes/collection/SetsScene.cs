@@ -243,14 +243,14 @@ namespace Assets.game.scenes.collection
                     // if the screen fails.
                     if (def.reward.type == AwardType.Box || def.reward.type == AwardType.Character || def.reward.type == AwardType.Knife)
                     {
-                        sequense.Then(grantAward).Then(openGrabScreen);
+                        sequense = sequense.Then(grantAward).Then(openGrabScreen);
                     }
                     else
                     {
-                        sequense.Then(openGrabScreen).WhenComplete(grantAward);
+                        sequense = sequense.Then(openGrabScreen).WhenComplete(grantAward);
                     }
                     // The set is marked grabbed and the claim is reported to analytics only after
-                    // the award steps are queued on the same sequence.
+                    // the award steps, on the same sequence.
                     sequense.Then(() => m_account.GrabSet(def.key))
                         .Then(() => m_analytics.GrabCollectionReward(def.key));
 

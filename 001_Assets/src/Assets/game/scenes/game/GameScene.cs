@@ -80,7 +80,8 @@ namespace Assets.game.scenes.game {
 
 		Timer 
 			m_chestHideTimer,
-			m_queryHideTimer;
+			m_queryHideTimer,
+			m_loseShowTimer;
 
 		public GameScene(GameBundle bundle) {
 			m_bundle = bundle;
@@ -144,6 +145,7 @@ namespace Assets.game.scenes.game {
 			m_game.queryOpened += OnGameQueryOpened;
 			m_game.queryClosed += OnGameQueryClosed;
 			m_game.characterDead += OnCharacterDead;
+			m_game.checkpointSaved += OnGameCheckpointSaved;
 			OnChoiceCollection();
 
 			m_quests.OnGameStart();
@@ -165,6 +167,34 @@ namespace Assets.game.scenes.game {
 			}
 			m_gameView.Hide();
 			m_gamePauseView.Hide();
+			m_loseView.Hide();
+		}
+
+		protected override void OnDrop() {
+			base.OnDrop();
+			if(null != m_theme) {
+				m_theme.Stop();
+			}
+			UpdateTimer(ref m_chestHideTimer, null);
+			UpdateTimer(ref m_queryHideTimer, null);
+			UpdateTimer(ref m_loseShowTimer, null);
+			// The level's objects may already be gone, so the check is on the reference only.
+			if(null == (object)m_game) {
+				return;
+			}
+			m_game.coinsAdded -= OnGameCoinsAdded;
+			m_game.doorOpened -= OnGameDoorOpened;
+			m_game.chestOpened -= OnGameChestOpened;
+			m_game.chestClosed -= OnGameChestClosed;
+			m_game.queryOpened -= OnGameQueryOpened;
+			m_game.queryClosed -= OnGameQueryClosed;
+			m_game.characterDead -= OnCharacterDead;
+			m_game.checkpointSaved -= OnGameCheckpointSaved;
+			m_gameView.HideAndDrop();
+			m_gamePauseView.HideAndDrop();
+			m_loseView.HideAndDrop();
+			m_chestView.HideAndDrop();
+			m_quests.OnGameEnd();
 		}
 
 		protected override void OnResume() {
@@ -389,7 +419,7 @@ namespace Assets.game.scenes.game {
 						}),
 						Atom.Func(() => int.MaxValue)
 					),
-					() => { }
+					() => m_chestView.HideAndDrop()
 				));
 				m_chestView.Show();
 			}).Catch<OperationCanceledException>(ex => {
@@ -561,9 +591,13 @@ namespace Assets.game.scenes.game {
 			m_game.SetPaused(GameControl.PauseMask.Death, true);
 			// The lose view opens two seconds after death; the game stays paused under the Death
 			// mask until revive.
-			Timer.Delayed(2, () => {
+			UpdateTimer(ref m_loseShowTimer, Timer.Delayed(2, () => {
 				m_loseView.Show();
-			});
+			}));
+		}
+
+		void OnGameCheckpointSaved(int id) {
+			m_gameView.checkpoint.Animate();
 		}
 	}
 

@@ -33,6 +33,7 @@ namespace Assets.game.scenes.main
         readonly QuestHelper m_questHelper = new QuestHelper();
         readonly TimerAtom m_minuteTimer = new TimerAtom(60);
         readonly SetsInteractor m_SetsInteractor = Locator.Resolve<SetsInteractor>();
+        bool m_resumed;
 
         public MainMenuScene(Transform parent = null)
         {
@@ -78,12 +79,15 @@ namespace Assets.game.scenes.main
 
         /// <summary>
         /// A quest may have been unlocked while another screen was on top, so completion is checked
-        /// again on return.
+        /// again on return. The first resume comes with the scene's creation, whose start steps
+        /// already complete the quest.
         /// </summary>
         protected override void OnResume()
         {
             base.OnResume();
-            if (m_quests.currentQuest != null && m_quests.currentQuest.unlocked)
+            var returned = m_resumed;
+            m_resumed = true;
+            if (returned && m_quests.currentQuest != null && m_quests.currentQuest.unlocked)
             {
                 new CompleteQuestCommand(router).Execute();
             }

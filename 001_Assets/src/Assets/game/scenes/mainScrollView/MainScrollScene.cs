@@ -106,7 +106,7 @@ namespace Assets.game.scenes.mainScrollView
 
 			var index = (int)screenType;
 
-			if (index >= 0 && index <= m_scenes.Length && view.ScrollSnap.CurrentPage != index)
+			if (index >= 0 && index < m_scenes.Length && view.ScrollSnap.CurrentPage != index)
             {
                 view.ScrollSnap.GoToScreen(index, false);
             }
@@ -116,7 +116,7 @@ namespace Assets.game.scenes.mainScrollView
         {
             if (sceneState != SceneState.Focused)
                 return;
-			if (index >= 0 && index <= m_scenes.Length)
+			if (index >= 0 && index < m_scenes.Length)
             {
                 if (m_activeScene != m_scenes[index])
                 {

@@ -89,23 +89,20 @@ namespace Assets.game.scenes.roulette
             int i = 0;
             do
             {
-                // Categories whose item type has no unowned visible items are dropped, so
-                // GetRandomElement never picks from an empty array. Types other than knife,
-                // character and box are always kept.
-                var cats = this.m_roulette.GetCategories().Where(c =>
-                    c.type == "knife" ? this.m_visibleKnives.value.Any() :
-                    c.type == "character" ? this.m_visibleCharacters.value.Any() :
-                    c.type == "box" ? this.m_visibleBoxes.value.Any() : true).ToArray();
-                // If every category is filtered out, cats is empty and Random.Range(0, 0) returns
-                // 0, so the indexing throws.
-                RouletteCategory cat = cats[UnityEngine.Random.Range(0, cats.Length)];
-
-                // The same check per rarity: a knife entry of a rarity the player has fully
-                // collected is skipped.
-                var items = this.m_roulette.GetItems(cat).Where(o =>
+                // An entry is kept only while its type has an unowned visible item of its rarity:
+                // a knife entry of a rarity the player has fully collected is skipped. Types other
+                // than knife, character and box are always kept.
+                Func<RouletteItem, bool> visible = o =>
                     o.type == "knife" ? this.m_visibleKnivesByRarity[o.rarity].value.Any() :
                     o.type == "character" ? this.m_visibleCharactersByRarity[o.rarity].value.Any() :
-                    o.type == "box" ? this.m_visibleBoxesByRarity[o.rarity].value.Any() : true).ToArray();
+                    o.type == "box" ? this.m_visibleBoxesByRarity[o.rarity].value.Any() : true;
+                // Categories with no such entry are dropped, so neither pick below is made from an
+                // empty array. If every category is filtered out, cats is empty and Random.Range(0,
+                // 0) returns 0, so the indexing throws.
+                var cats = this.m_roulette.GetCategories().Where(c => this.m_roulette.GetItems(c).Any(visible)).ToArray();
+                RouletteCategory cat = cats[UnityEngine.Random.Range(0, cats.Length)];
+
+                var items = this.m_roulette.GetItems(cat).Where(visible).ToArray();
 
                 RouletteItem rouladeItem = items[UnityEngine.Random.Range(0, items.Length)];
 

@@ -242,7 +242,8 @@ namespace Assets.game.scenes.settings
         {
             // Only two locales toggle here: any locale other than "ru" switches to "ru".
             Localization.SetLocale(Localization.currentLocale == "ru" ? "en" : "ru");
-            // Reopens settings so the screen is rebuilt with the new locale.
+            // Closes and reopens settings so the screen is rebuilt with the new locale.
+            router.RouteBack(this);
             router.OpenSettings();
         }
 

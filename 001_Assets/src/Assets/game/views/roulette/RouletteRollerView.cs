@@ -98,6 +98,8 @@ namespace Assets.game.views.roulette
             for (int i = 0; i < m_itemsPerPage; i++)
             {
                 var item = GameObjectPool.Instantiate(m_itemPrefab.gameObject, m_itemsContainer, false);
+                // The template may already be hidden below, so each cell is shown itself.
+                item.SetActive(true);
                 m_itemViews[i] = item.GetComponent<RouletteRollerItemView>();
                 m_itemViews[i].position = i * m_itemHeight;
                 m_itemViews[i].SetModel(model.GetRandomItem());

@@ -89,7 +89,9 @@ namespace Assets.game.views.weekBonus
             var canGrab = model.canGrab.value;
             
             m_grabRoot.SetActive(canGrab);
+            m_lockedRoot.SetActive(!canGrab);
             m_grabButton.interactable = canGrab;
+            m_timeLeft.text = model.timeLeft.value;
 
             var items = model.items.value;
             // Row width is read in whole units. Each tile is placed from its own rect size, in the

@@ -477,9 +477,6 @@ namespace Assets.game.logic.account.local
 			m_tickets.value -= amount;
 		}
 
-		/// <summary>
-		/// Level awards throw, so an award of that type fails before anything is saved.
-		/// </summary>
 		private void AddAwardInternal(AwardDef awardDef)
 		{
 			switch (awardDef.type)
@@ -505,7 +502,8 @@ namespace Assets.game.logic.account.local
 					break;
 
 				case AwardType.Level:
-					throw new NotImplementedException("Levels not implemented");
+					AddLevel(awardDef.awardKey);
+					break;
 
 				default:
 					throw new ArgumentOutOfRangeException("awardDef.type", "Unknown: " + awardDef.type);

@@ -1,0 +1,172 @@
+using System;
+using System.IO;
+using Assets.game.logic.account;
+using Assets.game.logic.adsTimeBonus;
+using Assets.game.logic.weekBonus;
+using Assets.game.model.adsTimeBonus;
+using Assets.game.model.weekBonus;
+using Assets.utils;
+using DraneTro.Config;
+using DraneTro.Storage;
+using DraneTro.Unity;
+using GoogleMobileAds.Api;
+using OEPFramework;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The week (daily login) bonus and the ads time bonus: as a player takes them, then their day and timer rules.
+    /// </summary>
+    public class BonusTests
+    {
+        [Fact]
+        public void WeekBonus_OfferedOnTheFirstStartOfADay_OneGrabADay_TheNextDayOffersTheNextAward()
+        {
+            if (Isolated.Enter(this)) return;
+            var dir = MenuDriver.NewSaveDir();
+            var game = GameDriver.Boot(dir);
+            Assert.Matches(@"dayText: Day 1\s+today: Today\s+amount: x50", game.screen);
+            Assert.Matches(@"dayText: Day 2\s+tomorrow: Tomorrow\s+amount: x100", game.screen);
+            game.Press("grabButton");
+            Assert.Contains("title: Daily bonus!", game.screen);
+            Assert.Contains("amountText: x50", game.screen);
+            game.Press("grabButton");
+            Assert.Equal(250, game.Resolve<IAccount>().gold.value);
+            Assert.Contains("goldAmount: 250", game.screen);
+
+            // Until tomorrow the screen counts down and the menu offers nothing.
+            MenuDriver.Call(MenuDriver.Service("Assets.game.IAppRouter"), "OpenWeekBonus");
+            game.Wait(1f);
+            Assert.Matches(@"label: Next bonus in\s+timeLeft: 23h 59m", game.screen);
+            Assert.DoesNotContain("[grabButton]", game.screen);
+            game.Back();
+            game.Press("playButton");
+            game.Back();
+            game.Wait(2f);
+            Assert.Contains("[bonusButton]", game.screen);
+            Assert.DoesNotContain("== weekbonus", game.screen);
+
+            game.Resolve<IStorage>("localstorage").SetString("dailyBonusNextBonusTime", DateTimeUtils.Stringify(DateTime.Now.AddMinutes(-1)));
+            EngineRunner.SendApplicationPause(true);
+            Isolated.Call(this, nameof(WeekBonusNextDay), dir);
+        }
+
+        void WeekBonusNextDay(string dir)
+        {
+            using (var game = GameDriver.Boot(dir, toMainMenu: false))
+            {
+                Assert.True(EngineRunner.RunUntil(() => game.Shows("== weekbonus"), 30f), game.screen);
+                game.Wait(1f);
+                Assert.Matches(@"dayText: Day 1\s+taken: Taken", game.screen);
+                Assert.Matches(@"dayText: Day 2\s+today: Today\s+amount: x100", game.screen);
+                game.Press("grabButton");
+                Assert.Contains("amountText: x100", game.screen);
+                game.Press("grabButton");
+                Assert.Equal(350, game.Resolve<IAccount>().gold.value);
+            }
+        }
+
+        [Fact]
+        public void AdsTimeBonus_AnAdSkipsTheWait_NoVideoSaysSo_WhenTheTimerEndsTheGiftNeedsNoAd()
+        {
+            if (Isolated.Enter(this)) return;
+            var dir = MenuDriver.NewSaveDir();
+            var game = MenuDriver.BootToHome(dir);
+            Assert.Matches(@"timeLeftText: \d+s", game.screen);
+            // The first video is loaded already; no other comes.
+            MobileAds.standInNoFill = true;
+            game.Press("bonusButton");
+            Assert.Contains("message: Watch a video to get your bonus now?", game.screen);
+            game.Press("positioveButton");
+            Assert.Contains("title: Your reward", game.screen);
+            Assert.Contains("amountText: x75", game.screen);
+            game.Press("grabButton");
+            Assert.Equal(275, game.Resolve<IAccount>().gold.value);
+            Assert.Matches(@"timeLeftText: 29m \d+s", game.screen);
+
+            game.Press("bonusButton");
+            game.Press("positioveButton");
+            Assert.Contains("title: No videos", game.screen);
+            game.Press("positioveButton");
+
+            game.Resolve<IStorage>().SetString("dbl", DateTimeUtils.Stringify(DateTime.Now.AddMinutes(-31)));
+            EngineRunner.SendApplicationPause(true);
+            Isolated.Call(this, nameof(AdsTimeBonusTimerEnded), dir);
+        }
+
+        void AdsTimeBonusTimerEnded(string dir)
+        {
+            using (var game = MenuDriver.BootToHome(dir))
+            {
+                Assert.Contains("gift: Free gold!", game.screen);
+                game.Press("bonusButton");
+                Assert.DoesNotContain("== AlertBox", game.screen);
+                Assert.Contains("amountText: x37", game.screen);
+                game.Press("grabButton");
+                Assert.Equal(312, game.Resolve<IAccount>().gold.value);
+            }
+        }
+
+        [Fact]
+        public void WeekBonusDays_FirstIntervalThenADayEach_KeptInLocalStorage_NothingPastTheLastDay()
+        {
+            if (Isolated.Enter(this)) return;
+            MenuDriver.UsePlayerPrefsStorage();
+            var def = new WeekBonusDef(MenuDriver.Config("weekbonus.json"));
+            var bonus = new WeekBonus(def);
+            Assert.Equal(0, bonus.currentDay.value);
+            Assert.Null(bonus.timeToNextBonus.value);
+            Assert.False(bonus.canGetNextBonus.value);
+
+            bonus.ActivateNextBonus();
+            Assert.Equal(1, bonus.currentDay.value);
+            Assert.True(bonus.canGetNextBonus.value);
+
+            bonus.ActivateNextBonus();
+            var again = new WeekBonus(def);
+            Assert.Equal(2, again.currentDay.value);
+            Assert.False(again.canGetNextBonus.value);
+            Assert.InRange(again.timeToNextBonus.value.Value.TotalHours, 23.99, 24);
+            Assert.Equal(100, again.GetAwardByDay(2).amount);
+            Assert.Equal("ticket", again.GetTypeByDay(3));
+
+            for (var day = 2; day <= 7; day++)
+            {
+                again.ActivateNextBonus();
+            }
+            Assert.Null(again.timeToNextBonus.value);
+            Assert.False(again.canGetNextBonus.value);
+            Assert.Throws<IndexOutOfRangeException>(() => again.GetAwardByDay(8));
+        }
+
+        [Fact]
+        public void AdsTimeBonusTimer_FirstGiftAfterAMinute_ThenEveryHalfHour_GoldIsAShareOfTheSpinFeeWithAFloor()
+        {
+            if (Isolated.Enter(this)) return;
+            using (var game = GameDriver.Boot())
+            {
+                var storage = game.Resolve<IStorage>();
+                var def = new AdsTimeBonusDef(game.Resolve<IConfig>().GetRawNode("adsTimeBonus.json"));
+                Func<double, AdsTimeBonus> takenMinutesAgo = minutes =>
+                {
+                    storage.SetString("dbl", DateTimeUtils.Stringify(DateTime.Now.AddMinutes(-minutes)));
+                    return new AdsTimeBonus(def);
+                };
+
+                var bonus = takenMinutesAgo(0.5);
+                Assert.False(bonus.hasBonus.value);
+                Assert.InRange(bonus.timeLeft.value.TotalSeconds, 29, 30);
+
+                bonus = takenMinutesAgo(1);
+                Assert.True(bonus.hasBonus.value);
+                Assert.Equal(75, MenuDriver.Taken(bonus).amount);
+                Assert.InRange(bonus.timeLeft.value.TotalMinutes, 29.9, 30);
+
+                Assert.False(takenMinutesAgo(29).hasBonus.value);
+                Assert.Equal(37, MenuDriver.Taken(takenMinutesAgo(30)).amount);
+            }
+        }
+    }
+}

@@ -1,0 +1,311 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using Assets.game;
+using Assets.game.logic.account;
+using Assets.game.logic.server;
+using DraneTro.Async;
+using DraneTro.Security.Crypt;
+using DraneTro.Serialization.Json;
+using DraneTro.Server;
+using DraneTro.Storage;
+using DraneTro.Storage.Json;
+using DraneTro.Unity;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Sign-in and cloud save through the game's server stand-in, OfflineServer's rules, the update check.
+    /// Each test runs its own server on a free port and points the loaded AppSettings at it.
+    /// </summary>
+    public class ServerTests
+    {
+        const string Player = "local-player";
+        const string Token = "gp-token:" + Player;
+
+        /// <summary>
+        /// Starts a stand-in server on a free port answering <paramref name="version"/> and points the game's settings at it.
+        /// </summary>
+        internal static StandInGameServer Serve(string version = "1/default")
+        {
+            var server = new StandInGameServer(0, version, Settings().serverCryptKey);
+            PointAt(server.port);
+            return server.Start();
+        }
+
+        internal static AppSettings PointAt(int port)
+        {
+            var settings = Settings();
+            foreach (var field in new[] { "m_serverApiUrl", "m_serverVersionUrl" })
+            {
+                typeof(AppSettings).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)
+                    .SetValue(settings, "http://127.0.0.1:" + port + (field == "m_serverApiUrl" ? "/api" : "/version"));
+            }
+            return settings;
+        }
+
+        static AppSettings Settings()
+        {
+            Application.dataPath = GameHost.FindDataPath();
+            return Resources.Load<AppSettings>("system/AppSettings");
+        }
+
+        internal static string NewDir()
+        {
+            return Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        }
+
+        static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        internal static void Await(Future future)
+        {
+            var done = false;
+            Exception error = null;
+            future.Catch(ex => { error = ex; }).WhenComplete(() => done = true);
+            Assert.True(EngineRunner.RunUntil(() => done, 30f), "not done");
+            Assert.Null(error);
+        }
+
+        [Fact]
+        public void GoogleSignInSavesToTheServerAndAnotherDeviceLoadsItWhenChosen()
+        {
+            if (Isolated.Enter(this)) return;
+            using (var server = Serve())
+            {
+                Isolated.Call(this, nameof(FirstDevice), server.port);
+                var gold = (int)server.StoredData(Player)["gold"];
+                Isolated.Call(this, nameof(SecondDevice), server.port, gold);
+            }
+        }
+
+        void FirstDevice(int port)
+        {
+            PointAt(port);
+            using (var game = GameDriver.Boot(toMainMenu: false))
+            {
+                game.Press("authButton");
+                game.ToMainMenu();
+                game.Press("grabButton"); // the week bonus's award is saved, and uploaded
+                game.Press("grabButton");
+                game.Press("settingsButton");
+                Assert.Contains("socialText: Connected", game.screen);
+                game.Press("socialButton");
+                Assert.Contains("socialText: Not connected", game.screen);
+                Assert.False(game.Resolve<IServer>().isAuthenticated);
+                game.Press("socialButton");
+                Assert.Contains("socialText: Connected", game.screen);
+                Assert.True(game.Resolve<IServer>().isAuthenticated);
+            }
+        }
+
+        void SecondDevice(int port, int serverGold)
+        {
+            PointAt(port);
+            using (var game = GameDriver.Boot(toMainMenu: false))
+            {
+                game.Press("authButton");
+                Assert.Contains("title: Saved progress found", game.screen);
+                game.Press("positioveButton"); // Load
+                game.ToMainMenu();
+                Assert.Equal(serverGold, game.Resolve<IAccount>().gold.value);
+            }
+        }
+
+        [Fact]
+        public void LaterStartsSignInSilentlyAndAskAgainWhenThatFails()
+        {
+            if (Isolated.Enter(this)) return;
+            var dir = NewDir();
+            using (var server = Serve())
+            {
+                Isolated.Call(this, nameof(StartSignedIn), server.port, dir, 0);
+                Isolated.Call(this, nameof(StartSignedIn), server.port, dir, 1);
+                Isolated.Call(this, nameof(StartSignedIn), server.port, dir, 2);
+            }
+            Directory.Delete(dir, true);
+        }
+
+        void StartSignedIn(int port, string dir, int start)
+        {
+            PointAt(port);
+            GooglePlayGames.PlayGamesSimulation.signInResult = start == 2 ? GooglePlayGames.SignInStatus.Canceled : GooglePlayGames.SignInStatus.Success;
+            var game = GameDriver.Boot(dir, toMainMenu: false); // not disposed: that would delete the save folder
+            if (start == 0)
+            {
+                game.Press("authButton");
+            }
+            Assert.Equal(start == 2, game.Shows("[authButton]"));
+            Assert.Equal(start < 2, game.Resolve<IServer>().isAuthenticated);
+            // The upload sent on the last quit reached the server but its answer came after the app had quit.
+            if (game.Shows("title: Saved progress found"))
+            {
+                game.Press("positioveButton");
+            }
+            game.ToMainMenu();
+            Application.Quit();
+        }
+
+        [Fact]
+        public void PlayingAnonymouslyNeverCallsTheServer()
+        {
+            if (Isolated.Enter(this)) return;
+            using (var server = Serve())
+            using (var game = GameDriver.Boot())
+            {
+                game.Press("grabButton");
+                Assert.Equal("anon", PlayerPrefs.GetString("login_state"));
+                Assert.Equal(0, server.apiCalls);
+            }
+        }
+
+        [Fact]
+        public void SignInLetsTheGameGoOnWhenTheServerIsDown()
+        {
+            if (Isolated.Enter(this)) return;
+            PointAt(FreePort());
+            using (var game = GameDriver.Boot(toMainMenu: false))
+            {
+                game.Press("authButton");
+                game.ToMainMenu();
+                Assert.Equal("gplay", PlayerPrefs.GetString("login_state"));
+                Assert.False(game.Resolve<IServer>().isAuthenticated);
+            }
+        }
+
+        [Fact]
+        public void OfflineServerKeepsRootFieldsOutOfDataAndAutosavesOnlyWhileTheCopiesAgree()
+        {
+            if (Isolated.Enter(this)) return;
+            using (var stand = Serve())
+            {
+                var key = Settings().serverCryptKey;
+                Application.persistentDataPath = NewDir();
+                var storage = new JsonFileStorage(Path.Combine(Application.persistentDataPath, "save.dat"), new XorCrypt("k"));
+                Locator.Register<IStorage>(storage);
+                var server = new OfflineServer(stand.apiUrl, key, 5);
+                Await(server.AuthGooglePlay(Token));
+                Assert.False(server.isUserDataChangedOnServer); // the server holds nothing yet
+
+                storage.SetInt("gold", 10);
+                storage.SetInt("k", 3);
+                storage.Save(); // autosave
+                EngineRunner.Frame();
+                var stored = stand.StoredData(Player);
+                Assert.Equal(10, (int)stored["gold"]);
+                Assert.Equal("{\"k\":3}", (string)stored["data"]);
+
+                // Another device stores its copy: this one must choose before it autosaves again.
+                var other = new ServerConnection(stand.apiUrl, key);
+                var auth = JSONObject.CreateObject();
+                auth.AddField("token", Token);
+                Await(other.Send("authGooglePlay", auth));
+                var copy = JSONObject.Parse("{\"data\":\"{\\\"k\\\":7}\",\"gold\":99,\"hash\":\"other\"}");
+                Await(other.Send("setUserData", copy));
+                Await(server.Logout());
+                Await(server.AuthGooglePlay(Token));
+                Assert.True(server.isUserDataChangedOnServer);
+                storage.Save();
+                EngineRunner.Frame();
+                Assert.Equal("other", (string)stand.StoredData(Player)["hash"]);
+
+                // Download replaces the local copy.
+                Await(server.DownloadUserData());
+                Assert.Equal(99, storage.GetInt("gold", 0));
+                Assert.Equal(7, storage.GetInt("k", 0));
+                Assert.False(server.isUserDataChangedOnServer);
+
+                // Upload keeps it, and autosave goes on after it.
+                Await(other.Send("setUserData", copy));
+                Await(server.Logout());
+                Await(server.AuthGooglePlay(Token));
+                Await(server.UploadUserData());
+                Assert.Equal(99, (int)stand.StoredData(Player)["gold"]);
+                storage.SetInt("gold", 12);
+                storage.Save();
+                EngineRunner.Frame();
+                Assert.Equal(12, (int)stand.StoredData(Player)["gold"]);
+                Assert.False(server.isUserDataChangedOnServer);
+            }
+        }
+
+        [Fact]
+        public void AServerThatNeverAnswersTimesOutWithAnEmptyAnswer()
+        {
+            if (Isolated.Enter(this)) return;
+            var silent = new TcpListener(IPAddress.Loopback, 0); // takes connections, never answers
+            silent.Start();
+            try
+            {
+                Application.persistentDataPath = NewDir();
+                Locator.Register<IStorage>(new JsonFileStorage(Path.Combine(Application.persistentDataPath, "save.dat"), new XorCrypt("k")));
+                var server = new OfflineServer("http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/api", "", 5);
+                var done = false;
+                server.AuthGooglePlay(Token).Then(() => done = true);
+                EngineRunner.Frame(6f); // the frame waits 10 s for the request, then 6 s of game time pass
+                Assert.True(done);
+                Assert.False(server.isAuthenticated);
+            }
+            finally
+            {
+                silent.Stop();
+            }
+        }
+
+        [Fact]
+        public void ANewerServerBuildAsksToUpdateAndQuitsWhicheverButton()
+        {
+            if (Isolated.Enter(this)) return;
+            using (Serve("2/default"))
+            using (var game = GameDriver.Boot(toMainMenu: false))
+            {
+                Assert.Contains("title: Update available", game.screen);
+                game.Press("positioveButton");
+                Assert.Equal(Settings().updateLink, EngineRunner.lastOpenedUrl);
+                Assert.True(EngineRunner.quitRequested);
+            }
+        }
+
+        [Fact]
+        public void TheUpdateCheckUsesTheServerAnswerElseTheLastOneKept()
+        {
+            if (Isolated.Enter(this)) return;
+            Isolated.Call(this, nameof(StartWith), "1/default", null, false, "1/default"); // the same build goes on
+            Isolated.Call(this, nameof(StartWith), null, "2/default", true, "2/default");  // server down: the kept answer
+            Isolated.Call(this, nameof(StartWith), null, null, false, null);               // nothing kept: "0/default"
+        }
+
+        void StartWith(string served, string kept, bool alert, string keptAfter)
+        {
+            Application.persistentDataPath = NewDir();
+            if (kept != null)
+            {
+                PlayerPrefs.SetString("WebConfig.version", kept);
+            }
+            using (served != null ? Serve(served) : null)
+            {
+                if (served == null)
+                {
+                    PointAt(FreePort());
+                }
+                using (var game = GameDriver.Boot(Application.persistentDataPath, toMainMenu: false))
+                {
+                    Assert.Equal(alert, game.Shows("title: Update available"));
+                    Assert.Equal(!alert, game.Shows("[authButton]"));
+                    Assert.Equal(keptAfter, PlayerPrefs.GetString("WebConfig.version", null));
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,108 @@
+using System;
+using System.IO;
+using System.Linq;
+using Assets.game;
+using Assets.game.logic.adsTimeBonus;
+using Assets.game.logic.analytics;
+using Assets.game.logic.levelsRepo;
+using Assets.game.model.item;
+using Assets.game.model.shared.award;
+using DraneTro.Async;
+using HockeyApp;
+using SimpleAndroidNotifications;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Reminder notifications, analytics, crash reports.
+    /// </summary>
+    public class ServiceTests
+    {
+        [Fact]
+        public void PausingOrQuittingSchedulesTheBonusRemindersAndResumingCancelsThem()
+        {
+            if (Isolated.Enter(this)) return;
+            using (var game = GameDriver.Boot())
+            {
+                var scheduled = NotificationManager.Instance.standInScheduled;
+                Assert.Empty(scheduled);
+                EngineRunner.SendApplicationPause(true);
+                var adsBonusLeft = game.Resolve<AdsTimeBonus>().timeLeft.value;
+                Assert.Equal("Your free gold is ready!", scheduled[1].Message);
+                Assert.InRange(scheduled[1].Delay, adsBonusLeft, adsBonusLeft + TimeSpan.FromSeconds(1));
+                // The first day's bonus is waiting: the reminder comes after 30 minutes.
+                Assert.Equal("Come back tomorrow for your next daily bonus!", scheduled[2].Message);
+                Assert.Equal(TimeSpan.FromMinutes(30), scheduled[2].Delay);
+
+                EngineRunner.SendApplicationPause(false);
+                Assert.Empty(scheduled);
+
+                game.Press("grabButton");
+                Application.Quit();
+                Assert.Equal("Your daily bonus is waiting!", scheduled[2].Message);
+                Assert.InRange(scheduled[2].Delay, TimeSpan.FromHours(23.9), TimeSpan.FromHours(24));
+                Assert.Equal(2, scheduled.Count);
+            }
+        }
+
+        [Fact]
+        public void EveryEventTheGameReportsReachesBothAnalyticsSdksWithItsParameters()
+        {
+            if (Isolated.Enter(this)) return;
+            using (var game = GameDriver.Boot())
+            {
+                var devToDev = DevToDev.Analytics.standInCalls;
+                var appMetrica = AppMetrica.standInEvents;
+                devToDev.Clear();
+                appMetrica.Clear();
+                game.Press("grabButton"); // the week bonus
+                Assert.Contains(devToDev, c => c.argument == "GrabWeekBonus" && (int)c.parameters["day"] == 1);
+                Assert.Contains(appMetrica, e => e.message == "GrabWeekBonus" && (int)e.parameters["day"] == 1);
+
+                var level = game.Resolve<LevelsRepo>().GetChapters()[0].levels[0];
+                var analytics = game.Resolve<IAnalytics>();
+                foreach (var method in typeof(IAnalytics).GetMethods())
+                {
+                    var args = method.GetParameters().Select((p, i) => Sample(p.ParameterType, i, level)).ToArray();
+                    devToDev.Clear();
+                    appMetrica.Clear();
+                    method.Invoke(analytics, args);
+                    Assert.Single(devToDev);
+                    Assert.Single(appMetrica);
+                    Assert.Equal(devToDev[0].argument, appMetrica[0].message);
+                    var given = args.Select(a => a is GameResultBundle ? level.scene : a as string ?? (a is int ? a.ToString() : null));
+                    foreach (var value in given.Where(v => v != null))
+                    {
+                        Assert.Contains(value, devToDev[0].ToString());
+                        Assert.Contains(value, appMetrica[0].ToString());
+                    }
+                }
+            }
+        }
+
+        static object Sample(Type type, int index, Assets.game.model.levels.LevelDef level)
+        {
+            if (type == typeof(string)) return "s" + index;
+            if (type == typeof(int)) return 40 + index;
+            if (type == typeof(float)) return 2.5f;
+            if (type == typeof(bool)) return true;
+            if (type == typeof(ItemRarity)) return ItemRarity.Epic;
+            return new GameResultBundle { levelDef = level, newStars = 3, awards = new[] { AwardDef.NewGoldAward(7) } };
+        }
+
+        [Fact]
+        public void AnUnhandledExceptionIsReportedToTheCrashReporter()
+        {
+            if (Isolated.Enter(this)) return;
+            using (var game = GameDriver.Boot())
+            {
+                Future.Error(new InvalidDataException("boom")); // a failure nothing handles
+                game.Wait(1f);
+                Assert.Contains(CrashReporter.reports, r => r.condition.Contains("boom"));
+                Assert.Contains("Something went wrong: boom", game.screen);
+            }
+        }
+    }
+}
