@@ -1,3 +1,4 @@
+using System.Linq;
 using Assets.game.logic.account;
 using Assets.game.model.shared.award;
 using UnityEngine;
@@ -190,6 +191,16 @@ namespace Game.Tests
                 Assert.True(account.HasKnife("knife_music"));
                 Assert.True(account.HasBox("box_police"));
             }
+        }
+
+        [Fact]
+        public void TheBackpackHoldsARepeatedItemOnceButSumsNoCurrency()
+        {
+            var knife = AwardDef.NewKnifeAward("knife_music");
+            var again = new AwardDef(OEPFramework.RawNode.Parse("{\"type\": \"knife\", \"knife\": \"knife_music\"}"));
+            Assert.Single(new[] { knife }.Union(new[] { again }));
+            Assert.Equal(2, new[] { AwardDef.NewGoldAward(5) }
+                .Union(new[] { AwardDef.NewGoldAward(6) }).Count());
         }
 
         static int CountOf(string text, string part)

@@ -102,6 +102,14 @@ namespace Assets.game.model.shared.award {
 
             return awardKey == other.awardKey;
         }
+
+        /// <summary>
+        /// Agrees with Equals, so sets and Union treat equal awards as one.
+        /// </summary>
+        public override int GetHashCode() {
+            var part = type == AwardType.Gold || type == AwardType.Ticket ? amount : (awardKey ?? string.Empty).GetHashCode();
+            return ((int)type * 397) ^ part;
+        }
     }
 
     public static class AwardUtils {
