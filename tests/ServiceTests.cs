@@ -33,7 +33,7 @@ namespace Game.Tests
                 Assert.Equal("Your free gold is ready!", scheduled[1].Message);
                 Assert.InRange(scheduled[1].Delay, adsBonusLeft, adsBonusLeft + TimeSpan.FromSeconds(1));
                 // The first day's bonus is waiting: the reminder comes after 30 minutes.
-                Assert.Equal("Come back tomorrow for your next daily bonus!", scheduled[2].Message);
+                Assert.Equal("Your first daily bonus is waiting!", scheduled[2].Message);
                 Assert.Equal(TimeSpan.FromMinutes(30), scheduled[2].Delay);
 
                 EngineRunner.SendApplicationPause(false);
