@@ -34,21 +34,13 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request)
         {
             var id = ++m_request;
-            Log("load requested");
-            StandInAdsRunner.NextFrame(() =>
-            {
-                if (m_destroyed || id != m_request)
-                    return;
-                if (MobileAds.standInNoFill)
+            MobileAds.AnswerLoad(() => !m_destroyed && id == m_request, Log,
+                e => OnAdFailedToLoad?.Invoke(this, e),
+                () =>
                 {
-                    Log("failed to load: No fill");
-                    OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-                    return;
-                }
-                isLoaded = true;
-                Log("loaded");
-                OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            });
+                    isLoaded = true;
+                    OnAdLoaded?.Invoke(this, EventArgs.Empty);
+                });
         }
 
         public void Show()

@@ -34,21 +34,13 @@ namespace GoogleMobileAds.Api
             m_adUnitId = adUnitId;
             var id = ++m_request;
             m_loaded = false;
-            Log("load requested");
-            StandInAdsRunner.NextFrame(() =>
-            {
-                if (id != m_request)
-                    return;
-                if (MobileAds.standInNoFill)
+            MobileAds.AnswerLoad(() => id == m_request, Log,
+                e => OnAdFailedToLoad?.Invoke(this, e),
+                () =>
                 {
-                    Log("failed to load: No fill");
-                    OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-                    return;
-                }
-                m_loaded = true;
-                Log("loaded");
-                OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            });
+                    m_loaded = true;
+                    OnAdLoaded?.Invoke(this, EventArgs.Empty);
+                });
         }
 
         public bool IsLoaded()
@@ -66,16 +58,16 @@ namespace GoogleMobileAds.Api
             }
             m_loaded = false;
             Log("show");
-            StandInAdsRunner.NextFrame(() =>
+            StandInNextFrame.Run(() =>
             {
                 Log("opening");
                 OnAdOpening?.Invoke(this, EventArgs.Empty);
                 OnAdStarted?.Invoke(this, EventArgs.Empty);
-                StandInAdsRunner.NextFrame(() =>
+                StandInNextFrame.Run(() =>
                 {
                     Log("rewarded");
                     OnAdRewarded?.Invoke(this, new Reward());
-                    StandInAdsRunner.NextFrame(() =>
+                    StandInNextFrame.Run(() =>
                     {
                         Log("closed");
                         OnAdClosed?.Invoke(this, EventArgs.Empty);

@@ -51,7 +51,7 @@ namespace GooglePlayGames
             if (status == SignInStatus.Success && silent && PlayerPrefs.GetString(SIGNED_IN_PREF, "") != player)
                 status = SignInStatus.UiSignInRequired;
 
-            PlayGamesCallbacks.Post(() =>
+            StandInNextFrame.Run(() =>
             {
                 if (status == SignInStatus.Success)
                 {
@@ -69,7 +69,7 @@ namespace GooglePlayGames
         public void RequestServerAuthCode(Action<string> callback)
         {
             var player = m_userId;
-            PlayGamesCallbacks.Post(() =>
+            StandInNextFrame.Run(() =>
             {
                 if (callback != null)
                     callback(player != null ? PlayGamesSimulation.TokenFor(player) : null);

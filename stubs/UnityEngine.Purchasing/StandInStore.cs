@@ -45,7 +45,7 @@ namespace UnityEngine.Purchasing
         {
             Debug.Log("[UnityIAP] Initialize: " + builder.products.Count + " products");
             var products = builder.products.ConvertAll(item => new Product(item)).ToArray();
-            StandInStoreRunner.NextFrame(() =>
+            StandInNextFrame.Run(() =>
             {
                 if (products.Length == 0)
                 {
@@ -57,7 +57,7 @@ namespace UnityEngine.Purchasing
                 listener.OnInitialized(new Controller(listener, new ProductCollection(products)), new Extensions());
 
                 // Owned products are delivered again after initialization, as on Google Play.
-                StandInStoreRunner.NextFrame(() =>
+                StandInNextFrame.Run(() =>
                 {
                     foreach (var product in products)
                     {
@@ -87,7 +87,7 @@ namespace UnityEngine.Purchasing
             {
                 var id = product.definition.id;
                 Debug.Log("[UnityIAP] purchase started: " + id);
-                StandInStoreRunner.NextFrame(() =>
+                StandInNextFrame.Run(() =>
                 {
                     if (m_paid.Contains(id))
                     {
@@ -106,49 +106,6 @@ namespace UnityEngine.Purchasing
 
         private sealed class Extensions : IExtensionProvider
         {
-        }
-    }
-
-    // Runs the store's answers from the frame loop, a frame after the call, on a hidden object kept across scenes.
-    internal sealed class StandInStoreRunner : MonoBehaviour
-    {
-        private struct Pending
-        {
-            public int frame;
-            public Action action;
-        }
-
-        private static StandInStoreRunner m_instance;
-        private static readonly List<Pending> m_pending = new List<Pending>();
-
-        public static void NextFrame(Action action)
-        {
-            if (m_instance == null)
-            {
-                var go = new GameObject("UnityEngine.Purchasing.StandIn");
-                go.hideFlags = HideFlags.HideInHierarchy;
-                DontDestroyOnLoad(go);
-                m_instance = go.AddComponent<StandInStoreRunner>();
-            }
-            m_pending.Add(new Pending { frame = Time.frameCount, action = action });
-        }
-
-        private void Update()
-        {
-            var now = Time.frameCount;
-            var due = m_pending.FindAll(p => p.frame < now);
-            m_pending.RemoveAll(p => p.frame < now);
-            foreach (var p in due)
-            {
-                try
-                {
-                    p.action();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
-            }
         }
     }
 }

@@ -1,11 +1,11 @@
-// Stand-in helper for the Google Mobile Ads SDK (not an SDK type): raises the SDK's events from the frame loop.
+// Stand-in helper (not Unity API): runs a library stand-in's answers from the frame loop, in the first frame after the
+// call, as the SDKs answer asynchronously. Lives on a hidden object kept across scene loads.
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
-namespace GoogleMobileAds.Api
+namespace UnityEngine
 {
-    internal sealed class StandInAdsRunner : MonoBehaviour
+    internal sealed class StandInNextFrame : MonoBehaviour
     {
         private struct Pending
         {
@@ -13,18 +13,17 @@ namespace GoogleMobileAds.Api
             public Action action;
         }
 
-        private static StandInAdsRunner m_instance;
+        private static StandInNextFrame m_instance;
         private static readonly List<Pending> m_pending = new List<Pending>();
 
-        // Runs action in the first frame after the current one (the SDK answers asynchronously).
-        public static void NextFrame(Action action)
+        public static void Run(Action action)
         {
             if (m_instance == null)
             {
-                var go = new GameObject("GoogleMobileAds.StandIn");
+                var go = new GameObject("StandIn.NextFrame");
                 go.hideFlags = HideFlags.HideInHierarchy;
                 DontDestroyOnLoad(go);
-                m_instance = go.AddComponent<StandInAdsRunner>();
+                m_instance = go.AddComponent<StandInNextFrame>();
             }
             m_pending.Add(new Pending { frame = Time.frameCount, action = action });
         }
