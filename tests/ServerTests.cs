@@ -253,7 +253,7 @@ namespace Game.Tests
                 var server = new OfflineServer("http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/api", "", 5);
                 var done = false;
                 server.AuthGooglePlay(Token).Then(() => done = true);
-                EngineRunner.Frame(6f); // the frame waits 10 s for the request, then 6 s of game time pass
+                EngineRunner.Frame(6f); // the frame waits a few real seconds for the request, then 6 s of game time pass
                 Assert.True(done);
                 Assert.False(server.isAuthenticated);
             }

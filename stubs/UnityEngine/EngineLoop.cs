@@ -201,7 +201,7 @@ namespace UnityEngine
         internal static void Frame(float dt)
         {
             // (1) network: requests in flight finish now, so they are instant in simulated time
-            UnityWebRequest.CompleteInFlight(10f);
+            UnityWebRequest.CompleteInFlight();
 
             // (2) time and input
             s_inFrame = true;

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Networking.UnityWebRequest (Unity engine): real HTTP with HttpClient on a background
 // task. Results are applied on the game thread at the start of the next frame (EngineRunner waits for requests
-// in flight, up to 10 s real time), so the network is instant in simulated time.
+// in flight, up to a few seconds of real time each), so the network is instant in simulated time.
 // Post(url, string) sends the string as it is (UTF-8), not URL-encoded.
 using System;
 using System.Collections.Generic;
@@ -135,6 +135,7 @@ namespace UnityEngine.Networking
                 // a malformed URL fails the request, as in Unity, rather than throwing here
                 m_task = Task.FromException<Response>(e);
             }
+            m_waitUntil = DateTime.UtcNow.AddSeconds(kFrameWaitSeconds);
             s_inFlight.Add(this);
             return m_operation;
         }
@@ -185,16 +186,30 @@ namespace UnityEngine.Networking
         }
 
         // Called by the frame loop: waits for requests in flight, then applies the finished ones.
-        internal static void CompleteInFlight(float maxSeconds)
+        // Frames wait (in real time) for a request's answer up to this long after it was sent, so a local server's
+        // answer comes within a frame; past that the request goes on as a slow one and frames no longer wait.
+        const double kFrameWaitSeconds = 3;
+
+        DateTime m_waitUntil;
+
+        internal static void CompleteInFlight()
         {
             if (s_inFlight.Count == 0)
                 return;
+            var now = DateTime.UtcNow;
             var tasks = new List<Task>();
+            var until = now;
             foreach (var r in s_inFlight)
-                tasks.Add(r.m_task);
+            {
+                if (r.m_waitUntil > now)
+                {
+                    tasks.Add(r.m_task);
+                    until = r.m_waitUntil > until ? r.m_waitUntil : until;
+                }
+            }
             try
             {
-                Task.WaitAll(tasks.ToArray(), TimeSpan.FromSeconds(maxSeconds));
+                Task.WaitAll(tasks.ToArray(), until - now);
             }
             catch (AggregateException)
             {
