@@ -102,8 +102,9 @@ public class GameHost
     }
 
     /// <summary>
-    /// Presses the interactable button on screen with that object name; with several, the Nth (1-based, in screen
-    /// order) or else the last one, which is drawn above the others. Returns false when there is none.
+    /// Presses the interactable button on screen with that object name; with several, the Nth of those (1-based, in
+    /// screen order) or else the last one, which is drawn above the others. Returns false when there is none. Input is
+    /// not blocked by what is drawn above a button (an alert does not shield the views under it).
     /// </summary>
     public bool Press(string name, int index = 0)
     {
@@ -116,7 +117,15 @@ public class GameHost
             return false;
         }
         var button = index > 0 && index <= buttons.Count ? buttons[index - 1] : buttons[buttons.Count - 1];
-        button.onClick.Invoke();
+        try
+        {
+            button.onClick.Invoke();
+        }
+        catch (Exception e)
+        {
+            // As the engine's event system does: a failing click handler is logged and the app goes on.
+            Debug.LogException(e);
+        }
         return true;
     }
 

@@ -63,7 +63,11 @@ public static class Program
                     Console.WriteLine("unknown command: " + parts[0]);
                     continue;
             }
-            host.Frames(1f);
+            // The app is gone once it has quit: no more frames.
+            if (!EngineRunner.quitRequested)
+            {
+                host.Frames(1f);
+            }
             if (!EngineRunner.quitRequested)
             {
                 Console.Write(host.Screen());

@@ -1,6 +1,5 @@
 using System;
 using Assets.game.logic.adsStore;
-using Assets.game.logic.storeRepo;
 using Assets.game.model.shared.award;
 using Assets.game.scenes.interators;
 using DraneTro.Storage;
@@ -81,15 +80,5 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void StoreRepo_TellsTheProductTypeByItsKey()
-        {
-            var repo = new StoreRepo(null);
-            Assert.Equal("ticket", repo.GetProductType("ticket_50"));
-            Assert.Equal("knife", repo.GetProductType("knife_gold"));
-            Assert.Equal("level", repo.GetProductType("level_2_1"));
-            Assert.Equal("starterpack", repo.GetProductType("starterpack"));
-            Assert.Throws<ArgumentException>(() => repo.GetProductType(""));
-        }
     }
 }

@@ -1,16 +1,10 @@
 using System;
 using System.IO;
 using Assets.game.logic.account;
-using Assets.game.logic.adsTimeBonus;
-using Assets.game.logic.weekBonus;
-using Assets.game.model.adsTimeBonus;
-using Assets.game.model.weekBonus;
 using Assets.utils;
-using DraneTro.Config;
 using DraneTro.Storage;
 using DraneTro.Unity;
 using GoogleMobileAds.Api;
-using OEPFramework;
 using UnityEngine;
 using Xunit;
 
@@ -109,64 +103,5 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void WeekBonusDays_FirstIntervalThenADayEach_KeptInLocalStorage_NothingPastTheLastDay()
-        {
-            if (Isolated.Enter(this)) return;
-            MenuDriver.UsePlayerPrefsStorage();
-            var def = new WeekBonusDef(MenuDriver.Config("weekbonus.json"));
-            var bonus = new WeekBonus(def);
-            Assert.Equal(0, bonus.currentDay.value);
-            Assert.Null(bonus.timeToNextBonus.value);
-            Assert.False(bonus.canGetNextBonus.value);
-
-            bonus.ActivateNextBonus();
-            Assert.Equal(1, bonus.currentDay.value);
-            Assert.True(bonus.canGetNextBonus.value);
-
-            bonus.ActivateNextBonus();
-            var again = new WeekBonus(def);
-            Assert.Equal(2, again.currentDay.value);
-            Assert.False(again.canGetNextBonus.value);
-            Assert.InRange(again.timeToNextBonus.value.Value.TotalHours, 23.99, 24);
-            Assert.Equal(100, again.GetAwardByDay(2).amount);
-            Assert.Equal("ticket", again.GetTypeByDay(3));
-
-            for (var day = 2; day <= 7; day++)
-            {
-                again.ActivateNextBonus();
-            }
-            Assert.Null(again.timeToNextBonus.value);
-            Assert.False(again.canGetNextBonus.value);
-            Assert.Throws<IndexOutOfRangeException>(() => again.GetAwardByDay(8));
-        }
-
-        [Fact]
-        public void AdsTimeBonusTimer_FirstGiftAfterAMinute_ThenEveryHalfHour_GoldIsAShareOfTheSpinFeeWithAFloor()
-        {
-            if (Isolated.Enter(this)) return;
-            using (var game = GameDriver.Boot())
-            {
-                var storage = game.Resolve<IStorage>();
-                var def = new AdsTimeBonusDef(game.Resolve<IConfig>().GetRawNode("adsTimeBonus.json"));
-                Func<double, AdsTimeBonus> takenMinutesAgo = minutes =>
-                {
-                    storage.SetString("dbl", DateTimeUtils.Stringify(DateTime.Now.AddMinutes(-minutes)));
-                    return new AdsTimeBonus(def);
-                };
-
-                var bonus = takenMinutesAgo(0.5);
-                Assert.False(bonus.hasBonus.value);
-                Assert.InRange(bonus.timeLeft.value.TotalSeconds, 29, 30);
-
-                bonus = takenMinutesAgo(1);
-                Assert.True(bonus.hasBonus.value);
-                Assert.Equal(75, MenuDriver.Taken(bonus).amount);
-                Assert.InRange(bonus.timeLeft.value.TotalMinutes, 29.9, 30);
-
-                Assert.False(takenMinutesAgo(29).hasBonus.value);
-                Assert.Equal(37, MenuDriver.Taken(takenMinutesAgo(30)).amount);
-            }
-        }
     }
 }

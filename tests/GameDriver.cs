@@ -27,6 +27,7 @@ namespace Game.Tests
         public static GameDriver Boot(string saveDir = null, bool toMainMenu = true)
         {
             var driver = new GameDriver(saveDir);
+            ServerTests.KeepOffTheSettingsAddress();
             driver.host.Boot(driver.saveDir);
             driver.Wait(3f);
             if (toMainMenu)

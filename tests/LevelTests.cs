@@ -4,6 +4,7 @@ using System.Reflection;
 using Assets.game.logic.account;
 using Assets.game.logic.quests;
 using DraneTro.Unity;
+using GoogleMobileAds.Api;
 using RootMotion.FinalIK;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -105,6 +106,7 @@ namespace Game.Tests
                 Assert.Equal(stopped, level.game.time);
                 Assert.Contains("chestTitle: Wooden chest", game.screen);
                 game.Press("unlockButton");
+                Assert.Equal(1, LevelScene.rewardedAds);
                 Assert.False(level.chest.m_root.activeSelf);
                 Assert.DoesNotContain("chestTitle", game.screen);
                 Assert.Contains("== chest", game.screen);
@@ -168,6 +170,7 @@ namespace Game.Tests
                 Assert.Equal(stopped, level.game.time);
 
                 game.Press("reliveButton");
+                Assert.Equal(1, LevelScene.rewardedAds);
                 Assert.DoesNotContain("== gameLose", game.screen);
                 Assert.False(level.death.characterIsDeath);
                 Assert.Equal(level.checkpoint.GetSpawnPosition(), level.death.transform.position);
@@ -231,6 +234,7 @@ namespace Game.Tests
                 LevelScene.SetRateUsCounter(5);
                 gold = account.gold.value;
                 game.Press("doubleTakeButton");
+                Assert.Equal(2, LevelScene.rewardedAds);
                 Assert.Equal(gold + 2, account.gold.value);
                 Assert.Contains("== rateUs", game.screen);
             }
@@ -257,6 +261,7 @@ namespace Game.Tests
     sealed class LevelScene
     {
         public static LevelScene current;
+        public static int rewardedAds;
 
         public GameControl game;
         public CharacterDeath death;
@@ -269,7 +274,8 @@ namespace Game.Tests
         public Door door;
 
         /// <summary>
-        /// Boots the game to the main menu and takes the week bonus if it is up, so it does not open again.
+        /// Boots the game to the main menu and takes the week bonus if it is up, so it does not open again; rewarded
+        /// ads watched from then on are counted.
         /// </summary>
         public static GameDriver Boot(string saveDir = null)
         {
@@ -280,6 +286,7 @@ namespace Game.Tests
                     current = new LevelScene();
                 }
             };
+            RewardBasedVideoAd.Instance.OnAdRewarded += (sender, reward) => rewardedAds++;
             var game = GameDriver.Boot(saveDir);
             if (game.Shows("== weekbonus"))
             {
@@ -326,7 +333,6 @@ namespace Game.Tests
         internal LevelScene()
         {
             var camera = New<Camera>("Main Camera", null);
-            camera.tag = "MainCamera";
             game = New<GameControl>("GameControl", null);
             game.m_checkpoints = game.gameObject.AddComponent<CheckpointSystem>();
             game.m_chestSystem = game.gameObject.AddComponent<ChestSystem>();
@@ -373,15 +379,9 @@ namespace Game.Tests
 
             query = New<Query>("Query", null);
             query.gameControl = game;
-            query.body = query.GetComponent<Rigidbody>();
             query.id = 2;
 
-            coins = Enumerable.Range(1, 3).Select(i =>
-            {
-                var coin = New<Coin>("Coin" + i, null);
-                coin.body = coin.GetComponent<Rigidbody>();
-                return coin;
-            }).ToArray();
+            coins = Enumerable.Range(1, 3).Select(i => New<Coin>("Coin" + i, null)).ToArray();
 
             door = New<Door>("Door", null);
             door.m_gameControl = game;

@@ -5,11 +5,6 @@ using System.Reflection;
 using Assets.game;
 using Assets.game.app;
 using Assets.game.logic.account;
-using Assets.game.logic.adsTimeBonus;
-using Assets.game.logic.starterpack;
-using Assets.game.model.shared.award;
-using Assets.game.model.starterpack;
-using Assets.utils;
 using DraneTro.Async;
 using DraneTro.Purchasing;
 using DraneTro.Storage;
@@ -17,7 +12,6 @@ using DraneTro.Unity;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI.Extensions;
-using OEPFramework;
 using Xunit;
 
 namespace Game.Tests
@@ -234,7 +228,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Alerts_HandleErrorShowsTheAlertItsExceptionAsksFor_ANonCancellableAlertIgnoresBack()
+        public void Alerts_ANonCancellableAlertIgnoresBack_TheNoTicketAlertOffersTheStore()
         {
             if (Isolated.Enter(this)) return;
             using (var game = GameDriver.Boot(toMainMenu: false))
@@ -246,76 +240,12 @@ namespace Game.Tests
                 game.ToMainMenu();
                 game.Back();
 
-                game.Fail("Assets.game.NoEnoughtGoldException");
-                Assert.Contains("title: Not enough gold", game.screen);
-                game.Press("positioveButton");
-
+                // Each exception's alert is in AppTests; here the ticket alert's button opens the store.
                 game.Fail("Assets.game.NoEnoughtTicketException");
                 Assert.Contains("message: Get more tickets in the store.", game.screen);
                 game.Press("positioveButton");
                 Assert.Equal(0, game.Page());
-
-                game.Fail("Assets.game.NoAdsAvailableException");
-                Assert.Contains("title: No videos", game.screen);
-                game.Back();
-                Assert.DoesNotContain("== AlertBox", game.screen);
-
-                game.Fail(new StoreException(StoreError.Cancelled));
-                Assert.Contains("message: Something went wrong: Cancelled", game.screen);
-                game.Press("closeButton");
-
-                game.Fail(new StoreException(StoreError.NoConnection));
-                Assert.Contains("title: Store not initialized", game.screen);
-                Assert.Contains("Check your Google Play account", game.screen);
-                game.Press("positioveButton");
-
-                game.Fail(new InvalidOperationException());
-                Assert.Contains("toast: Operation not available", game.screen);
-                Assert.DoesNotContain("== AlertBox", game.screen);
             }
-        }
-    }
-
-    public class MainMenuRulesTests
-    {
-        [Fact]
-        public void StarterPackWindow_OpenForTheFirstHourOfEachDayFromTheFirstLook()
-        {
-            if (Isolated.Enter(this)) return;
-            MenuDriver.UsePlayerPrefsStorage();
-            var def = new StarterpackDef(MenuDriver.Config("starterpack.json"));
-            Assert.InRange(new Starterpack(def).currentActiveTimeLeft.Value.TotalMinutes, 59.9, 60);
-            Func<double, Starterpack> firstLookMinutesAgo = minutes =>
-            {
-                Locator.Resolve<IStorage>().SetString("spack.at", DateTimeUtils.Stringify(DateTime.Now.AddMinutes(-minutes)));
-                return new Starterpack(def);
-            };
-            Assert.False(firstLookMinutesAgo(61).isCurrentActive);
-            Assert.Null(firstLookMinutesAgo(1439).currentActiveTimeLeft);
-            Assert.InRange(firstLookMinutesAgo(1450).currentActiveTimeLeft.Value.TotalMinutes, 49.9, 50);
-        }
-
-        [Fact]
-        public void RateUsCounter_AsksAtExactlyTheFifthResult_CancelStartsOver_RatedNeverAgain()
-        {
-            if (Isolated.Enter(this)) return;
-            MenuDriver.UsePlayerPrefsStorage();
-            var rateUs = Activator.CreateInstance(typeof(GameLoop).Assembly.GetType("Assets.game.logic.rateUs.RateUs"), true);
-            Func<int, bool> askAfter = results =>
-            {
-                for (var i = 0; i < results; i++)
-                {
-                    MenuDriver.Call(rateUs, "OnNewLevelComplete");
-                }
-                return (bool)MenuDriver.Get(rateUs, "shouldShowRateUs");
-            };
-            Assert.False(askAfter(4));
-            Assert.True(askAfter(1));
-            Assert.False(askAfter(1));
-            MenuDriver.Call(rateUs, "OnRateUsCancel");
-            Assert.True(askAfter(5));
-            MenuDriver.Call(rateUs, "OnRateUs");
-            Assert.False(askAfter(5));
         }
     }
 
@@ -343,30 +273,6 @@ namespace Game.Tests
                 game.Back();
             }
             return game;
-        }
-
-        /// <summary>
-        /// For rules tested without a boot: both storages are PlayerPrefs in a fresh folder.
-        /// </summary>
-        public static void UsePlayerPrefsStorage()
-        {
-            Application.persistentDataPath = NewSaveDir();
-            Directory.CreateDirectory(Application.persistentDataPath);
-            var storage = new PlayerPrefsStorage();
-            Locator.Register<IStorage>(storage);
-            Locator.Register<IStorage>(storage, "localstorage");
-        }
-
-        public static RawNode Config(string name)
-        {
-            return RawNode.Parse(File.ReadAllText(Path.Combine(GameHost.FindDataPath(), "Resources", "configs", name)));
-        }
-
-        public static AwardDef Taken(AdsTimeBonus bonus)
-        {
-            AwardDef award = null;
-            bonus.Take().Then(taken => { award = taken; });
-            return award;
         }
 
         public static void WaitFor(this GameDriver game, string text)

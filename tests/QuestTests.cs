@@ -74,6 +74,8 @@ namespace Game.Tests
                 game.WaitFor("== questCompleted");
                 game.WaitFor("== questGrab");
                 game.Press("grabButton");
+                // One completion only: a second would show its own notice and award behind the first.
+                Assert.DoesNotContain("== questGrab", game.screen);
                 game.WaitFor("questText: Earn 300 gold");
                 game.Wait(3f);
                 Assert.DoesNotContain("== questGrab", game.screen);

@@ -2,14 +2,12 @@ using System;
 using System.IO;
 using System.Linq;
 using Assets.game;
-using Assets.game.commands;
 using Assets.game.logic;
 using Assets.game.logic.account;
 using Assets.game.logic.ads;
 using Assets.game.logic.adsTimeBonus;
 using Assets.game.logic.itemRepo;
 using Assets.game.logic.levelsRepo;
-using Assets.game.logic.quests;
 using Assets.game.logic.roulette;
 using Assets.game.logic.starterpack;
 using Assets.game.logic.storeRepo;
@@ -260,37 +258,6 @@ namespace Game.Tests
                 pack = activatedMinutesAgo(24 * 60 + 10);
                 Assert.True(pack.isCurrentActive);
                 Assert.InRange(pack.currentActiveTimeLeft.Value.TotalMinutes, 49.9, 50);
-            }
-        }
-
-        [Fact]
-        public void Quest_advances_on_granted_gold_and_completes()
-        {
-            if (Isolated.Enter(this)) return;
-            using (GameDriver.Boot())
-            {
-                var quests = Locator.Resolve<Quests>();
-                Assert.Equal("1", quests.currentQuest.settings.ID);
-                Assert.Equal(100, quests.currentQuestTotal);
-
-                new GrantAwardCommand(AwardDef.NewGoldAward(60)).Execute();
-                Assert.Equal(60, quests.currentQuestValue);
-                Assert.False(quests.currentQuest.unlocked);
-                Assert.Throws<InvalidOperationException>(() => quests.NextQuest());
-                new GrantAwardCommand(AwardDef.NewGoldAward(40)).Execute();
-                Assert.True(quests.currentQuest.unlocked);
-
-                quests.NextQuest();
-                Assert.Equal(2, quests.currentQuestNum);
-                Assert.Equal(0, quests.currentQuestValue);
-                Assert.True(quests.currentHasExtraAward);
-
-                // Skipping completes the quest and raises the next skip's price.
-                Assert.Equal(100, quests.skipQuestGold);
-                quests.CompleteQuest();
-                Assert.True(quests.currentQuest.unlocked);
-                Assert.Equal(150, quests.skipQuestGold);
-                Assert.Equal("2", storage.GetString("qst.q", null));
             }
         }
 

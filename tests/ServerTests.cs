@@ -40,6 +40,7 @@ namespace Game.Tests
 
         internal static AppSettings PointAt(int port)
         {
+            s_pointed = true;
             var settings = Settings();
             foreach (var field in new[] { "m_serverApiUrl", "m_serverVersionUrl" })
             {
@@ -47,6 +48,20 @@ namespace Game.Tests
                     .SetValue(settings, "http://127.0.0.1:" + port + (field == "m_serverApiUrl" ? "/api" : "/version"));
             }
             return settings;
+        }
+
+        static bool s_pointed;
+
+        /// <summary>
+        /// Unless the test pointed the settings at a server of its own, points them at a closed port: no test reaches
+        /// the address the settings name, where the start's server may be running.
+        /// </summary>
+        internal static void KeepOffTheSettingsAddress()
+        {
+            if (!s_pointed)
+            {
+                PointAt(FreePort());
+            }
         }
 
         static AppSettings Settings()
@@ -192,7 +207,8 @@ namespace Game.Tests
             {
                 var key = Settings().serverCryptKey;
                 Application.persistentDataPath = NewDir();
-                var storage = new JsonFileStorage(Path.Combine(Application.persistentDataPath, "save.dat"), new XorCrypt("k"));
+                var file = Path.Combine(Application.persistentDataPath, "save.dat");
+                var storage = new JsonFileStorage(file, new XorCrypt("k"));
                 Locator.Register<IStorage>(storage);
                 var server = new OfflineServer(stand.apiUrl, key, 5);
                 Await(server.AuthGooglePlay(Token));
@@ -220,10 +236,10 @@ namespace Game.Tests
                 EngineRunner.Frame();
                 Assert.Equal("other", (string)stand.StoredData(Player)["hash"]);
 
-                // Download replaces the local copy.
+                // Download replaces the local copy, on disk too.
                 Await(server.DownloadUserData());
                 Assert.Equal(99, storage.GetInt("gold", 0));
-                Assert.Equal(7, storage.GetInt("k", 0));
+                Assert.Equal(7, new JsonFileStorage(file, new XorCrypt("k")).GetInt("k", 0));
                 Assert.False(server.isUserDataChangedOnServer);
 
                 // Upload keeps it, and autosave goes on after it.

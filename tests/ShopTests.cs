@@ -106,10 +106,12 @@ namespace Game.Tests
             {
                 game.Press("collectionButton");
                 game.Tap("knife_dagger");
+                Assert.Equal(1, ShopDriver.rewardedAds);
                 Assert.False(game.Account().HasKnife("knife_dagger"));
                 Assert.Equal("Watch 1", game.Tile("knife_dagger").m_adsPrice.text);
 
                 game.Tap("knife_dagger");
+                Assert.Equal(2, ShopDriver.rewardedAds);
                 Assert.True(game.Account().HasKnife("knife_dagger"));
                 Assert.Contains("Great purchase!", game.screen);
             }
@@ -246,8 +248,14 @@ namespace Game.Tests
     /// </summary>
     static class ShopDriver
     {
+        public static int rewardedAds;
+
+        /// <summary>
+        /// Boots to the main menu past the first start's week bonus; rewarded ads watched from then on are counted.
+        /// </summary>
         public static GameDriver BootToMenu()
         {
+            GoogleMobileAds.Api.RewardBasedVideoAd.Instance.OnAdRewarded += (sender, reward) => rewardedAds++;
             var game = GameDriver.Boot();
             game.Back(); // the first start's week bonus
             return game;

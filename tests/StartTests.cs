@@ -35,6 +35,7 @@ namespace Game.Tests
             if (Isolated.Enter(this)) return;
             var host = new GameHost();
             var saveDir = Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
+            ServerTests.KeepOffTheSettingsAddress();
             host.Boot(saveDir);
             var bar = new List<float>();
             System.Func<bool, bool> record = done =>

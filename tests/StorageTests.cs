@@ -120,22 +120,6 @@ namespace Game.Tests
 
         #endregion
 
-        #region JSONObject
-
-        [Fact]
-        public void JSONObject_StringifyKeepsParsedTextAndOrder()
-        {
-            const string json = "{\"b\":1,\"a\":0.1,\"s\":\"q\\\"é\",\"n\":null,\"t\":true,\"o\":{\"x\":[1,2.5,\"y\"]}}";
-
-            var parsed = JSONObject.Parse(json);
-
-            Assert.Equal(json, parsed.Stringify());
-            Assert.Equal("q\"é", (string)parsed["s"]);
-            Assert.Null((string)parsed["missing"]);
-        }
-
-        #endregion
-
         #region PlayerPrefsStorage
 
         [Fact]

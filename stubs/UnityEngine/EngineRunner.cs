@@ -23,18 +23,18 @@ namespace UnityEngine
                 Frame();
         }
 
-        // Counts unscaled time, so a paused game (timeScale 0) still moves on.
+        // Counts unscaled time, so a paused game (timeScale 0) still moves on. Stops once the app has quit.
         public static void RunSeconds(float seconds)
         {
             float end = Time.unscaledTime + seconds;
-            while (Time.unscaledTime < end - 1e-5f)
+            while (Time.unscaledTime < end - 1e-5f && !quitRequested)
                 Frame();
         }
 
         public static bool RunUntil(Func<bool> done, float maxSeconds = 60f)
         {
             float end = Time.unscaledTime + maxSeconds;
-            while (!done() && Time.unscaledTime < end)
+            while (!done() && Time.unscaledTime < end && !quitRequested)
                 Frame();
             return done();
         }

@@ -46,13 +46,15 @@ namespace DraneTro.Storage.Json
         }
 
         /// <summary>
-        /// Replaces the whole store with a copy of data (in memory; Save persists it).
+        /// Replaces the whole store with a copy of data and writes it to the file, so a quit before
+        /// the next Save keeps it (dataSaved is not raised: the data came from elsewhere).
         /// </summary>
         public void SetData(JSONObject data)
         {
             if (data == null || data.type != JSONObject.Type.Object)
                 throw new ArgumentException("Storage data must be a JSON object.", "data");
             m_data = data.Copy();
+            Write();
         }
 
         #endregion
@@ -102,11 +104,7 @@ namespace DraneTro.Storage.Json
 
         public void Save()
         {
-            var directory = Path.GetDirectoryName(m_path);
-            if (!string.IsNullOrEmpty(directory))
-                Directory.CreateDirectory(directory);
-
-            File.WriteAllBytes(m_path, m_crypt.Encrypt(m_data.Stringify()));
+            Write();
 
             if (dataSaved != null)
                 dataSaved();
@@ -120,6 +118,15 @@ namespace DraneTro.Storage.Json
         #endregion
 
         #region Methods
+
+        private void Write()
+        {
+            var directory = Path.GetDirectoryName(m_path);
+            if (!string.IsNullOrEmpty(directory))
+                Directory.CreateDirectory(directory);
+
+            File.WriteAllBytes(m_path, m_crypt.Encrypt(m_data.Stringify()));
+        }
 
         /// <summary>
         /// A file that cannot be read as a JSON object is logged and left alone until the next Save

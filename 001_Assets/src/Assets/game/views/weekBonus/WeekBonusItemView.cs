@@ -41,8 +41,9 @@ namespace Assets.game.views.weekBonus
 			base.Render();
 			m_dayText.text = model.day.value;
 			var state = model.state.value;
-			// Earlier days (already claimed) show the unlocked mark. Each marker object is optional.
-			if (m_unlocked) m_unlocked.SetActive(state == WeekBonusItemState.Earlier);
+			// Relies on enum order: every state ordered at or before Earlier shows the unlocked
+			// mark. Each marker object is optional.
+			if (m_unlocked) m_unlocked.SetActive(state <= WeekBonusItemState.Earlier);
 			if (m_tomorrow) m_tomorrow.SetActive(state == WeekBonusItemState.Tomorrow);
 			if (m_today) m_today.SetActive(state == WeekBonusItemState.Today);
 		}
