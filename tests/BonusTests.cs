@@ -67,7 +67,7 @@ namespace Game.Tests
         {
             if (Isolated.Enter(this)) return;
             var dir = MenuDriver.NewSaveDir();
-            var game = MenuDriver.BootToHome(dir);
+            var game = GameDriver.BootToMenu(dir);
             Assert.Matches(@"timeLeftText: \d+s", game.screen);
             // The first video is loaded already; no other comes.
             MobileAds.standInNoFill = true;
@@ -92,7 +92,7 @@ namespace Game.Tests
 
         void AdsTimeBonusTimerEnded(string dir)
         {
-            using (var game = MenuDriver.BootToHome(dir))
+            using (var game = GameDriver.BootToMenu(dir))
             {
                 Assert.Contains("gift: Free gold!", game.screen);
                 game.Press("bonusButton");

@@ -27,6 +27,7 @@ namespace Game.Tests
         public static GameDriver Boot(string saveDir = null, bool toMainMenu = true)
         {
             var driver = new GameDriver(saveDir);
+            GoogleMobileAds.Api.RewardBasedVideoAd.Instance.OnAdRewarded += (sender, reward) => driver.rewardedAds++;
             ServerTests.KeepOffTheSettingsAddress();
             driver.host.Boot(driver.saveDir);
             driver.Wait(3f);
@@ -36,6 +37,24 @@ namespace Game.Tests
             }
             return driver;
         }
+
+        /// <summary>
+        /// Boots to the main menu and closes the week bonus that the first start of a day offers over it.
+        /// </summary>
+        public static GameDriver BootToMenu(string saveDir = null)
+        {
+            var driver = Boot(saveDir);
+            if (driver.Shows("== weekbonus"))
+            {
+                driver.Back();
+            }
+            return driver;
+        }
+
+        /// <summary>
+        /// The rewarded ads watched since the boot.
+        /// </summary>
+        public int rewardedAds { get; private set; }
 
         public void ToMainMenu()
         {
@@ -48,7 +67,8 @@ namespace Game.Tests
             {
                 Wait(1f);
             }
-            Assert.True(EngineRunner.RunUntil(() => Shows("== MainScrollView"), 30f), "no main menu:\n" + screen);
+            // The week bonus may already cover the menu.
+            Assert.True(EngineRunner.RunUntil(() => Shows("== MainScrollView") || Shows("== weekbonus"), 30f), "no main menu:\n" + screen);
             Wait(1f);
         }
 

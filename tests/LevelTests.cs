@@ -106,7 +106,7 @@ namespace Game.Tests
                 Assert.Equal(stopped, level.game.time);
                 Assert.Contains("chestTitle: Wooden chest", game.screen);
                 game.Press("unlockButton");
-                Assert.Equal(1, LevelScene.rewardedAds);
+                Assert.Equal(1, game.rewardedAds);
                 Assert.False(level.chest.m_root.activeSelf);
                 Assert.DoesNotContain("chestTitle", game.screen);
                 Assert.Contains("== chest", game.screen);
@@ -170,7 +170,7 @@ namespace Game.Tests
                 Assert.Equal(stopped, level.game.time);
 
                 game.Press("reliveButton");
-                Assert.Equal(1, LevelScene.rewardedAds);
+                Assert.Equal(1, game.rewardedAds);
                 Assert.DoesNotContain("== gameLose", game.screen);
                 Assert.False(level.death.characterIsDeath);
                 Assert.Equal(level.checkpoint.GetSpawnPosition(), level.death.transform.position);
@@ -234,7 +234,7 @@ namespace Game.Tests
                 LevelScene.SetRateUsCounter(5);
                 gold = account.gold.value;
                 game.Press("doubleTakeButton");
-                Assert.Equal(2, LevelScene.rewardedAds);
+                Assert.Equal(2, game.rewardedAds);
                 Assert.Equal(gold + 2, account.gold.value);
                 Assert.Contains("== rateUs", game.screen);
             }
@@ -261,7 +261,6 @@ namespace Game.Tests
     sealed class LevelScene
     {
         public static LevelScene current;
-        public static int rewardedAds;
 
         public GameControl game;
         public CharacterDeath death;
@@ -274,8 +273,7 @@ namespace Game.Tests
         public Door door;
 
         /// <summary>
-        /// Boots the game to the main menu and takes the week bonus if it is up, so it does not open again; rewarded
-        /// ads watched from then on are counted.
+        /// Boots the game to the main menu and takes the week bonus if it is up, so it does not open again.
         /// </summary>
         public static GameDriver Boot(string saveDir = null)
         {
@@ -286,7 +284,6 @@ namespace Game.Tests
                     current = new LevelScene();
                 }
             };
-            RewardBasedVideoAd.Instance.OnAdRewarded += (sender, reward) => rewardedAds++;
             var game = GameDriver.Boot(saveDir);
             if (game.Shows("== weekbonus"))
             {

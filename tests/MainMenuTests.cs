@@ -25,7 +25,7 @@ namespace Game.Tests
         public void Hub_FooterAndSwipesTurnPages_HeaderPlusOpensTheStore_BackAsksToLeave()
         {
             if (Isolated.Enter(this)) return;
-            using (var game = MenuDriver.BootToHome())
+            using (var game = GameDriver.BootToMenu())
             {
                 Assert.Contains("goldAmount: 200", game.screen);
                 Assert.Contains("ticketAmount: 5", game.screen);
@@ -62,7 +62,7 @@ namespace Game.Tests
         public void Home_ShowsQuestBonusCountdownStarterPack_PlayOpensTheLevelMap()
         {
             if (Isolated.Enter(this)) return;
-            using (var game = MenuDriver.BootToHome())
+            using (var game = GameDriver.BootToMenu())
             {
                 Assert.Contains("questTitle: Quest 1/4", game.screen);
                 Assert.Contains("questText: Earn 100 gold", game.screen);
@@ -80,7 +80,7 @@ namespace Game.Tests
         public void PvpLock_ShowsItsRequirement()
         {
             if (Isolated.Enter(this)) return;
-            using (var game = MenuDriver.BootToHome())
+            using (var game = GameDriver.BootToMenu())
             {
                 game.Press("pvpButton");
                 Assert.Contains("requirementText: Collect all sets to unlock PvP: 0/4", game.screen);
@@ -93,7 +93,7 @@ namespace Game.Tests
         public void StarterPack_UnpaidPurchaseEndsInTheError_PaidLandsItsAwardsAndTheOfferGoes()
         {
             if (Isolated.Enter(this)) return;
-            using (var game = MenuDriver.BootToHome())
+            using (var game = GameDriver.BootToMenu())
             {
                 game.Press("starterpackButton");
                 Assert.Contains("priceText: 1.99 USD", game.screen);
@@ -121,7 +121,7 @@ namespace Game.Tests
         {
             if (Isolated.Enter(this)) return;
             var dir = MenuDriver.NewSaveDir();
-            var game = MenuDriver.BootToHome(dir);
+            var game = GameDriver.BootToMenu(dir);
             game.Press("settingsButton");
             game.Press("soundButton");
             game.Press("effectsButton");
@@ -157,7 +157,7 @@ namespace Game.Tests
 
         void SettingsAfterRestart(string dir)
         {
-            using (var game = MenuDriver.BootToHome(dir))
+            using (var game = GameDriver.BootToMenu(dir))
             {
                 game.Press("settingsButton");
                 Assert.Contains("soundText: Off", game.screen);
@@ -170,7 +170,7 @@ namespace Game.Tests
         public void Settings_ResetAccountClearsBothStoragesAndQuits()
         {
             if (Isolated.Enter(this)) return;
-            using (var game = MenuDriver.BootToHome())
+            using (var game = GameDriver.BootToMenu())
             {
                 var storage = game.Resolve<IStorage>();
                 var local = game.Resolve<IStorage>("localstorage");
@@ -189,7 +189,7 @@ namespace Game.Tests
         public void RateUs_AfterTheFifthResult_FewerStarsOnlyReport_CancelCountsAgain_FiveStarsOpenTheStoreForGood()
         {
             if (Isolated.Enter(this)) return;
-            using (var game = MenuDriver.BootToHome())
+            using (var game = GameDriver.BootToMenu())
             {
                 var rateUs = MenuDriver.Service("Assets.game.logic.rateUs.RateUs");
                 Func<bool> shouldShow = () => (bool)MenuDriver.Get(rateUs, "shouldShowRateUs");
@@ -258,21 +258,6 @@ namespace Game.Tests
         public static string NewSaveDir()
         {
             return Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-        }
-
-        /// <summary>
-        /// Boots (a first start, or a later one on dir) and closes the week bonus if it is offered.
-        /// </summary>
-        public static GameDriver BootToHome(string dir = null)
-        {
-            var game = GameDriver.Boot(dir, toMainMenu: dir == null || !File.Exists(Path.Combine(dir, "PlayerPrefs.json")));
-            Assert.True(EngineRunner.RunUntil(() => game.Shows("== MainScrollView") || game.Shows("== weekbonus"), 30f), game.screen);
-            game.Wait(1f);
-            if (game.Shows("== weekbonus"))
-            {
-                game.Back();
-            }
-            return game;
         }
 
         public static void WaitFor(this GameDriver game, string text)

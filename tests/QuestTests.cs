@@ -65,7 +65,7 @@ namespace Game.Tests
         public void Quests_ReachedAwayFromTheMenu_CompleteOnceWhenThePlayerComesBack()
         {
             if (Isolated.Enter(this)) return;
-            using (var game = MenuDriver.BootToHome())
+            using (var game = GameDriver.BootToMenu())
             {
                 game.Press("playButton");
                 // What a level's result grants.

@@ -23,7 +23,7 @@ namespace Game.Tests
         public void GoldSpin_TakesTheFee_GivesTheKnightFirst_ThenAnAdTopsUpTheMissingGold()
         {
             if (Isolated.Enter(this)) return;
-            using (var game = ShopDriver.BootToMenu())
+            using (var game = GameDriver.BootToMenu())
             {
                 var errors = ShopDriver.Errors();
                 // With both common characters owned, the wheel's filler must skip the common character entries.
@@ -57,7 +57,7 @@ namespace Game.Tests
         public void TicketSpin_TakesTheTicketFee_TooFewTicketsOffersTheStore()
         {
             if (Isolated.Enter(this)) return;
-            using (var game = ShopDriver.BootToMenu())
+            using (var game = GameDriver.BootToMenu())
             {
                 game.Press("rouletteButton");
                 game.Press("playTicketButton");
@@ -86,7 +86,7 @@ namespace Game.Tests
         public void Wheel_ShowsItsCellsAgainWhenTheRouletteComesBack()
         {
             if (Isolated.Enter(this)) return;
-            using (var game = ShopDriver.BootToMenu())
+            using (var game = GameDriver.BootToMenu())
             {
                 game.Press("rouletteButton");
                 Assert.Equal(6, Cells(game));

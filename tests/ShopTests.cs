@@ -22,7 +22,7 @@ namespace Game.Tests
         public void Store_ListsTicketPacks_UnpaidEndsInTheErrorAlert_PaidLandsTicketsAndTurnsAdsOff()
         {
             if (Isolated.Enter(this)) return;
-            using (var game = ShopDriver.BootToMenu())
+            using (var game = GameDriver.BootToMenu())
             {
                 game.Press("shopButton");
                 Assert.Contains("amount: x50", game.screen);
@@ -52,7 +52,7 @@ namespace Game.Tests
         public void BuyItem_WithGoldOrTicketsConfirmsThenTheBalanceFalls_TooLittleGivesTheNotEnoughAlert()
         {
             if (Isolated.Enter(this)) return;
-            using (var game = ShopDriver.BootToMenu())
+            using (var game = GameDriver.BootToMenu())
             {
                 game.Press("collectionButton");
                 game.Press("boxesButton");
@@ -82,7 +82,7 @@ namespace Game.Tests
         public void BuyChapter_WithTicketsOnTheLevelsMap()
         {
             if (Isolated.Enter(this)) return;
-            using (var game = ShopDriver.BootToMenu())
+            using (var game = GameDriver.BootToMenu())
             {
                 game.Account().AddAward(AwardDef.NewTicketAward(20));
                 game.Press("homeButton");
@@ -102,16 +102,16 @@ namespace Game.Tests
         public void BuyItem_WithAdsCountsEachWatchedAd_TheItemComesWhenTheCountIsReached()
         {
             if (Isolated.Enter(this)) return;
-            using (var game = ShopDriver.BootToMenu())
+            using (var game = GameDriver.BootToMenu())
             {
                 game.Press("collectionButton");
                 game.Tap("knife_dagger");
-                Assert.Equal(1, ShopDriver.rewardedAds);
+                Assert.Equal(1, game.rewardedAds);
                 Assert.False(game.Account().HasKnife("knife_dagger"));
                 Assert.Equal("Watch 1", game.Tile("knife_dagger").m_adsPrice.text);
 
                 game.Tap("knife_dagger");
-                Assert.Equal(2, ShopDriver.rewardedAds);
+                Assert.Equal(2, game.rewardedAds);
                 Assert.True(game.Account().HasKnife("knife_dagger"));
                 Assert.Contains("Great purchase!", game.screen);
             }
@@ -121,7 +121,7 @@ namespace Game.Tests
         public void BuyItem_WithMoneyGoesThroughBilling()
         {
             if (Isolated.Enter(this)) return;
-            using (var game = ShopDriver.BootToMenu())
+            using (var game = GameDriver.BootToMenu())
             {
                 game.Press("collectionButton");
                 game.Press("charactersButton");
@@ -143,7 +143,7 @@ namespace Game.Tests
         public void StoreGrab_ShowsTheItemIcon_SelectEquipsIt_TakeCloses()
         {
             if (Isolated.Enter(this)) return;
-            using (var game = ShopDriver.BootToMenu())
+            using (var game = GameDriver.BootToMenu())
             {
                 game.Press("collectionButton");
                 game.Press("boxesButton");
@@ -168,7 +168,7 @@ namespace Game.Tests
         public void Collection_OwnedNewestFirstThenUnowned_TapEquipsAndThePreviewFollows()
         {
             if (Isolated.Enter(this)) return;
-            using (var game = ShopDriver.BootToMenu())
+            using (var game = GameDriver.BootToMenu())
             {
                 var preview = Object.FindObjectOfType<CharacterControl>();
                 preview.m_knives = new[] { "knife_default", "knife_pirate" }
@@ -192,7 +192,7 @@ namespace Game.Tests
         public void Sets_ClaimableSetComesFirst_ItsBonusIsClaimedOnceAfterTheGrabScreen()
         {
             if (Isolated.Enter(this)) return;
-            using (var game = ShopDriver.BootToMenu())
+            using (var game = GameDriver.BootToMenu())
             {
                 foreach (var award in new[] { AwardDef.NewKnifeAward("knife_pirate"), AwardDef.NewCharacterAward("character_pirate"), AwardDef.NewBoxAward("box_pirate") })
                 {
@@ -222,7 +222,7 @@ namespace Game.Tests
         public void Restore_DisablesAdsAndGrantsEachProduct_KnifeCharacterBoxLevelStarterpack()
         {
             if (Isolated.Enter(this)) return;
-            using (var game = ShopDriver.BootToMenu())
+            using (var game = GameDriver.BootToMenu())
             {
                 foreach (var id in new[] { "game.knife.gold", "game.character.robot", "game.box.gold", "game.level.2_1", "game.starterpack" })
                 {
@@ -248,19 +248,6 @@ namespace Game.Tests
     /// </summary>
     static class ShopDriver
     {
-        public static int rewardedAds;
-
-        /// <summary>
-        /// Boots to the main menu past the first start's week bonus; rewarded ads watched from then on are counted.
-        /// </summary>
-        public static GameDriver BootToMenu()
-        {
-            GoogleMobileAds.Api.RewardBasedVideoAd.Instance.OnAdRewarded += (sender, reward) => rewardedAds++;
-            var game = GameDriver.Boot();
-            game.Back(); // the first start's week bonus
-            return game;
-        }
-
         /// <summary>
         /// The exceptions logged from now on (the frame loop logs those thrown in Update and the like).
         /// </summary>
