@@ -60,7 +60,7 @@ namespace Game.Tests
         {
             if (!s_pointed)
             {
-                PointAt(FreePort());
+                PointAt(ClosedPort);
             }
         }
 
@@ -75,14 +75,8 @@ namespace Game.Tests
             return Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         }
 
-        static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
-        }
+        // Nothing listens there, and the test servers are given ports in the ephemeral range, never this one.
+        const int ClosedPort = 1;
 
         internal static void Await(Future future)
         {
@@ -189,7 +183,7 @@ namespace Game.Tests
         public void SignInLetsTheGameGoOnWhenTheServerIsDown()
         {
             if (Isolated.Enter(this)) return;
-            PointAt(FreePort());
+            PointAt(ClosedPort);
             using (var game = GameDriver.Boot(toMainMenu: false))
             {
                 game.Press("authButton");
@@ -313,7 +307,7 @@ namespace Game.Tests
             {
                 if (served == null)
                 {
-                    PointAt(FreePort());
+                    PointAt(ClosedPort);
                 }
                 using (var game = GameDriver.Boot(Application.persistentDataPath, toMainMenu: false))
                 {
