@@ -24,25 +24,11 @@ public class GameHost
 
     public Transform canvas { get; private set; }
 
-    public static string FindDataPath()
-    {
-        for (var dir = new DirectoryInfo(System.AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-        {
-            var candidate = Path.Combine(dir.FullName, "001_Assets", "src", "Assets");
-            if (Directory.Exists(Path.Combine(candidate, "Resources")))
-            {
-                return candidate;
-            }
-        }
-        throw new DirectoryNotFoundException("001_Assets/src/Assets/Resources not found above " + System.AppContext.BaseDirectory);
-    }
-
     /// <summary>
     /// Creates what the boot scene holds and lets the game start; the GameLoop's Awake builds the app.
     /// </summary>
     public void Boot(string savePath)
     {
-        Application.dataPath = FindDataPath();
         Application.persistentDataPath = Path.GetFullPath(savePath);
         Directory.CreateDirectory(Application.persistentDataPath);
         SceneManager.sceneLoaded += (scene, mode) =>

@@ -66,7 +66,6 @@ namespace Game.Tests
 
         static AppSettings Settings()
         {
-            Application.dataPath = GameHost.FindDataPath();
             return Resources.Load<AppSettings>("system/AppSettings");
         }
 

@@ -184,10 +184,6 @@ namespace GameServer
                     if (token == null || !token.StartsWith(GOOGLE_TOKEN_PREFIX, StringComparison.Ordinal))
                         throw new InvalidOperationException("invalid Google Play token");
                     return SignIn("gp:" + token.Substring(GOOGLE_TOKEN_PREFIX.Length));
-                case "authGameCenter":
-                    if (string.IsNullOrEmpty(token))
-                        throw new InvalidOperationException("invalid Game Center token");
-                    return SignIn("gc:" + token);
             }
 
             int userId;
@@ -196,10 +192,6 @@ namespace GameServer
             var player = PlayerOf(userId);
             switch (method)
             {
-                case "linkVK":
-                    player["vk"] = token;
-                    Save();
-                    return new JsonObject();
                 case "getUserData":
                     var stored = player["stored"]?.DeepClone().AsObject();
                     Log("getUserData user " + userId + ": hash " + (string)stored?["hash"]);

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Application (Unity engine): paths and identity of the app; Quit/OpenURL are recorded
-// for EngineRunner. dataPath/persistentDataPath and the identity values have stub-only setters for host and tests.
+// for EngineRunner. dataPath/persistentDataPath have stub-only setters for host and tests.
 using System;
 using System.IO;
 
@@ -48,18 +48,16 @@ namespace UnityEngine
             for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
             {
                 var candidate = Path.Combine(dir.FullName, "001_Assets", "src", "Assets");
-                if (Directory.Exists(candidate))
+                if (Directory.Exists(Path.Combine(candidate, "Resources")))
                     return candidate;
             }
-            return "/work/main/001_Assets/src/Assets";
+            throw new DirectoryNotFoundException("001_Assets/src/Assets/Resources not found above " + AppContext.BaseDirectory);
         }
 
         public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-        public static string productName { get; set; } = "Game";
-        public static string identifier { get; set; } = "com.company.game";
-        public static string version { get; set; } = "1.0";
+        public static string productName { get; } = "Game";
+        public static string identifier { get; } = "com.company.game";
+        public static string version { get; } = "1.0";
         public static int targetFrameRate { get; set; } = -1;
 
         public static void Quit()
@@ -72,17 +70,5 @@ namespace UnityEngine
             EngineLoop.s_lastOpenedUrl = url;
             Debug.Log("Application.OpenURL: " + url);
         }
-    }
-
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
     }
 }

@@ -11,9 +11,6 @@ namespace DraneTro.Async
     /// </summary>
     public class Atom
     {
-        // A reaction re-run this many times in one flush is taken for a loop.
-        private const int MaxRunsPerFlush = 10000;
-
         #region Fields
 
         // The active atom whose computation is running and records what it reads.
@@ -295,7 +292,6 @@ namespace DraneTro.Async
             m_flushing = true;
             try
             {
-                var runs = 0;
                 while (m_pendingReactions.Count > 0)
                 {
                     var reaction = m_pendingReactions[0];
@@ -304,15 +300,6 @@ namespace DraneTro.Async
                     if (!reaction.m_active || !reaction.m_dirty)
                     {
                         continue;
-                    }
-                    if (++runs > MaxRunsPerFlush)
-                    {
-                        foreach (var pending in m_pendingReactions)
-                        {
-                            pending.m_queued = false;
-                        }
-                        m_pendingReactions.Clear();
-                        throw new InvalidOperationException("Atom reactions keep changing what they read.");
                     }
                     try
                     {

@@ -9,10 +9,9 @@
 // bodies are the plain JSON, sent as application/json.
 //
 // Methods, params -> result:
-//   authGooglePlay, authGameCenter  {"token": str} -> {"userId": int, "session": str, "hash": str or null}
+//   authGooglePlay {"token": str} -> {"userId": int, "session": str, "hash": str or null}
 //       Signs the player in (the same token gives the same user). The session goes into every
 //       later request; "hash" is that of the user data the server holds (null if none).
-//   linkVK        {"token": str} -> {}
 //   getUserData   {} -> {"hash": str or null, "data": str, <root fields>}
 //       "data" is the JSON text of the stored progress ("{}" and hash null if nothing is stored);
 //       root fields ("best", "gold", "tickets") come back as they were given to setUserData.

@@ -178,18 +178,11 @@ namespace Assets.game.scenes.game {
 			UpdateTimer(ref m_chestHideTimer, null);
 			UpdateTimer(ref m_queryHideTimer, null);
 			UpdateTimer(ref m_loseShowTimer, null);
-			// The level's objects may already be gone, so the check is on the reference only.
+			// m_game stays unset until loading ends; the level's objects may already be gone, so the
+			// check is on the reference only.
 			if(null == (object)m_game) {
 				return;
 			}
-			m_game.coinsAdded -= OnGameCoinsAdded;
-			m_game.doorOpened -= OnGameDoorOpened;
-			m_game.chestOpened -= OnGameChestOpened;
-			m_game.chestClosed -= OnGameChestClosed;
-			m_game.queryOpened -= OnGameQueryOpened;
-			m_game.queryClosed -= OnGameQueryClosed;
-			m_game.characterDead -= OnCharacterDead;
-			m_game.checkpointSaved -= OnGameCheckpointSaved;
 			m_gameView.HideAndDrop();
 			m_gamePauseView.HideAndDrop();
 			m_loseView.HideAndDrop();
