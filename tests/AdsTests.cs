@@ -65,7 +65,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RewardedAdsKeepToTheirIntervalAndAFailedLoadIsRetriedAMinuteLater()
+        public void RewardedAdsKeepToTheirIntervalAcrossSessionsAndAFailedLoadIsRetriedAMinuteLater()
         {
             if (Isolated.Enter(this)) return;
             using (var game = GameDriver.Boot())
@@ -91,6 +91,17 @@ namespace Game.Tests
                 Assert.False(service.isRewardedAdAvailable);
                 game.Wait(2f);
                 Assert.True(service.isRewardedAdAvailable);
+                game.Resolve<IStorage>().Save();
+                Isolated.Call(this, nameof(IntervalKeptInTheNextSession), game.saveDir);
+            }
+        }
+
+        void IntervalKeptInTheNextSession(string dir)
+        {
+            using (var game = GameDriver.Boot(dir, toMainMenu: false))
+            {
+                Assert.True(EngineRunner.RunUntil(() => game.Shows("== Currencies") && game.Resolve<IAdsService>().isRewardedAdAvailable, 30f));
+                Assert.False(game.Resolve<Ads>().IsAdsTimeBonusRewardedReady);
             }
         }
     }

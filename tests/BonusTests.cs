@@ -1,9 +1,8 @@
 using System;
-using System.IO;
 using Assets.game.logic.account;
+using Assets.game.logic.weekBonus;
 using Assets.utils;
 using DraneTro.Storage;
-using DraneTro.Unity;
 using GoogleMobileAds.Api;
 using UnityEngine;
 using Xunit;
@@ -59,6 +58,13 @@ namespace Game.Tests
                 Assert.Contains("amountText: x100", game.screen);
                 game.Press("grabButton");
                 Assert.Equal(350, game.Resolve<IAccount>().gold.value);
+
+                // Past the last day's award no bonus comes again.
+                var bonus = game.Resolve<WeekBonus>();
+                bonus.currentDay.value = bonus.daysCount;
+                bonus.ActivateNextBonus();
+                Assert.Null(bonus.timeToNextBonus.value);
+                Assert.False(bonus.canGetNextBonus.value);
             }
         }
 
