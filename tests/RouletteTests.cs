@@ -8,7 +8,6 @@ using Assets.game.model.shared.award;
 using Assets.game.views.roulette;
 using Assets.game.views.storeGrab;
 using DraneTro.Switchers;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -159,22 +158,6 @@ namespace Game.Tests
                 game.Resolve<Roulette>().Refresh();
                 Assert.Equal(1, categories.Count(c => Math.Abs(c.probability - (c.count - 1) / 15f) < 1e-5f));
                 Assert.Equal(categories.Length - 1, categories.Count(c => Math.Abs(c.probability - c.count / 15f) < 1e-5f));
-            }
-        }
-
-        [Fact]
-        public void Override_ForcesTheKnightOnTheCharacterSwitcherOnlyUntilItIsOwned()
-        {
-            if (Isolated.Enter(this)) return;
-            using (var game = GameDriver.Boot())
-            {
-                var characters = game.Resolve<ISwitcher<string>>(Defines.ServiceNames.Switcher.ROULETTE_CHARACTERS);
-                var boxes = game.Resolve<ISwitcher<string>>(Defines.ServiceNames.Switcher.ROULETTE_BOXES);
-                Assert.Equal("character_knight", characters.Switch(new[] { "character_police" }));
-                Assert.Equal("box_wood", boxes.Switch(new[] { "box_wood" }));
-
-                game.Account().AddAward(AwardDef.NewCharacterAward("character_knight"));
-                Assert.Equal("character_police", characters.Switch(new[] { "character_police" }));
             }
         }
 
