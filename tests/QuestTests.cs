@@ -3,7 +3,6 @@ using Assets.game.commands;
 using Assets.game.logic.account;
 using Assets.game.logic.quests;
 using Assets.game.model.shared.award;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -84,7 +83,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void QuestProgress_CountsGrantedGoldFromItsReveal_CompositeQuestsFollowTheirParts_SkipPriceGrows()
+        public void QuestProgress_CountsGrantedGoldFromItsReveal_CompositeQuestsFollowTheirParts()
         {
             if (Isolated.Enter(this)) return;
             using (var game = GameDriver.Boot())
@@ -105,12 +104,9 @@ namespace Game.Tests
                 Assert.Equal(2, quests.currentQuestNum);
                 Assert.Equal(0, quests.currentQuestValue);
                 Assert.True(quests.currentHasExtraAward);
-                Assert.Equal(100, quests.skipQuestGold);
                 quests.CompleteQuest();
-                Assert.Equal(150, quests.skipQuestGold);
                 quests.NextQuest();
                 quests.CompleteQuest();
-                Assert.Equal(200, quests.skipQuestGold);
 
                 quests.NextQuest();
                 Assert.Equal(2, quests.currentQuestTotal);

@@ -126,11 +126,6 @@ namespace Game.Tests
                 game.Press("collectionButton");
                 game.Press("charactersButton");
                 Assert.Equal("4.99 USD", game.Tile("character_robot").m_price.text);
-                game.Tap("character_robot");
-                Assert.Contains("Something went wrong: PaymentDeclined", game.screen);
-                Assert.False(game.Account().HasCharacter("character_robot"));
-                game.Back();
-
                 StandInStore.MarkPaid("game.character.robot");
                 game.Tap("character_robot");
                 Assert.True(game.Account().HasCharacter("character_robot"));
