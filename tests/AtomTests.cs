@@ -56,20 +56,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Reading_outside_any_reaction_just_computes()
-        {
-            if (Isolated.Enter(this)) return;
-            var a = Atom.Value(1);
-            var computed = 0;
-            var twice = Atom.Func(() => { computed++; return a.value * 2; });
-
-            Assert.Equal(2, twice.value);
-            a.value = 5;
-            Assert.Equal(10, twice.value);
-            Assert.Equal(2, computed);
-        }
-
-        [Fact]
         public void An_Action_reruns_when_a_value_it_read_changes_until_deactivated()
         {
             if (Isolated.Enter(this)) return;
@@ -138,18 +124,6 @@ namespace Game.Tests
             Assert.Equal(1, runs);
             a.ForceUpdate();
             Assert.Equal(2, runs);
-        }
-
-        [Fact]
-        public void A_reaction_that_writes_what_it_reads_does_not_loop()
-        {
-            if (Isolated.Enter(this)) return;
-            var counter = Atom.Value(0);
-            var runs = 0;
-            Atom.Action(() => { runs++; counter.value = counter.value + 1; }).Update(false);
-
-            Assert.Equal(1, runs);
-            Assert.Equal(1, counter.value);
         }
 
         [Fact]

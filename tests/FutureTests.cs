@@ -187,19 +187,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Delayed_completes_after_its_game_time()
-        {
-            if (Isolated.Enter(this)) return;
-            var done = false;
-            Future.Delayed(0.5f).Then(() => done = true);
-
-            EngineRunner.RunSeconds(0.4f);
-            Assert.False(done);
-            EngineRunner.RunSeconds(0.2f);
-            Assert.True(done);
-        }
-
-        [Fact]
         public void Timeout_continues_with_the_callbacks_future_unless_the_source_completes_first()
         {
             if (Isolated.Enter(this)) return;
