@@ -99,9 +99,8 @@ namespace Game.Tests
         public void Router_pushes_screens_and_alerts_sets_the_map_and_routes_back()
         {
             if (Isolated.Enter(this)) return;
-            using (var game = GameDriver.Boot())
+            using (var game = GameDriver.BootToMenu())
             {
-                game.Back(); // the week bonus
                 var menu = active;
                 Assert.Equal("MainScrollScene", menu.GetType().Name);
                 Assert.Equal(SceneState.Focused, menu.sceneState);
@@ -152,6 +151,12 @@ namespace Game.Tests
                 Assert.Equal(SceneState.Suspended, map.sceneState);
                 Assert.Contains("== MainScrollView", game.screen);
                 Assert.DoesNotContain("== levelsMap", game.screen);
+
+                // A covered scene routed back goes alone: the top keeps its focus. Once gone, it is not routed again.
+                Assert.True((bool)Route("RouteBack", map));
+                Assert.False((bool)Route("RouteBack", map));
+                Assert.Equal(SceneState.Destroyed, map.sceneState);
+                Assert.Equal(SceneState.Focused, active.sceneState);
             }
         }
 
@@ -159,9 +164,8 @@ namespace Game.Tests
         public void Errors_nothing_observes_get_the_alert_of_their_kind()
         {
             if (Isolated.Enter(this)) return;
-            using (var game = GameDriver.Boot())
+            using (var game = GameDriver.BootToMenu())
             {
-                game.Back(); // the week bonus
                 Func<Exception, string> raise = error =>
                 {
                     Future.Error(error);
