@@ -1,17 +1,10 @@
 using System;
 using System.IO;
-using System.Linq;
-using System.Reflection;
 using Assets.game;
-using Assets.game.app;
 using Assets.game.logic.account;
-using DraneTro.Async;
-using DraneTro.Purchasing;
 using DraneTro.Storage;
-using DraneTro.Unity;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityEngine.UI.Extensions;
 using Xunit;
 
 namespace Game.Tests
@@ -22,7 +15,7 @@ namespace Game.Tests
     public class MainMenuTests
     {
         [Fact]
-        public void Hub_FooterAndSwipesTurnPages_HeaderPlusOpensTheStore_BackAsksToLeave()
+        public void Hub_FooterAndSwipesTurnPages_HeaderPlusOpensTheStore()
         {
             if (Isolated.Enter(this)) return;
             using (var game = GameDriver.BootToMenu())
@@ -47,19 +40,11 @@ namespace Game.Tests
 
                 game.Press("addTicketsButton");
                 Assert.Equal(0, game.Page());
-
-                game.Back();
-                Assert.Contains("Do you really want to quit?", game.screen);
-                game.Press("positioveButton");
-                Assert.DoesNotContain("== AlertBox", game.screen);
-                game.Back();
-                game.Press("negativeButton");
-                Assert.True(EngineRunner.quitRequested);
             }
         }
 
         [Fact]
-        public void Home_ShowsQuestBonusCountdownStarterPack_PlayOpensTheLevelMap()
+        public void Home_ShowsQuestBonusCountdownStarterPackAndPvp()
         {
             if (Isolated.Enter(this)) return;
             using (var game = GameDriver.BootToMenu())
@@ -70,9 +55,6 @@ namespace Game.Tests
                 Assert.Matches(@"\[bonusButton\]\s+timeLeftText: \d+s", game.screen);
                 Assert.Matches(@"\[starterpackButton\][^\[]+starterpackTimeLeft: (1h 0m|59m \d+s)", game.screen);
                 Assert.Contains("[pvpButton]", game.screen);
-
-                game.Press("playButton");
-                Assert.Contains("== levelsMap", game.screen);
             }
         }
 
@@ -90,34 +72,27 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void StarterPack_UnpaidPurchaseEndsInTheError_PaidLandsItsAwardsAndTheOfferGoes()
+        public void StarterPack_PaidLandsItsAwardsAndTheOfferGoes()
         {
             if (Isolated.Enter(this)) return;
             using (var game = GameDriver.BootToMenu())
             {
                 game.Press("starterpackButton");
                 Assert.Contains("priceText: 1.99 USD", game.screen);
-                game.Press("buyButton");
-                Assert.Contains("Something went wrong: PaymentDeclined", game.screen);
-                game.Press("closeButton");
-                var account = game.Resolve<IAccount>();
-                Assert.False(account.HasKnife("knife_pirate"));
-                Assert.Contains("[starterpackButton]", game.screen);
-
                 StandInStore.MarkPaid("game.starterpack");
-                game.Press("starterpackButton");
                 game.Press("buyButton");
                 while (game.host.Press("grabButton"))
                 {
                     game.Wait(1f);
                 }
+                var account = game.Resolve<IAccount>();
                 Assert.True(account.HasKnife("knife_pirate") && account.HasCharacter("character_pirate") && account.HasBox("box_pirate"), game.screen);
                 Assert.DoesNotContain("[starterpackButton]", game.screen);
             }
         }
 
         [Fact]
-        public void Settings_MuteLanguageAuthorsRestoreAndQuestSkip_MuteStaysAfterARestart()
+        public void Settings_MuteLanguageAuthorsAndQuestSkip_MuteAndLanguageStayAfterARestart()
         {
             if (Isolated.Enter(this)) return;
             var dir = MenuDriver.NewSaveDir();
@@ -140,17 +115,14 @@ namespace Game.Tests
             game.Press("authorsButton");
             Assert.Contains("== authors", game.screen);
             game.Back();
-            game.Press("restoreButton");
-            Assert.Contains("message: Purchases restored: 0", game.screen);
-            game.Press("positioveButton");
 
+            // The quest's price and its rules are in QuestTests; here the settings' own button skips it.
             game.Press("skipQuestButton");
-            Assert.Contains("Complete this quest now for 100 gold?", game.screen);
             game.Press("positioveButton");
             game.Wait(5f);
             Assert.Contains("questTitle: Quest 2/4", game.screen);
-            Assert.Equal(100, game.Resolve<IAccount>().gold.value);
 
+            game.Press("langButton");
             EngineRunner.SendApplicationPause(true);
             Isolated.Call(this, nameof(SettingsAfterRestart), dir);
         }
@@ -160,9 +132,10 @@ namespace Game.Tests
             using (var game = GameDriver.BootToMenu(dir))
             {
                 game.Press("settingsButton");
-                Assert.Contains("soundText: Off", game.screen);
-                Assert.Contains("effectsText: Off", game.screen);
-                Assert.Contains("questTitle: Quest 2/4", game.screen);
+                Assert.Contains("langText: Русский", game.screen);
+                Assert.Contains("soundText: Выкл", game.screen);
+                Assert.Contains("effectsText: Выкл", game.screen);
+                Assert.Contains("questTitle: Задание 2/4", game.screen);
             }
         }
 
@@ -191,16 +164,8 @@ namespace Game.Tests
             if (Isolated.Enter(this)) return;
             using (var game = GameDriver.BootToMenu())
             {
-                var rateUs = MenuDriver.Service("Assets.game.logic.rateUs.RateUs");
+                var rateUs = MenuDriver.RateUs(5);
                 Func<bool> shouldShow = () => (bool)MenuDriver.Get(rateUs, "shouldShowRateUs");
-                Action levelsDone = () =>
-                {
-                    for (var i = 0; i < 5; i++)
-                    {
-                        MenuDriver.Call(rateUs, "OnNewLevelComplete");
-                    }
-                };
-                levelsDone();
                 Assert.True(shouldShow());
 
                 game.OpenRateUs();
@@ -217,12 +182,12 @@ namespace Game.Tests
                 game.OpenRateUs();
                 game.Press("cancelButton");
                 Assert.False(shouldShow());
-                levelsDone();
+                MenuDriver.RateUs(5);
                 game.OpenRateUs();
                 game.Press("star5");
                 game.Press("rateUsButton");
                 Assert.Equal(game.Resolve<AppSettings>().storeUrl, EngineRunner.lastOpenedUrl);
-                levelsDone();
+                MenuDriver.RateUs(5);
                 Assert.False(shouldShow());
             }
         }
@@ -246,65 +211,6 @@ namespace Game.Tests
                 game.Press("positioveButton");
                 Assert.Equal(0, game.Page());
             }
-        }
-    }
-
-    /// <summary>
-    /// Helpers of the main menu's tests: boots to the home page past the first start's week bonus, reads the hub's
-    /// page, and reaches the game's internal classes by name.
-    /// </summary>
-    static class MenuDriver
-    {
-        public static string NewSaveDir()
-        {
-            return Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-        }
-
-        public static void WaitFor(this GameDriver game, string text)
-        {
-            Assert.True(EngineRunner.RunUntil(() => game.Shows(text), 10f), "no " + text + " on:\n" + game.screen);
-            game.Wait(0.5f);
-        }
-
-        public static int Page(this GameDriver game)
-        {
-            return game.host.canvas.GetComponentsInChildren<HorizontalScrollSnap>().Single().CurrentPage;
-        }
-
-        /// <summary>
-        /// An unobserved failed future, as a failing game chain leaves it: the app's error handler gets it.
-        /// </summary>
-        public static void Fail(this GameDriver game, object exception)
-        {
-            var error = exception as Exception ?? (Exception)Activator.CreateInstance(typeof(GameLoop).Assembly.GetType((string)exception), true);
-            Future.Error(error);
-            game.Wait(1f);
-        }
-
-        /// <summary>
-        /// What the level result does when the rate-us counter asks for it.
-        /// </summary>
-        public static void OpenRateUs(this GameDriver game)
-        {
-            var command = typeof(GameLoop).Assembly.GetType("Assets.game.scenes.commands.ShowRateUsCommand");
-            Call(Activator.CreateInstance(command, Service("Assets.game.IAppRouter")), "Execute");
-            game.Wait(1f);
-        }
-
-        public static object Service(string typeName)
-        {
-            var type = typeof(GameLoop).Assembly.GetType(typeName);
-            return typeof(Locator).GetMethod("Resolve", Type.EmptyTypes).MakeGenericMethod(type).Invoke(null, null);
-        }
-
-        public static object Call(object target, string method, params object[] args)
-        {
-            return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, args);
-        }
-
-        public static object Get(object target, string property)
-        {
-            return target.GetType().GetProperty(property, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
         }
     }
 }

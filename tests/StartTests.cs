@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Assets.game.logic.account;
 using Assets.game.views.preloader;
@@ -12,13 +11,31 @@ namespace Game.Tests
     public class StartTests
     {
         [Fact]
-        public void FirstStartAsksHowToSignInThenReachesTheMainMenu()
+        public void FirstStartFillsThePreloaderBarStepByStepAsksHowToSignInThenReachesTheMainMenu()
         {
             if (Isolated.Enter(this)) return;
-            using (var game = GameDriver.Boot(toMainMenu: false))
+            using (var game = GameDriver.Boot(toMainMenu: false, wait: 0f))
             {
-                Assert.Contains("[playButton]", game.screen);
-                Assert.Contains("[authButton]", game.screen);
+                var bar = new List<float>();
+                System.Func<bool, bool> record = done =>
+                {
+                    var view = game.host.canvas.GetComponentInChildren<PreloaderView>();
+                    if (view != null)
+                        bar.Add(view.m_progress.value);
+                    return done;
+                };
+
+                // The bar stops at 70 while the first start asks how to sign in.
+                Assert.True(EngineRunner.RunUntil(() => record(bar.LastOrDefault() == 70f && game.Shows("[authButton]"))));
+                Assert.Equal(0f, bar[0]);
+                game.Wait(1f);
+                Assert.Equal(70f, game.host.canvas.GetComponentInChildren<PreloaderView>().m_progress.value);
+                Assert.True(game.host.Press("playButton"));
+                Assert.True(EngineRunner.RunUntil(() => record(game.host.Press("positioveButton"))));
+                Assert.True(EngineRunner.RunUntil(() => record(game.host.canvas.GetComponentInChildren<PreloaderView>() == null)));
+
+                Assert.Equal(bar.OrderBy(v => v), bar);
+                Assert.True(bar.Last() >= 80f);
                 game.ToMainMenu();
                 // The first start of a day offers the week bonus over the menu.
                 Assert.Contains("== weekbonus", game.screen);
@@ -30,45 +47,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ThePreloaderBarFillsStepByStepUntilTheMenuIsUp()
-        {
-            if (Isolated.Enter(this)) return;
-            var host = new GameHost();
-            var saveDir = Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
-            ServerTests.KeepOffTheSettingsAddress();
-            host.Boot(saveDir);
-            var bar = new List<float>();
-            System.Func<bool, bool> record = done =>
-            {
-                var view = host.canvas.GetComponentInChildren<PreloaderView>();
-                if (view != null)
-                    bar.Add(view.m_progress.value);
-                return done;
-            };
-
-            // The bar stops at 70 while the first start asks how to sign in.
-            Assert.True(EngineRunner.RunUntil(() => record(bar.LastOrDefault() == 70f && host.Screen().Contains("[authButton]"))));
-            Assert.Equal(0f, bar[0]);
-            EngineRunner.RunSeconds(1f);
-            Assert.Equal(70f, host.canvas.GetComponentInChildren<PreloaderView>().m_progress.value);
-            host.Press("playButton");
-            Assert.True(EngineRunner.RunUntil(() => record(host.Press("positioveButton"))));
-            Assert.True(EngineRunner.RunUntil(() => record(host.canvas.GetComponentInChildren<PreloaderView>() == null)));
-
-            Assert.Equal(bar.OrderBy(v => v), bar);
-            Assert.True(bar.Last() >= 80f);
-            Assert.Contains("== Currencies", host.Screen());
-            Directory.Delete(saveDir, true);
-        }
-
-        [Fact]
         public void BackAsksToLeaveThenQuitsAndASecondStartSkipsSignInAndKeepsProgress()
         {
             if (Isolated.Enter(this)) return;
             // Not disposed: the second start runs on its save folder.
-            var game = GameDriver.Boot();
+            var game = GameDriver.BootToMenu();
             Locator.Resolve<IAccount>().TakeGold(50);
-            game.Back(); // the week bonus
 
             game.Back();
             Assert.Contains("message: Do you really want to quit?", game.screen);
