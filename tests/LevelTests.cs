@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using System.Reflection;
 using Assets.game.logic.account;
-using Assets.game.logic.quests;
-using DraneTro.Unity;
 using GoogleMobileAds.Api;
 using RootMotion.FinalIK;
 using UnityEngine;
@@ -80,9 +78,7 @@ namespace Game.Tests
             if (Isolated.Enter(this)) return;
             using (var game = LevelScene.Boot())
             {
-                LevelScene.OpenMap(game);
-                game.Press("levelButton", 1);
-                var level = LevelScene.Play(game);
+                var level = LevelScene.PlayFirstLevel(game);
                 var music = DraneTro.Audio.Audio.GetPlayer("LevelTutorial");
                 Assert.True(music.isPlaying);
                 game.Wait(9f);
@@ -155,9 +151,7 @@ namespace Game.Tests
             if (Isolated.Enter(this)) return;
             using (var game = LevelScene.Boot())
             {
-                LevelScene.OpenMap(game);
-                game.Press("levelButton", 1);
-                var level = LevelScene.Play(game);
+                var level = LevelScene.PlayFirstLevel(game);
                 level.Enter(level.coins[0]);
                 level.Enter(level.checkpoint);
                 level.death.transform.position = new Vector3(50f, -20f, 0f);
@@ -195,25 +189,31 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ResultGrantsStarGoldAndTheBackpackOnceTakeOrDoubleTakeAndPromptsForRatingWhenDue()
+        public void ResultGrantsStarGoldAndTheBackpackWithARepeatedItemOnceTakeOrDoubleTakeAndPromptsForRatingWhenDue()
         {
             if (Isolated.Enter(this)) return;
             using (var game = LevelScene.Boot())
             {
                 var account = game.Resolve<IAccount>();
-                LevelScene.OpenMap(game);
-                game.Press("levelButton", 1);
-                var level = LevelScene.Play(game);
+                var level = LevelScene.PlayFirstLevel(game);
                 level.Enter(level.coins[0]);
                 level.Enter(level.coins[1]);
-                level.Enter(level.chest);
-                game.Press("unlockButton");
-                game.Press("grabButton");
+                // Two wooden chests: each drops the music knife, not owned yet.
+                level.goldenChest.cheastType = Chest.CheastMode.Wooden;
+                foreach (var chest in new[] { level.chest, level.goldenChest })
+                {
+                    level.Enter(chest);
+                    game.Press("unlockButton");
+                    game.Press("grabButton");
+                    level.Exit(chest);
+                    game.Wait(1.5f);
+                }
                 level.Enter(level.door);
                 var result = Section(game.screen, "gameResult");
                 Assert.StartsWith("  title: Level 1\n  starsReward: +60\n  label: New stars!\n", result);
                 Assert.Contains("amount: 2\n", result);
                 Assert.Contains("amount: +62", result);
+                Assert.Equal(2, result.Split("image: <knife_music>").Length);
                 Assert.Equal(3, UnityEngine.Object.FindObjectOfType<Assets.game.views.gameResult.GameResultView>().m_starCount.value);
 
                 var gold = account.gold.value;
@@ -223,19 +223,30 @@ namespace Game.Tests
                 Assert.Equal(gold + 62, account.gold.value);
                 Assert.True(account.HasKnife("knife_music"));
                 Assert.Contains("== levelsMap", game.screen);
-                Assert.True((bool)typeof(Quests).GetField("m_approve", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game.Resolve<Quests>()));
 
-                game.Press("levelButton", 1);
-                level = LevelScene.Play(game);
+                // The level's gold counts for the first quest, which completes back on the menu.
+                game.Back();
+                game.WaitFor("== questCompleted");
+                game.WaitFor("== questGrab");
+                game.Press("grabButton");
+
+                level = LevelScene.PlayFirstLevel(game);
                 level.Enter(level.coins[2]);
+                level.Enter(level.goldenChest);
+                Assert.Contains("chestTitle: Golden chest", game.screen);
+                game.Press("unlockButton");
+                game.Press("grabButton");
                 level.Enter(level.door);
                 Assert.Contains("starsReward: +0", game.screen);
                 Assert.DoesNotContain("New stars!", game.screen);
-                LevelScene.SetRateUsCounter(5);
+                // Five levels done since the last answer to the rating prompt.
+                MenuDriver.Call(MenuDriver.RateUs(0), "OnRateUsCancel");
+                MenuDriver.RateUs(5);
                 gold = account.gold.value;
                 game.Press("doubleTakeButton");
-                Assert.Equal(2, game.rewardedAds);
+                Assert.Equal(4, game.rewardedAds);
                 Assert.Equal(gold + 2, account.gold.value);
+                Assert.True(account.HasBox("box_police"));
                 Assert.Contains("== rateUs", game.screen);
             }
         }
@@ -303,6 +314,16 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The map, its first level and Play on the level's info: the level, once loaded.
+        /// </summary>
+        public static LevelScene PlayFirstLevel(GameDriver game)
+        {
+            OpenMap(game);
+            game.Press("levelButton", 1);
+            return Play(game);
+        }
+
+        /// <summary>
         /// Play on the level info (or another button that starts the level), then waits for the level.
         /// </summary>
         public static LevelScene Play(GameDriver game, string button = "playButton")
@@ -311,20 +332,6 @@ namespace Game.Tests
             game.Press(button);
             Assert.True(EngineRunner.RunUntil(() => current != null && !game.Shows("== loader"), 10f), game.screen);
             return current;
-        }
-
-        /// <summary>
-        /// Sets the game's count of levels completed since the last rate-us answer (an internal service).
-        /// </summary>
-        public static void SetRateUsCounter(int count)
-        {
-            var type = typeof(IAccount).Assembly.GetType("Assets.game.logic.rateUs.RateUs");
-            var rateUs = typeof(Locator).GetMethod("Resolve", Type.EmptyTypes).MakeGenericMethod(type).Invoke(null, null);
-            type.GetMethod("OnRateUsCancel").Invoke(rateUs, null);
-            for (int i = 0; i < count; i++)
-            {
-                type.GetMethod("OnNewLevelComplete").Invoke(rateUs, null);
-            }
         }
 
         internal LevelScene()
