@@ -72,7 +72,7 @@ namespace Game.Tests
 
         internal static string NewDir()
         {
-            return Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            return MenuDriver.NewSaveDir();
         }
 
         // Nothing listens there, and the test servers are given ports in the ephemeral range, never this one.
@@ -88,35 +88,54 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void GoogleSignInSavesToTheServerAndAnotherDeviceLoadsItWhenChosen()
+        public void GoogleSignInSavesToTheServerLaterStartsSignInSilentlyOrAskAgainAndAnotherDeviceLoadsItWhenChosen()
         {
             if (Isolated.Enter(this)) return;
+            var dir = NewDir();
             using (var server = Serve())
             {
-                Isolated.Call(this, nameof(FirstDevice), server.port);
+                Isolated.Call(this, nameof(FirstDevice), server.port, dir);
+                Isolated.Call(this, nameof(LaterStart), server.port, dir, true);
+                Isolated.Call(this, nameof(LaterStart), server.port, dir, false);
                 var gold = (int)server.StoredData(Player)["gold"];
                 Isolated.Call(this, nameof(SecondDevice), server.port, gold);
             }
+            Directory.Delete(dir, true);
         }
 
-        void FirstDevice(int port)
+        void FirstDevice(int port, string dir)
         {
             PointAt(port);
-            using (var game = GameDriver.Boot(toMainMenu: false))
+            var game = GameDriver.Boot(dir, toMainMenu: false); // not disposed: that would delete the save folder
+            game.Press("authButton");
+            game.ToMainMenu();
+            game.Press("grabButton"); // the week bonus's award is saved, and uploaded
+            game.Press("grabButton");
+            game.Press("settingsButton");
+            Assert.Contains("socialText: Connected", game.screen);
+            game.Press("socialButton");
+            Assert.Contains("socialText: Not connected", game.screen);
+            Assert.False(game.Resolve<IServer>().isAuthenticated);
+            game.Press("socialButton");
+            Assert.Contains("socialText: Connected", game.screen);
+            Assert.True(game.Resolve<IServer>().isAuthenticated);
+            Application.Quit();
+        }
+
+        void LaterStart(int port, string dir, bool signedIn)
+        {
+            PointAt(port);
+            GooglePlayGames.PlayGamesSimulation.signInResult = signedIn ? GooglePlayGames.SignInStatus.Success : GooglePlayGames.SignInStatus.Canceled;
+            var game = GameDriver.Boot(dir, toMainMenu: false);
+            Assert.Equal(!signedIn, game.Shows("[authButton]"));
+            Assert.Equal(signedIn, game.Resolve<IServer>().isAuthenticated);
+            // The upload sent on the last quit reached the server but its answer came after the app had quit.
+            if (game.Shows("title: Saved progress found"))
             {
-                game.Press("authButton");
-                game.ToMainMenu();
-                game.Press("grabButton"); // the week bonus's award is saved, and uploaded
-                game.Press("grabButton");
-                game.Press("settingsButton");
-                Assert.Contains("socialText: Connected", game.screen);
-                game.Press("socialButton");
-                Assert.Contains("socialText: Not connected", game.screen);
-                Assert.False(game.Resolve<IServer>().isAuthenticated);
-                game.Press("socialButton");
-                Assert.Contains("socialText: Connected", game.screen);
-                Assert.True(game.Resolve<IServer>().isAuthenticated);
+                game.Press("positioveButton");
             }
+            game.ToMainMenu();
+            Application.Quit();
         }
 
         void SecondDevice(int port, int serverGold)
@@ -130,40 +149,6 @@ namespace Game.Tests
                 game.ToMainMenu();
                 Assert.Equal(serverGold, game.Resolve<IAccount>().gold.value);
             }
-        }
-
-        [Fact]
-        public void LaterStartsSignInSilentlyAndAskAgainWhenThatFails()
-        {
-            if (Isolated.Enter(this)) return;
-            var dir = NewDir();
-            using (var server = Serve())
-            {
-                Isolated.Call(this, nameof(StartSignedIn), server.port, dir, 0);
-                Isolated.Call(this, nameof(StartSignedIn), server.port, dir, 1);
-                Isolated.Call(this, nameof(StartSignedIn), server.port, dir, 2);
-            }
-            Directory.Delete(dir, true);
-        }
-
-        void StartSignedIn(int port, string dir, int start)
-        {
-            PointAt(port);
-            GooglePlayGames.PlayGamesSimulation.signInResult = start == 2 ? GooglePlayGames.SignInStatus.Canceled : GooglePlayGames.SignInStatus.Success;
-            var game = GameDriver.Boot(dir, toMainMenu: false); // not disposed: that would delete the save folder
-            if (start == 0)
-            {
-                game.Press("authButton");
-            }
-            Assert.Equal(start == 2, game.Shows("[authButton]"));
-            Assert.Equal(start < 2, game.Resolve<IServer>().isAuthenticated);
-            // The upload sent on the last quit reached the server but its answer came after the app had quit.
-            if (game.Shows("title: Saved progress found"))
-            {
-                game.Press("positioveButton");
-            }
-            game.ToMainMenu();
-            Application.Quit();
         }
 
         [Fact]
@@ -274,24 +259,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ANewerServerBuildAsksToUpdateAndQuitsWhicheverButton()
+        public void TheUpdateCheckUsesTheServerAnswerElseTheLastOneKept_ANewerBuildAsksToUpdateAndQuits()
         {
             if (Isolated.Enter(this)) return;
-            using (Serve("2/default"))
-            using (var game = GameDriver.Boot(toMainMenu: false))
-            {
-                Assert.Contains("title: Update available", game.screen);
-                game.Press("positioveButton");
-                Assert.Equal(Settings().updateLink, EngineRunner.lastOpenedUrl);
-                Assert.True(EngineRunner.quitRequested);
-            }
-        }
-
-        [Fact]
-        public void TheUpdateCheckUsesTheServerAnswerElseTheLastOneKept()
-        {
-            if (Isolated.Enter(this)) return;
-            Isolated.Call(this, nameof(StartWith), "1/default", null, false, "1/default"); // the same build goes on
+            Isolated.Call(this, nameof(StartWith), "1/default", "2/default", false, "1/default"); // the answer, not the kept one: the same build goes on
             Isolated.Call(this, nameof(StartWith), null, "2/default", true, "2/default");  // server down: the kept answer
             Isolated.Call(this, nameof(StartWith), null, null, false, null);               // nothing kept: "0/default"
         }
@@ -314,6 +285,12 @@ namespace Game.Tests
                     Assert.Equal(alert, game.Shows("title: Update available"));
                     Assert.Equal(!alert, game.Shows("[authButton]"));
                     Assert.Equal(keptAfter, PlayerPrefs.GetString("WebConfig.version", null));
+                    if (alert)
+                    {
+                        game.Press("positioveButton");
+                        Assert.Equal(Settings().updateLink, EngineRunner.lastOpenedUrl);
+                        Assert.True(EngineRunner.quitRequested);
+                    }
                 }
             }
         }
