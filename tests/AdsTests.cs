@@ -18,7 +18,7 @@ namespace Game.Tests
         public void TheStartShowsTheAdsNoticeOnceThenAnInterstitialAndTheBannerFromTheSecondSession()
         {
             if (Isolated.Enter(this)) return;
-            var dir = ServerTests.NewDir();
+            var dir = MenuDriver.NewSaveDir();
             Isolated.Call(this, nameof(Start), dir, true);
             Isolated.Call(this, nameof(Start), dir, false);
             System.IO.Directory.Delete(dir, true);

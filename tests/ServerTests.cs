@@ -69,11 +69,6 @@ namespace Game.Tests
             return Resources.Load<AppSettings>("system/AppSettings");
         }
 
-        internal static string NewDir()
-        {
-            return MenuDriver.NewSaveDir();
-        }
-
         // Nothing listens there, and the test servers are given ports in the ephemeral range, never this one.
         const int ClosedPort = 1;
 
@@ -90,7 +85,7 @@ namespace Game.Tests
         public void GoogleSignInSavesToTheServerLaterStartsSignInSilentlyOrAskAgainAndAnotherDeviceLoadsItWhenChosen()
         {
             if (Isolated.Enter(this)) return;
-            var dir = NewDir();
+            var dir = MenuDriver.NewSaveDir();
             using (var server = Serve())
             {
                 Isolated.Call(this, nameof(FirstDevice), server.port, dir);
@@ -184,7 +179,7 @@ namespace Game.Tests
             using (var stand = Serve())
             {
                 var key = Settings().serverCryptKey;
-                Application.persistentDataPath = NewDir();
+                Application.persistentDataPath = MenuDriver.NewSaveDir();
                 var file = Path.Combine(Application.persistentDataPath, "save.dat");
                 var storage = new JsonFileStorage(file, new XorCrypt("k"));
                 Locator.Register<IStorage>(storage);
@@ -242,7 +237,7 @@ namespace Game.Tests
             silent.Start();
             try
             {
-                Application.persistentDataPath = NewDir();
+                Application.persistentDataPath = MenuDriver.NewSaveDir();
                 Locator.Register<IStorage>(new JsonFileStorage(Path.Combine(Application.persistentDataPath, "save.dat"), new XorCrypt("k")));
                 var server = new OfflineServer("http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/api", "", 5);
                 var done = false;
@@ -268,7 +263,7 @@ namespace Game.Tests
 
         void StartWith(string served, string kept, bool alert, string keptAfter)
         {
-            Application.persistentDataPath = NewDir();
+            Application.persistentDataPath = MenuDriver.NewSaveDir();
             if (kept != null)
             {
                 PlayerPrefs.SetString("WebConfig.version", kept);
