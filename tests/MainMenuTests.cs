@@ -159,7 +159,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RateUs_AfterTheFifthResult_FewerStarsOnlyReport_CancelCountsAgain_FiveStarsOpenTheStoreForGood()
+        public void RateUs_AtExactlyTheFifthResult_FewerStarsOnlyReport_CancelCountsAgain_FiveStarsOpenTheStoreForGood()
         {
             if (Isolated.Enter(this)) return;
             using (var game = GameDriver.BootToMenu())
@@ -178,16 +178,18 @@ namespace Game.Tests
                 Assert.DoesNotContain("== rateUs", game.screen);
                 Assert.Null(EngineRunner.lastOpenedUrl);
                 Assert.True(shouldShow());
+                MenuDriver.RateUs(1);
+                Assert.False(shouldShow());
 
                 game.OpenRateUs();
                 game.Press("cancelButton");
-                Assert.False(shouldShow());
                 MenuDriver.RateUs(5);
+                Assert.True(shouldShow());
                 game.OpenRateUs();
                 game.Press("star5");
                 game.Press("rateUsButton");
                 Assert.Equal(game.Resolve<AppSettings>().storeUrl, EngineRunner.lastOpenedUrl);
-                MenuDriver.RateUs(5);
+                MenuDriver.RateUs(6);
                 Assert.False(shouldShow());
             }
         }

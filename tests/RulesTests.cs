@@ -100,22 +100,5 @@ namespace Game.Tests
                 Assert.InRange(pack.currentActiveTimeLeft.Value.TotalMinutes, 49.9, 50);
             }
         }
-
-        [Fact]
-        public void Rate_us_asks_at_exactly_the_fifth_completion_and_stops_counting_once_rated()
-        {
-            if (Isolated.Enter(this)) return;
-            using (GameDriver.Boot())
-            {
-                // The rate-us job (MainMenuTests) asks at five; a sixth completion left unanswered stops asking.
-                var rateUs = MenuDriver.Service("Assets.game.logic.rateUs.RateUs");
-                for (var i = 0; i < 6; i++)
-                    MenuDriver.Call(rateUs, "OnNewLevelComplete");
-                Assert.False((bool)MenuDriver.Get(rateUs, "shouldShowRateUs"));
-                MenuDriver.Call(rateUs, "OnRateUs");
-                MenuDriver.Call(rateUs, "OnNewLevelComplete");
-                Assert.Equal(-1, storage.GetInt("ru.cc", 0));
-            }
-        }
     }
 }
