@@ -9,16 +9,6 @@ namespace UnityEngine
     {
         readonly byte[] m_bytes;
 
-        public TextAsset()
-            : this("")
-        {
-        }
-
-        public TextAsset(string text)
-        {
-            m_bytes = Encoding.UTF8.GetBytes(text ?? "");
-        }
-
         internal TextAsset(byte[] bytes)
         {
             m_bytes = bytes;
@@ -29,11 +19,6 @@ namespace UnityEngine
             get { return Encoding.UTF8.GetString(m_bytes); }
         }
 
-        public byte[] bytes
-        {
-            get { return m_bytes; }
-        }
-
         public override string ToString()
         {
             return text;
@@ -42,13 +27,6 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; internal set; }
-        public Rect rect { get; internal set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "" };
-        }
     }
 
     public class Texture : Object
@@ -68,51 +46,20 @@ namespace UnityEngine
             this.width = width;
             this.height = height;
         }
-
-        public bool LoadImage(byte[] data)
-        {
-            return data != null && data.Length > 0;
-        }
-
-        public void Apply()
-        {
-        }
     }
 
     public sealed class AudioClip : Object
     {
-        public float length { get { return 1f; } }
     }
 
     public class Material : Object
     {
-        public Material()
-        {
-        }
-
-        public Material(Material source)
-        {
-            name = source != null ? source.name : "";
-            color = source != null ? source.color : Color.white;
-        }
-
-        public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get; set; }
         public Vector2 mainTextureOffset { get; set; }
 
         public void SetTextureOffset(string name, Vector2 value)
         {
             mainTextureOffset = value;
         }
-
-        public Vector2 GetTextureOffset(string name)
-        {
-            return mainTextureOffset;
-        }
-    }
-
-    public sealed class Mesh : Object
-    {
     }
 
     public sealed class AssetBundleManifest : Object

@@ -68,8 +68,6 @@ namespace UnityEngine
                 c.m_yieldFrame = Time.frameCount;
                 // end of frame: this frame's, unless its end-of-frame step has passed or no frame is running
                 c.m_endOfFrameFrame = EngineLoop.s_inFrame && !EngineLoop.s_endOfFrameDone ? Time.frameCount : Time.frameCount + 1;
-                if (y is WaitForSeconds w)
-                    c.m_waitUntilTime = Time.time + w.m_seconds;
                 return;
             }
         }
@@ -82,8 +80,6 @@ namespace UnityEngine
             {
                 case WaitForEndOfFrame _:
                     return false;
-                case WaitForSeconds _:
-                    return Time.time >= c.m_waitUntilTime;
                 case AsyncOperation op:
                     return op.isDone;
                 case Coroutine other:
@@ -119,18 +115,15 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour m_owner;
-        internal readonly IEnumerator m_root;
         internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         internal bool m_done;
         internal object m_waitFor;
         internal int m_yieldFrame;
         internal int m_endOfFrameFrame;
-        internal float m_waitUntilTime;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_owner = owner;
-            m_root = routine;
             m_stack.Push(routine);
         }
 
@@ -142,53 +135,8 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float m_seconds;
-
-        public WaitForSeconds(float seconds)
-        {
-            m_seconds = seconds;
-        }
-    }
-
     public sealed class WaitForEndOfFrame : YieldInstruction
     {
-    }
-
-    // Run as a nested enumerator: checked once when yielded, then once a frame.
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current
-        {
-            get { return null; }
-        }
-
-        public bool MoveNext()
-        {
-            return keepWaiting;
-        }
-
-        public virtual void Reset()
-        {
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            m_predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !m_predicate(); }
-        }
     }
 
     // Finishes on a later frame (scene loads, web requests); a coroutine yielding it waits for isDone.
@@ -207,10 +155,6 @@ namespace UnityEngine
         {
             get { return m_progress; }
         }
-
-        public bool allowSceneActivation { get; set; } = true;
-
-        public int priority { get; set; }
 
         public event Action<AsyncOperation> completed
         {

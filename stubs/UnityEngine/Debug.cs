@@ -6,7 +6,6 @@ namespace UnityEngine
     public enum LogType
     {
         Error = 0,
-        Assert = 1,
         Warning = 2,
         Log = 3,
         Exception = 4
@@ -14,8 +13,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
-
         static void Write(LogType type, string message, string stackTrace = "")
         {
             Console.Error.WriteLine("[" + type + "] " + message);
@@ -28,41 +25,17 @@ namespace UnityEngine
         }
 
         public static void Log(object message) { Write(LogType.Log, Str(message)); }
-        public static void Log(object message, Object context) { Write(LogType.Log, Str(message)); }
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, Format(format, args)); }
         public static void LogFormat(Object context, string format, params object[] args) { Write(LogType.Log, Format(format, args)); }
 
         public static void LogWarning(object message) { Write(LogType.Warning, Str(message)); }
-        public static void LogWarning(object message, Object context) { Write(LogType.Warning, Str(message)); }
         public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, Format(format, args)); }
-        public static void LogWarningFormat(Object context, string format, params object[] args) { Write(LogType.Warning, Format(format, args)); }
 
         public static void LogError(object message) { Write(LogType.Error, Str(message)); }
-        public static void LogError(object message, Object context) { Write(LogType.Error, Str(message)); }
         public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, Format(format, args)); }
-        public static void LogErrorFormat(Object context, string format, params object[] args) { Write(LogType.Error, Format(format, args)); }
 
         public static void LogException(Exception exception) { Write(LogType.Exception, exception.ToString(), exception.StackTrace ?? ""); }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
 
-        public static void Assert(bool condition)
-        {
-            if (!condition)
-                Write(LogType.Assert, "Assertion failed");
-        }
-
-        public static void Assert(bool condition, object message)
-        {
-            if (!condition)
-                Write(LogType.Assert, Str(message));
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 
         static string Str(object message)
         {

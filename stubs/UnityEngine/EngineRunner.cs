@@ -17,12 +17,6 @@ namespace UnityEngine
             EngineLoop.Frame(deltaTime);
         }
 
-        public static void RunFrames(int count)
-        {
-            for (int i = 0; i < count; i++)
-                Frame();
-        }
-
         // Counts unscaled time, so a paused game (timeScale 0) still moves on. Stops once the app has quit.
         public static void RunSeconds(float seconds)
         {
@@ -39,7 +33,7 @@ namespace UnityEngine
             return done();
         }
 
-        // Input.GetKeyDown/GetKeyUp/GetKey(key) are true during the next frame.
+        // Input.GetKeyUp(key) is true during the next frame.
         public static void PressKey(KeyCode key)
         {
             Input.s_pending.Add(key);

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.GameObject (Unity engine): components, active state, hierarchy lookups, scene membership.
 using System;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -12,24 +11,9 @@ namespace UnityEngine
         internal SceneData m_rootScene;   // the scene this object is a root of (roots only); null for templates
         bool m_activeSelf = true;
 
-        public GameObject()
-            : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
             : this(name, SceneRegistry.activeSceneData, false)
         {
-        }
-
-        public GameObject(string name, params Type[] components)
-            : this(name, SceneRegistry.activeSceneData, Array.IndexOf(components, typeof(RectTransform)) >= 0)
-        {
-            foreach (var t in components)
-            {
-                if (t != typeof(Transform) && t != typeof(RectTransform))
-                    AddComponent(t);
-            }
         }
 
         // scene == null makes a template (prefab) object: in no scene, it gets no messages.
@@ -58,16 +42,9 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public bool isStatic { get; set; }
-
         public bool CompareTag(string tag)
         {
             return this.tag == tag;
-        }
-
-        public Scene scene
-        {
-            get { return new Scene(sceneData); }
         }
 
         internal SceneData sceneData
@@ -142,7 +119,7 @@ namespace UnityEngine
 
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (var rt in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                foreach (var rt in new[] { req.m_Type0, req.m_Type1 })
                 {
                     if (rt != null && GetComponent(rt) == null)
                         AddComponentInternal(rt, sendMessages);
@@ -199,12 +176,6 @@ namespace UnityEngine
             return null;
         }
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>()
         {
             var list = new List<T>();
@@ -222,17 +193,6 @@ namespace UnityEngine
             }
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            var list = new List<Component>();
-            foreach (var c in m_components)
-            {
-                if (type.IsInstanceOfType(c))
-                    list.Add(c);
-            }
-            return list.ToArray();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return GetComponentInChildren<T>(false);
@@ -241,11 +201,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
         }
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
@@ -276,12 +231,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            CollectInChildren(results, includeInactive);
-        }
-
         void CollectInChildren<T>(List<T> list, bool includeInactive)
         {
             if (!includeInactive && !activeInHierarchy)
@@ -305,11 +254,6 @@ namespace UnityEngine
             return (T)(object)GetComponentInParent(typeof(T), includeInactive);
         }
 
-        public Component GetComponentInParent(Type type)
-        {
-            return GetComponentInParent(type, false);
-        }
-
         public Component GetComponentInParent(Type type, bool includeInactive)
         {
             for (var t = m_transform; (object)t != null; t = t.parent)
@@ -321,27 +265,6 @@ namespace UnityEngine
                     return c;
             }
             return null;
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return GetComponentsInParent<T>(false);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            var list = new List<T>();
-            for (var t = m_transform; (object)t != null; t = t.parent)
-            {
-                if (!includeInactive && !t.gameObject.activeInHierarchy)
-                    continue;
-                foreach (var c in t.gameObject.m_components)
-                {
-                    if (c is T x)
-                        list.Add(x);
-                }
-            }
-            return list.ToArray();
         }
 
         #endregion
@@ -383,23 +306,6 @@ namespace UnityEngine
                     return found;
             }
             return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var list = new List<GameObject>();
-            foreach (var go in SceneRegistry.EnumerateActiveGameObjects())
-            {
-                if (go.tag == tag)
-                    list.Add(go);
-            }
-            return list.ToArray();
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            var all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
         }
 
         internal override void MarkDestroyed()

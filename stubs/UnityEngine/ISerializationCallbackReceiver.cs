@@ -1,9 +1,8 @@
-// Stand-in for UnityEngine.ISerializationCallbackReceiver (Unity engine): called around JSON (de)serialization.
+// Stand-in for UnityEngine.ISerializationCallbackReceiver (Unity engine): called after JSON deserialization.
 namespace UnityEngine
 {
     public interface ISerializationCallbackReceiver
     {
-        void OnBeforeSerialize();
         void OnAfterDeserialize();
     }
 }

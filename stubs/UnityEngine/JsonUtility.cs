@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text.Json;
-using System.Text.Json.Nodes;
 
 namespace UnityEngine
 {
@@ -33,58 +32,6 @@ namespace UnityEngine
                 return;
             using (var doc = JsonFill.Parse(json))
                 new JsonFill(false, null, null).Overwrite(objectToOverwrite, doc.RootElement, 0);
-        }
-
-        public static string ToJson(object obj)
-        {
-            return ToJson(obj, false);
-        }
-
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            if (obj == null)
-                return "";
-            var node = JsonWrite.Write(obj, obj.GetType(), 0) ?? new JsonObject();
-            return node.ToJsonString(new JsonSerializerOptions { WriteIndented = prettyPrint });
-        }
-    }
-
-    internal static class JsonWrite
-    {
-        public static JsonNode Write(object value, Type type, int depth)
-        {
-            if (value == null)
-                return null;
-            if (value is ISerializationCallbackReceiver r)
-                r.OnBeforeSerialize();
-            if (value is string s)
-                return JsonValue.Create(s);
-            if (value is bool b)
-                return JsonValue.Create(b);
-            if (type.IsEnum || value is Enum)
-                return JsonValue.Create(Convert.ToInt64(value, CultureInfo.InvariantCulture));
-            if (value is float f)
-                return JsonValue.Create(f);
-            if (value is double d)
-                return JsonValue.Create(d);
-            if (type.IsPrimitive || value is decimal)
-                return JsonValue.Create(Convert.ToDecimal(value, CultureInfo.InvariantCulture));
-            if (value is Object o)
-                return new JsonObject { ["instanceID"] = o.GetInstanceID() };
-            if (value is IList list && (type.IsArray || SerializedFields.IsList(type)))
-            {
-                var arr = new JsonArray();
-                var et = SerializedFields.ElementType(type);
-                foreach (var item in list)
-                    arr.Add(Write(item, et, depth + 1));
-                return arr;
-            }
-            if (depth > 10)
-                return null;
-            var objNode = new JsonObject();
-            foreach (var field in SerializedFields.Of(value.GetType()))
-                objNode[field.Name] = Write(field.GetValue(value), field.FieldType, depth + 1);
-            return objNode;
         }
     }
 

@@ -36,11 +36,6 @@ namespace UnityEngine
             return m;
         }
 
-        public static bool Has(object target, string name)
-        {
-            return Find(target.GetType(), name, Array.Empty<object>()) != null;
-        }
-
         public static void Send(object target, string name, params object[] args)
         {
             var m = Find(target.GetType(), name, args);

@@ -24,21 +24,6 @@ namespace UnityEngine
             return Coroutines.Start(this, routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-                routine.Stop();
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var c in m_coroutines.ToArray())
-            {
-                if (c.m_root == routine)
-                    c.Stop();
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (var c in m_coroutines.ToArray())

@@ -12,7 +12,7 @@ namespace UnityEngine
     {
         const int MaxDepth = 10;
 
-        public static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+        public static Object Clone(Object original, Transform parent, bool worldSpace)
         {
             if ((object)original == null || original.m_destroyed)
                 throw new ArgumentException("The Object you want to instantiate is null.");
@@ -52,10 +52,6 @@ namespace UnityEngine
                     ct.rotation = ot.rotation;
                 }
             }
-            if (position.HasValue)
-                ct.position = position.Value;
-            if (rotation.HasValue)
-                ct.rotation = rotation.Value;
 
             if (copy.inScene && copy.activeInHierarchy)
                 EngineLoop.OnActiveChanged(copy, false, true);

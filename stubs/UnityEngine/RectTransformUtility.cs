@@ -15,10 +15,5 @@ namespace UnityEngine
             localPoint = rect.InverseTransformPoint(new Vector3(screenPoint.x, screenPoint.y, rect.position.z));
             return true;
         }
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint)
-        {
-            return rect.rect.Contains((Vector2)rect.InverseTransformPoint(screenPoint));
-        }
     }
 }

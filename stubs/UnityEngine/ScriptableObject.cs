@@ -18,11 +18,6 @@ namespace UnityEngine
             return so;
         }
 
-        public static ScriptableObject CreateInstance(string className)
-        {
-            return CreateInstance(TypeFinder.Find(className));
-        }
-
         // Made without messages, so the loader can fill fields before Awake/OnEnable.
         internal static ScriptableObject CreateSilently(Type type)
         {

@@ -4,12 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World = 0,
-        Self = 1
-    }
-
     public class Transform : Component, IEnumerable
     {
         internal Transform m_parent;
@@ -139,48 +133,17 @@ namespace UnityEngine
             return t;
         }
 
-        public bool IsChildOf(Transform p)
-        {
-            for (var t = this; (object)t != null; t = t.m_parent)
-            {
-                if ((object)t == (object)p)
-                    return true;
-            }
-            return false;
-        }
-
         public int GetSiblingIndex()
         {
             return (object)m_parent != null ? m_parent.m_children.IndexOf(this) : 0;
         }
 
-        public void SetSiblingIndex(int index)
+        public void SetAsLastSibling()
         {
             if ((object)m_parent == null)
                 return;
-            var list = m_parent.m_children;
-            list.Remove(this);
-            if (index < 0)
-                index = 0;
-            if (index > list.Count)
-                index = list.Count;
-            list.Insert(index, this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
-        public void DetachChildren()
-        {
-            foreach (var ch in m_children.ToArray())
-                ch.SetParent(null, true);
+            m_parent.m_children.Remove(this);
+            m_parent.m_children.Add(this);
         }
 
         public IEnumerator GetEnumerator()
@@ -222,50 +185,20 @@ namespace UnityEngine
             set { m_localRotation = (object)m_parent != null ? Quaternion.Inverse(m_parent.rotation) * value : value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return m_localRotation.eulerAngles; }
-            set { m_localRotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 lossyScale
         {
             get { return (object)m_parent != null ? Vector3.Scale(m_parent.lossyScale, m_localScale) : m_localScale; }
         }
 
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-            set { rotation = Quaternion.FromToRotation(Vector3.right, value); }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-            set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
-        }
-
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
-            set { rotation = Quaternion.LookRotation(value); }
         }
 
         public Vector3 TransformPoint(Vector3 p)
         {
             var v = m_localRotation * Vector3.Scale(m_localScale, p) + m_localPosition;
             return (object)m_parent != null ? m_parent.TransformPoint(v) : v;
-        }
-
-        public Vector3 TransformPoint(float x, float y, float z)
-        {
-            return TransformPoint(new Vector3(x, y, z));
         }
 
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -276,97 +209,14 @@ namespace UnityEngine
             return new Vector3(Div(v.x, m_localScale.x), Div(v.y, m_localScale.y), Div(v.z, m_localScale.z));
         }
 
-        public Vector3 InverseTransformPoint(float x, float y, float z)
-        {
-            return InverseTransformPoint(new Vector3(x, y, z));
-        }
-
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
-        }
-
-        public Vector3 TransformVector(Vector3 vector)
-        {
-            return TransformPoint(vector) - TransformPoint(Vector3.zero);
-        }
-
-        public Vector3 InverseTransformVector(Vector3 vector)
-        {
-            return InverseTransformPoint(vector) - InverseTransformPoint(Vector3.zero);
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            Translate(translation, Space.Self);
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
-        }
-
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z), Space.Self);
-        }
-
-        public void Translate(float x, float y, float z, Space relativeTo)
-        {
-            Translate(new Vector3(x, y, z), relativeTo);
-        }
-
         public void Rotate(Vector3 eulers)
         {
-            Rotate(eulers, Space.Self);
-        }
-
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            var q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self)
-                m_localRotation = m_localRotation * q;
-            else
-                rotation = q * rotation;
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle)
-        {
-            Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)
-        {
-            Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-        }
-
-        public void Rotate(Vector3 axis, float angle)
-        {
-            Rotate(axis, angle, Space.Self);
-        }
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            var q = Quaternion.AngleAxis(angle, axis);
-            if (relativeTo == Space.Self)
-                m_localRotation = m_localRotation * q;
-            else
-                rotation = q * rotation;
+            m_localRotation = m_localRotation * Quaternion.Euler(eulers);
         }
 
         public void LookAt(Transform target)
         {
             LookAt(target.position, Vector3.up);
-        }
-
-        public void LookAt(Transform target, Vector3 worldUp)
-        {
-            LookAt(target.position, worldUp);
         }
 
         public void LookAt(Vector3 worldPosition)
@@ -379,12 +229,6 @@ namespace UnityEngine
             var dir = worldPosition - position;
             if (dir.sqrMagnitude > 0f)
                 rotation = Quaternion.LookRotation(dir, worldUp);
-        }
-
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-        {
-            this.position = position;
-            this.rotation = rotation;
         }
 
         #endregion

@@ -6,13 +6,6 @@ namespace UnityEngine
         [SerializeField]
         private float m_FieldOfView = 60f;
 
-        // Vertical field of view in degrees.
-        public float fieldOfView
-        {
-            get { return m_FieldOfView; }
-            set { m_FieldOfView = value; }
-        }
-
         // The first enabled camera tagged "MainCamera" (as in Unity), else the first enabled camera.
         public static Camera main
         {

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Collider / BoxCollider (Unity engine): hold the enabled and trigger flags and give world bounds; nothing collides.
+// Stand-in for UnityEngine.Collider / BoxCollider (Unity engine): hold the enabled flag and give world bounds; nothing collides.
 namespace UnityEngine
 {
     public class Collider : Component
@@ -6,25 +6,10 @@ namespace UnityEngine
         [SerializeField]
         private bool m_Enabled = true;
 
-        [SerializeField]
-        private bool m_IsTrigger;
-
         public bool enabled
         {
             get { return m_Enabled; }
             set { m_Enabled = value; }
-        }
-
-        public bool isTrigger
-        {
-            get { return m_IsTrigger; }
-            set { m_IsTrigger = value; }
-        }
-
-        // The Rigidbody on this object or the nearest parent.
-        public Rigidbody attachedRigidbody
-        {
-            get { return GetComponentInParent<Rigidbody>(); }
         }
 
         // World-space box; a plain Collider is a point at its transform. A disabled collider has empty bounds.
@@ -46,18 +31,6 @@ namespace UnityEngine
 
         [SerializeField]
         private Vector3 m_Size = Vector3.one;
-
-        public Vector3 center
-        {
-            get { return m_Center; }
-            set { m_Center = value; }
-        }
-
-        public Vector3 size
-        {
-            get { return m_Size; }
-            set { m_Size = value; }
-        }
 
         // Ignores rotation: the box is scaled by the transform's scale and centred on its centre point.
         protected override Bounds GetBounds()

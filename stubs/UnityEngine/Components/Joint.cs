@@ -4,7 +4,6 @@ namespace UnityEngine
     public enum ConfigurableJointMotion
     {
         Locked = 0,
-        Limited = 1,
         Free = 2
     }
 

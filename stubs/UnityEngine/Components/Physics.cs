@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public static class Physics
     {
-        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
         {
             return false;
@@ -33,24 +31,11 @@ namespace UnityEngine
             get { return m_Direction; }
             set { m_Direction = value.normalized; }
         }
-
-        public Vector3 GetPoint(float distance)
-        {
-            return m_Origin + m_Direction * distance;
-        }
     }
 
     public struct ContactPoint
     {
-        // Stub-only constructor, so a test can describe a contact.
-        public ContactPoint(Vector3 point, Vector3 normal)
-        {
-            this.point = point;
-            this.normal = normal;
-        }
-
         public Vector3 point { get; }
-        public Vector3 normal { get; }
     }
 
     // Physics never reports collisions here; the setters (read-only in Unity) let a test describe one to send.
@@ -64,11 +49,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return rigidbody != null ? rigidbody.transform : (collider != null ? collider.transform : null); }
-        }
-
-        public GameObject gameObject
-        {
-            get { return rigidbody != null ? rigidbody.gameObject : (collider != null ? collider.gameObject : null); }
         }
     }
 }

@@ -6,24 +6,9 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0,
-        FreezePositionX = 2,
-        FreezePositionY = 4,
         FreezePositionZ = 8,
         FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezePosition = 14,
-        FreezeRotation = 112,
-        FreezeAll = 126
-    }
-
-    public enum ForceMode
-    {
-        Force = 0,
-        Acceleration = 5,
-        Impulse = 1,
-        VelocityChange = 2
+        FreezeRotationY = 32
     }
 
     public class Rigidbody : Component
@@ -35,33 +20,15 @@ namespace UnityEngine
         private bool m_IsKinematic;
 
         [SerializeField]
-        private bool m_UseGravity = true;
-
-        [SerializeField]
         private RigidbodyConstraints m_Constraints;
 
         [NonSerialized]
         private Vector3 m_Velocity;
 
-        [NonSerialized]
-        private Vector3 m_AngularVelocity;
-
-        public float mass
-        {
-            get { return m_Mass; }
-            set { m_Mass = value; }
-        }
-
         public bool isKinematic
         {
             get { return m_IsKinematic; }
             set { m_IsKinematic = value; }
-        }
-
-        public bool useGravity
-        {
-            get { return m_UseGravity; }
-            set { m_UseGravity = value; }
         }
 
         public RigidbodyConstraints constraints
@@ -76,23 +43,11 @@ namespace UnityEngine
             set { m_Velocity = value; }
         }
 
-        public Vector3 angularVelocity
-        {
-            get { return m_AngularVelocity; }
-            set { m_AngularVelocity = value; }
-        }
-
         // The body's pose is its transform's pose.
         public Vector3 position
         {
             get { return transform.position; }
             set { transform.position = value; }
-        }
-
-        public Quaternion rotation
-        {
-            get { return transform.rotation; }
-            set { transform.rotation = value; }
         }
 
         // Without a physics step the move happens at once.
@@ -106,33 +61,14 @@ namespace UnityEngine
             transform.rotation = rot;
         }
 
-        public void AddForce(Vector3 force)
-        {
-            AddForce(force, ForceMode.Force);
-        }
-
         // The velocity change one physics step of this force gives; kinematic bodies ignore forces.
-        public void AddForce(Vector3 force, ForceMode mode)
+        public void AddForce(Vector3 force)
         {
             if (m_IsKinematic)
             {
                 return;
             }
-            switch (mode)
-            {
-                case ForceMode.Force:
-                    m_Velocity += force * (Time.fixedDeltaTime / m_Mass);
-                    break;
-                case ForceMode.Acceleration:
-                    m_Velocity += force * Time.fixedDeltaTime;
-                    break;
-                case ForceMode.Impulse:
-                    m_Velocity += force * (1f / m_Mass);
-                    break;
-                case ForceMode.VelocityChange:
-                    m_Velocity += force;
-                    break;
-            }
+            m_Velocity += force * (Time.fixedDeltaTime / m_Mass);
         }
 
         // Bodies never sleep here.

@@ -11,11 +11,6 @@ namespace UnityEngine.Networking
 
         public bool isDone { get; private set; }
 
-        public virtual byte[] data
-        {
-            get { return m_data; }
-        }
-
         public virtual string text
         {
             get { return m_data != null ? Encoding.UTF8.GetString(m_data) : null; }
@@ -52,11 +47,6 @@ namespace UnityEngine.Networking
 
         public bool removeFileOnAbort { get; set; }
 
-        public override byte[] data
-        {
-            get { throw new NotSupportedException("Raw data access is not supported"); }
-        }
-
         public override string text
         {
             get { throw new NotSupportedException("String access is not supported"); }
@@ -81,14 +71,6 @@ namespace UnityEngine.Networking
     // Gives a blank Texture2D named after the URL: images are not decoded.
     public sealed class DownloadHandlerTexture : DownloadHandler
     {
-        public DownloadHandlerTexture()
-        {
-        }
-
-        public DownloadHandlerTexture(bool readable)
-        {
-        }
-
         public Texture2D texture { get; private set; }
 
         internal override void Receive(byte[] body, string url)
@@ -106,7 +88,6 @@ namespace UnityEngine.Networking
     public class UploadHandler : IDisposable
     {
         public byte[] data { get; protected set; }
-        public string contentType { get; set; }
 
         public virtual void Dispose()
         {

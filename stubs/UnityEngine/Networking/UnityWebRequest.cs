@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Networking.UnityWebRequest (Unity engine): real HTTP with HttpClient on a background
 // task. Results are applied on the game thread at the start of the next frame (EngineRunner waits for requests
 // in flight, up to a few seconds of real time each), so the network is instant in simulated time.
-// Post(url, string) sends the string as it is (UTF-8), not URL-encoded.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -14,46 +13,27 @@ namespace UnityEngine.Networking
     {
         public enum Result
         {
-            InProgress = 0,
             Success = 1,
             ConnectionError = 2,
-            ProtocolError = 3,
-            DataProcessingError = 4
+            ProtocolError = 3
         }
 
         public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbHEAD = "HEAD";
-        public const string kHttpVerbPOST = "POST";
-        public const string kHttpVerbPUT = "PUT";
-        public const string kHttpVerbDELETE = "DELETE";
 
         sealed class Response
         {
             public int status;
             public string reason;
             public byte[] body;
-            public Dictionary<string, string> headers;
         }
 
         static readonly HttpClient s_client = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
         static readonly List<UnityWebRequest> s_inFlight = new List<UnityWebRequest>();
 
         readonly Dictionary<string, string> m_requestHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        Dictionary<string, string> m_responseHeaders;
         Task<Response> m_task;
         CancellationTokenSource m_cancel;
         UnityWebRequestAsyncOperation m_operation;
-
-        public UnityWebRequest()
-        {
-            method = kHttpVerbGET;
-        }
-
-        public UnityWebRequest(string url)
-            : this()
-        {
-            this.url = url;
-        }
 
         public UnityWebRequest(string url, string method)
         {
@@ -73,13 +53,6 @@ namespace UnityEngine.Networking
             return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
         }
 
-        public static UnityWebRequest Post(string uri, string postData)
-        {
-            var upload = new UploadHandlerRaw(System.Text.Encoding.UTF8.GetBytes(postData ?? ""));
-            upload.contentType = "application/x-www-form-urlencoded";
-            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), upload);
-        }
-
         public string url { get; set; }
         public string method { get; set; }
         public int timeout { get; set; }
@@ -91,10 +64,7 @@ namespace UnityEngine.Networking
         public Result result { get; private set; }
         public bool isNetworkError { get { return result == Result.ConnectionError; } }
         public bool isHttpError { get { return result == Result.ProtocolError; } }
-        public bool isModifiable { get { return m_task == null; } }
         public float downloadProgress { get { return isDone ? 1f : 0f; } }
-        public float uploadProgress { get { return isDone ? 1f : 0f; } }
-        public ulong downloadedBytes { get { return downloadHandler?.data != null ? (ulong)downloadHandler.data.Length : 0UL; } }
 
         public void SetRequestHeader(string name, string value)
         {
@@ -104,16 +74,6 @@ namespace UnityEngine.Networking
         public string GetRequestHeader(string name)
         {
             return m_requestHeaders.TryGetValue(name, out var v) ? v : null;
-        }
-
-        public string GetResponseHeader(string name)
-        {
-            return m_responseHeaders != null && m_responseHeaders.TryGetValue(name, out var v) ? v : null;
-        }
-
-        public Dictionary<string, string> GetResponseHeaders()
-        {
-            return m_responseHeaders;
         }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
@@ -151,7 +111,7 @@ namespace UnityEngine.Networking
             if (uploadHandler != null)
             {
                 message.Content = new ByteArrayContent(uploadHandler.data ?? new byte[0]);
-                var contentType = GetRequestHeader("Content-Type") ?? uploadHandler.contentType;
+                var contentType = GetRequestHeader("Content-Type");
                 if (contentType != null)
                     message.Content.Headers.TryAddWithoutValidation("Content-Type", contentType);
             }
@@ -174,13 +134,8 @@ namespace UnityEngine.Networking
                 {
                     status = (int)response.StatusCode,
                     reason = response.ReasonPhrase,
-                    body = await response.Content.ReadAsByteArrayAsync(token).ConfigureAwait(false),
-                    headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+                    body = await response.Content.ReadAsByteArrayAsync(token).ConfigureAwait(false)
                 };
-                foreach (var h in response.Headers)
-                    r.headers[h.Key] = string.Join(", ", h.Value);
-                foreach (var h in response.Content.Headers)
-                    r.headers[h.Key] = string.Join(", ", h.Value);
                 return r;
             }
         }
@@ -230,7 +185,6 @@ namespace UnityEngine.Networking
             {
                 var response = m_task.Result;
                 responseCode = response.status;
-                m_responseHeaders = response.headers;
                 downloadHandler?.Receive(response.body, url);
                 if (response.status >= 400)
                 {
@@ -249,11 +203,6 @@ namespace UnityEngine.Networking
             }
             isDone = true;
             m_operation.Complete();
-        }
-
-        public void Abort()
-        {
-            m_cancel?.Cancel();
         }
 
         public void Dispose()
@@ -280,11 +229,6 @@ namespace UnityEngine.Networking
         public static UnityWebRequest GetTexture(string uri)
         {
             return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerTexture(), null);
-        }
-
-        public static UnityWebRequest GetTexture(string uri, bool nonReadable)
-        {
-            return GetTexture(uri);
         }
     }
 }

@@ -7,19 +7,13 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single = 0,
-        Additive = 1
+        Single = 0
     }
 
     public static class SceneManager
     {
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
-
-        public static int sceneCount
-        {
-            get { return 1; }
-        }
 
         public static Scene GetActiveScene()
         {
@@ -28,13 +22,6 @@ namespace UnityEngine.SceneManagement
 
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
-            return SceneRegistry.RequestLoad(sceneName);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
-        {
-            if (mode != LoadSceneMode.Single)
-                Debug.LogWarning("LoadSceneAsync: the stand-in loads scenes in Single mode only");
             return SceneRegistry.RequestLoad(sceneName);
         }
 

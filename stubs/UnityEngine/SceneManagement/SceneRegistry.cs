@@ -12,7 +12,6 @@ namespace UnityEngine
         public readonly int handle = ++s_nextHandle;
         public readonly string name;
         public readonly int buildIndex;
-        public bool isLoaded = true;
         public readonly List<GameObject> roots = new List<GameObject>();
 
         public SceneData(string name, int buildIndex)
@@ -125,7 +124,6 @@ namespace UnityEngine
             var old = activeSceneData;
             foreach (var root in old.roots.ToArray())
                 EngineLoop.DestroyNow(root);
-            old.isLoaded = false;
 
             if (!s_buildIndices.TryGetValue(sceneName, out int index))
             {
