@@ -2,7 +2,7 @@
 namespace TMPro
 {
     // Concrete here (abstract in TextMeshPro) so a prefab placeholder for a TMP_Text field can carry one.
-    public class TMP_Text : UnityEngine.UI.MaskableGraphic
+    public class TMP_Text : UnityEngine.UI.Graphic
     {
         [UnityEngine.SerializeField]
         protected string m_text = "";

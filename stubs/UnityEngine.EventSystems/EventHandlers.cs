@@ -1,37 +1,15 @@
 // Stand-in for the UnityEngine.EventSystems pointer and drag handler interfaces (Unity UI).
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler
+    public interface IPointerDownHandler
     {
     }
 
-    public interface IPointerDownHandler : IEventSystemHandler
+    public interface IPointerUpHandler
     {
-        void OnPointerDown(PointerEventData eventData);
     }
 
-    public interface IPointerUpHandler : IEventSystemHandler
+    public interface IDragHandler
     {
-        void OnPointerUp(PointerEventData eventData);
-    }
-
-    public interface IPointerClickHandler : IEventSystemHandler
-    {
-        void OnPointerClick(PointerEventData eventData);
-    }
-
-    public interface IBeginDragHandler : IEventSystemHandler
-    {
-        void OnBeginDrag(PointerEventData eventData);
-    }
-
-    public interface IDragHandler : IEventSystemHandler
-    {
-        void OnDrag(PointerEventData eventData);
-    }
-
-    public interface IEndDragHandler : IEventSystemHandler
-    {
-        void OnEndDrag(PointerEventData eventData);
     }
 }

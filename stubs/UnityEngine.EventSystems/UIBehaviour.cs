@@ -19,10 +19,5 @@ namespace UnityEngine.EventSystems
         protected virtual void OnDisable()
         {
         }
-
-        public virtual bool IsActive()
-        {
-            return isActiveAndEnabled;
-        }
     }
 }

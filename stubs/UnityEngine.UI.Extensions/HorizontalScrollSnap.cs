@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI.Extensions
 {
     [RequireComponent(typeof(ScrollRect))]
-    public class HorizontalScrollSnap : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+    public class HorizontalScrollSnap : MonoBehaviour
     {
         [Serializable]
         public class SelectionPageChangedEvent : UnityEvent<int>
@@ -76,14 +76,6 @@ namespace UnityEngine.UI.Extensions
             }
             m_currentPage = screenIndex;
             m_OnSelectionPageChangedEvent.Invoke(m_currentPage);
-        }
-
-        public void OnBeginDrag(PointerEventData eventData)
-        {
-        }
-
-        public void OnDrag(PointerEventData eventData)
-        {
         }
 
         // A swipe left (negative delta.x) shows the next page; a swipe right the previous one.

@@ -1,13 +1,12 @@
 // Stand-in for UnityEngine.UI.Button (Unity UI): onClick, pressed by the host or a test.
 using System;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
     // Every UI button carries an Image in practice; requiring one gives placeholder buttons an image too.
     [RequireComponent(typeof(Image))]
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent
@@ -21,16 +20,6 @@ namespace UnityEngine.UI
         {
             get { return m_OnClick; }
             set { m_OnClick = value; }
-        }
-
-        // A click as Unity delivers it: ignored while the button is inactive or not interactable.
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (!IsActive() || !IsInteractable())
-            {
-                return;
-            }
-            m_OnClick.Invoke();
         }
     }
 }

@@ -1,24 +1,15 @@
-// Stand-in for UnityEngine.UI.Image (Unity UI): holds the sprite and fill amount the code sets.
+// Stand-in for UnityEngine.UI.Image (Unity UI): holds the sprite the code sets.
 namespace UnityEngine.UI
 {
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         [SerializeField]
         private Sprite m_Sprite;
-
-        [SerializeField]
-        private float m_FillAmount = 1f;
 
         public Sprite sprite
         {
             get { return m_Sprite; }
             set { m_Sprite = value; }
-        }
-
-        public float fillAmount
-        {
-            get { return m_FillAmount; }
-            set { m_FillAmount = Mathf.Clamp01(value); }
         }
     }
 }

@@ -20,48 +20,15 @@ namespace UnityEngine.UI
         private RectTransform m_Viewport;
 
         [SerializeField]
-        private bool m_Horizontal = true;
-
-        [SerializeField]
-        private bool m_Vertical = true;
-
-        [SerializeField]
         private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 
         [SerializeField]
         private Vector2 m_NormalizedPosition = new Vector2(0f, 1f);
 
-        [NonSerialized]
-        private Vector2 m_Velocity;
-
         public RectTransform content
         {
             get { return m_Content; }
             set { m_Content = value; }
-        }
-
-        public RectTransform viewport
-        {
-            get { return m_Viewport; }
-            set { m_Viewport = value; }
-        }
-
-        public bool horizontal
-        {
-            get { return m_Horizontal; }
-            set { m_Horizontal = value; }
-        }
-
-        public bool vertical
-        {
-            get { return m_Vertical; }
-            set { m_Vertical = value; }
-        }
-
-        public Vector2 velocity
-        {
-            get { return m_Velocity; }
-            set { m_Velocity = value; }
         }
 
         public ScrollRectEvent onValueChanged
@@ -71,12 +38,6 @@ namespace UnityEngine.UI
         }
 
         // (0, 1) is the top-left; (1, 0) the bottom-right.
-        public Vector2 normalizedPosition
-        {
-            get { return m_NormalizedPosition; }
-            set { SetNormalizedPosition(value.x, 0); SetNormalizedPosition(value.y, 1); }
-        }
-
         public float horizontalNormalizedPosition
         {
             get { return m_NormalizedPosition.x; }
@@ -87,11 +48,6 @@ namespace UnityEngine.UI
         {
             get { return m_NormalizedPosition.y; }
             set { SetNormalizedPosition(value, 1); }
-        }
-
-        public void StopMovement()
-        {
-            m_Velocity = new Vector2(0f, 0f);
         }
 
         // Moves the content over the part that does not fit the viewport (content anchored top-left, as lists

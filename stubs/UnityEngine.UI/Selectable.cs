@@ -52,30 +52,5 @@ namespace UnityEngine.UI
             get { return m_SpriteState; }
             set { m_SpriteState = value; }
         }
-
-        // Interactable unless this is off or a CanvasGroup up the hierarchy forbids it (as Unity does).
-        public virtual bool IsInteractable()
-        {
-            if (!m_Interactable)
-            {
-                return false;
-            }
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var group = t.GetComponent<CanvasGroup>();
-                if (group != null && group.enabled)
-                {
-                    if (!group.interactable)
-                    {
-                        return false;
-                    }
-                    if (group.ignoreParentGroups)
-                    {
-                        break;
-                    }
-                }
-            }
-            return true;
-        }
     }
 }

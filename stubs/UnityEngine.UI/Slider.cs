@@ -1,16 +1,8 @@
-// Stand-in for UnityEngine.UI.Slider (Unity UI): a value kept within [minValue, maxValue], with onValueChanged.
-using System;
-using UnityEngine.Events;
-
+// Stand-in for UnityEngine.UI.Slider (Unity UI): a value kept within [minValue, maxValue].
 namespace UnityEngine.UI
 {
     public class Slider : Selectable
     {
-        [Serializable]
-        public class SliderEvent : UnityEvent<float>
-        {
-        }
-
         [SerializeField]
         private float m_MinValue = 0f;
 
@@ -20,42 +12,10 @@ namespace UnityEngine.UI
         [SerializeField]
         private float m_Value;
 
-        [SerializeField]
-        private SliderEvent m_OnValueChanged = new SliderEvent();
-
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set { m_MinValue = value; Set(m_Value); }
-        }
-
-        public float maxValue
-        {
-            get { return m_MaxValue; }
-            set { m_MaxValue = value; Set(m_Value); }
-        }
-
         public float value
         {
             get { return m_Value; }
-            set { Set(value); }
-        }
-
-        public SliderEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
-
-        private void Set(float input)
-        {
-            var newValue = input < m_MinValue ? m_MinValue : (input > m_MaxValue ? m_MaxValue : input);
-            if (m_Value == newValue)
-            {
-                return;
-            }
-            m_Value = newValue;
-            m_OnValueChanged.Invoke(newValue);
+            set { m_Value = value < m_MinValue ? m_MinValue : (value > m_MaxValue ? m_MaxValue : value); }
         }
     }
 }

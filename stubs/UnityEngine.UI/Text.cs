@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.UI.Text (Unity UI): holds the string the code sets.
 namespace UnityEngine.UI
 {
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField]
         private string m_Text = "";
