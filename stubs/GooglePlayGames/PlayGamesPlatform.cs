@@ -14,25 +14,17 @@ namespace GooglePlayGames
 
         string m_userId;
 
-        PlayGamesPlatform(string webClientId)
+        PlayGamesPlatform()
         {
-            this.webClientId = webClientId;
-        }
-
-        public static PlayGamesPlatform Instance
-        {
-            get { return s_instance; }
         }
 
         /// <summary>Makes the plugin the active platform; webClientId is the client server auth codes are for.</summary>
         public static PlayGamesPlatform Activate(string webClientId)
         {
             if (s_instance == null)
-                s_instance = new PlayGamesPlatform(webClientId);
+                s_instance = new PlayGamesPlatform();
             return s_instance;
         }
-
-        public string webClientId { get; private set; }
 
         public string userId
         {

@@ -8,7 +8,7 @@ namespace GooglePlayGames
     {
         public static string playerId = "local-player";
 
-        // Success, or Canceled / NetworkError / InternalError to make interactive and silent sign-ins fail.
+        // Success, or Canceled to make interactive and silent sign-ins fail.
         public static SignInStatus signInResult = SignInStatus.Success;
 
         public static string TokenFor(string id)

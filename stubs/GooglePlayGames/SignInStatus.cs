@@ -6,8 +6,6 @@ namespace GooglePlayGames
         Success,
         // A silent sign-in found no player who signed in before on this device.
         UiSignInRequired,
-        Canceled,
-        NetworkError,
-        InternalError
+        Canceled
     }
 }

@@ -17,11 +17,6 @@ namespace HockeyApp
             get { return s_reports.AsReadOnly(); }
         }
 
-        public static bool isStarted
-        {
-            get { return s_appId != null; }
-        }
-
         public static void Start(string appId, string serverUrl, bool autoUploadCrashes)
         {
             s_appId = appId ?? "";

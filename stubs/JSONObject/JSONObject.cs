@@ -144,11 +144,6 @@ namespace DraneTro.Serialization.Json
             }
         }
 
-        public bool HasField(string key)
-        {
-            return IndexOf(key) >= 0;
-        }
-
         public void AddField(string key, string value)
         {
             AddField(key, Create(value));

@@ -4,7 +4,6 @@ namespace UnityEngine.Purchasing
     public enum PurchaseFailureReason
     {
         UserCancelled,
-        PaymentDeclined,
-        DuplicateTransaction
+        PaymentDeclined
     }
 }
