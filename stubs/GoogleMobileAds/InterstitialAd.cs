@@ -1,15 +1,11 @@
 // Stand-in for GoogleMobileAds.Api.InterstitialAd (Google Mobile Ads SDK): loads a frame after LoadAd; shown, it opens and closes over the next frames.
 using System;
-using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
     public class InterstitialAd
     {
-        private readonly string m_adUnitId;
-        private int m_request;
-        private bool m_loaded;
-        private bool m_destroyed;
+        private readonly StandInAd m_ad;
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
@@ -19,59 +15,38 @@ namespace GoogleMobileAds.Api
 
         public InterstitialAd(string adUnitId)
         {
-            m_adUnitId = adUnitId;
+            m_ad = new StandInAd("Interstitial", adUnitId);
         }
 
         public void LoadAd(AdRequest request)
         {
-            var id = ++m_request;
-            m_loaded = false;
-            MobileAds.AnswerLoad(() => !m_destroyed && id == m_request, Log,
-                e => OnAdFailedToLoad?.Invoke(this, e),
-                () =>
-                {
-                    m_loaded = true;
-                    OnAdLoaded?.Invoke(this, EventArgs.Empty);
-                });
+            m_ad.Load(e => OnAdFailedToLoad?.Invoke(this, e), () => OnAdLoaded?.Invoke(this, EventArgs.Empty));
         }
 
         public bool IsLoaded()
         {
-            return m_loaded;
+            return m_ad.loaded;
         }
 
         // An interstitial is shown once: it opens next frame and closes the frame after.
         public void Show()
         {
-            if (!m_loaded || m_destroyed)
-            {
-                Log("Show ignored: not loaded");
-                return;
-            }
-            m_loaded = false;
-            Log("show");
-            StandInNextFrame.Run(() =>
-            {
-                Log("opening");
-                OnAdOpening?.Invoke(this, EventArgs.Empty);
-                StandInNextFrame.Run(() =>
+            m_ad.Show(
+                () =>
                 {
-                    Log("closed");
+                    m_ad.Log("opening");
+                    OnAdOpening?.Invoke(this, EventArgs.Empty);
+                },
+                () =>
+                {
+                    m_ad.Log("closed");
                     OnAdClosed?.Invoke(this, EventArgs.Empty);
                 });
-            });
         }
 
         public void Destroy()
         {
-            m_destroyed = true;
-            m_loaded = false;
-            Log("destroyed");
-        }
-
-        private void Log(string what)
-        {
-            Debug.Log("[GoogleMobileAds] Interstitial " + m_adUnitId + ": " + what);
+            m_ad.Destroy();
         }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for GoogleMobileAds.Api.RewardBasedVideoAd (Google Mobile Ads SDK): the rewarded ad singleton; loads a frame after LoadAd; shown, it opens, pays its reward and closes over the next frames.
 using System;
-using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
@@ -8,9 +7,7 @@ namespace GoogleMobileAds.Api
     {
         private static RewardBasedVideoAd m_instance;
 
-        private string m_adUnitId;
-        private int m_request;
-        private bool m_loaded;
+        private readonly StandInAd m_ad = new StandInAd("Rewarded", null);
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
@@ -31,54 +28,35 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            m_adUnitId = adUnitId;
-            var id = ++m_request;
-            m_loaded = false;
-            MobileAds.AnswerLoad(() => id == m_request, Log,
-                e => OnAdFailedToLoad?.Invoke(this, e),
-                () =>
-                {
-                    m_loaded = true;
-                    OnAdLoaded?.Invoke(this, EventArgs.Empty);
-                });
+            m_ad.adUnitId = adUnitId;
+            m_ad.Load(e => OnAdFailedToLoad?.Invoke(this, e), () => OnAdLoaded?.Invoke(this, EventArgs.Empty));
         }
 
         public bool IsLoaded()
         {
-            return m_loaded;
+            return m_ad.loaded;
         }
 
         // Watched to the end: opening and started next frame, rewarded the frame after, closed the frame after that.
         public void Show()
         {
-            if (!m_loaded)
-            {
-                Log("Show ignored: not loaded");
-                return;
-            }
-            m_loaded = false;
-            Log("show");
-            StandInNextFrame.Run(() =>
-            {
-                Log("opening");
-                OnAdOpening?.Invoke(this, EventArgs.Empty);
-                OnAdStarted?.Invoke(this, EventArgs.Empty);
-                StandInNextFrame.Run(() =>
+            m_ad.Show(
+                () =>
                 {
-                    Log("rewarded");
+                    m_ad.Log("opening");
+                    OnAdOpening?.Invoke(this, EventArgs.Empty);
+                    OnAdStarted?.Invoke(this, EventArgs.Empty);
+                },
+                () =>
+                {
+                    m_ad.Log("rewarded");
                     OnAdRewarded?.Invoke(this, new Reward());
-                    StandInNextFrame.Run(() =>
-                    {
-                        Log("closed");
-                        OnAdClosed?.Invoke(this, EventArgs.Empty);
-                    });
+                },
+                () =>
+                {
+                    m_ad.Log("closed");
+                    OnAdClosed?.Invoke(this, EventArgs.Empty);
                 });
-            });
-        }
-
-        private void Log(string what)
-        {
-            Debug.Log("[GoogleMobileAds] Rewarded " + m_adUnitId + ": " + what);
         }
     }
 }
