@@ -1,4 +1,5 @@
-// Part of the Unity engine stand-in: runs coroutines started by MonoBehaviour.StartCoroutine.
+// Part of the Unity engine stand-in: runs coroutines started by MonoBehaviour.StartCoroutine. The code's coroutines
+// yield null (on to the next frame's Update) or WaitForEndOfFrame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -29,64 +30,36 @@ namespace UnityEngine
             s_running.Remove(c);
         }
 
-        // Runs the coroutine until it yields something to wait for, or ends.
+        // Runs the coroutine until it yields, or ends.
         static void Step(Coroutine c)
         {
-            while (!c.m_done)
+            bool moved;
+            try
             {
-                var top = c.m_stack.Peek();
-                bool moved;
-                try
-                {
-                    moved = top.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                    c.Stop();
-                    return;
-                }
-                if (c.m_done)
-                    return;
-                if (!moved)
-                {
-                    c.m_stack.Pop();
-                    if (c.m_stack.Count == 0)
-                    {
-                        c.Stop();
-                        return;
-                    }
-                    continue;
-                }
-                var y = top.Current;
-                if (y is IEnumerator nested)
-                {
-                    c.m_stack.Push(nested);
-                    continue;
-                }
-                c.m_waitFor = y;
-                c.m_yieldFrame = Time.frameCount;
-                // end of frame: this frame's, unless its end-of-frame step has passed or no frame is running
-                c.m_endOfFrameFrame = EngineLoop.s_inFrame && !EngineLoop.s_endOfFrameDone ? Time.frameCount : Time.frameCount + 1;
+                moved = c.m_routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                c.Stop();
                 return;
             }
+            if (c.m_done)
+                return;
+            if (!moved)
+            {
+                c.Stop();
+                return;
+            }
+            c.m_waitFor = c.m_routine.Current;
+            c.m_yieldFrame = Time.frameCount;
+            // end of frame: this frame's, unless its end-of-frame step has passed or no frame is running
+            c.m_endOfFrameFrame = EngineLoop.s_inFrame && !EngineLoop.s_endOfFrameDone ? Time.frameCount : Time.frameCount + 1;
         }
 
         static bool ReadyInUpdate(Coroutine c)
         {
-            if (Time.frameCount <= c.m_yieldFrame)
-                return false;
-            switch (c.m_waitFor)
-            {
-                case WaitForEndOfFrame _:
-                    return false;
-                case AsyncOperation op:
-                    return op.isDone;
-                case Coroutine other:
-                    return other.m_done;
-                default:
-                    return true;
-            }
+            return Time.frameCount > c.m_yieldFrame && !(c.m_waitFor is WaitForEndOfFrame);
         }
 
         internal static void ResumeUpdatePhase()
@@ -108,14 +81,10 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour m_owner;
-        internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
+        internal readonly IEnumerator m_routine;
         internal bool m_done;
         internal object m_waitFor;
         internal int m_yieldFrame;
@@ -124,7 +93,7 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_owner = owner;
-            m_stack.Push(routine);
+            m_routine = routine;
         }
 
         internal void Stop()
@@ -135,12 +104,12 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    public sealed class WaitForEndOfFrame
     {
     }
 
-    // Finishes on a later frame (scene loads, web requests); a coroutine yielding it waits for isDone.
-    public class AsyncOperation : YieldInstruction
+    // Finishes on a later frame (scene loads, web requests).
+    public class AsyncOperation
     {
         bool m_isDone;
         float m_progress;
