@@ -11,14 +11,6 @@ namespace UnityEngine.EventSystems
         public static EventSystem current
         {
             get { return s_systems.Count > 0 ? s_systems[0] : null; }
-            set
-            {
-                s_systems.Remove(value);
-                if (value != null)
-                {
-                    s_systems.Insert(0, value);
-                }
-            }
         }
 
         // No pointer hovers anything here: touches never land on UI.

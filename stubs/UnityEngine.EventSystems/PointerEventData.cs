@@ -16,10 +16,8 @@ namespace UnityEngine.EventSystems
         }
 
         // Screen positions in pixels; delta is the movement since the last event.
-        public Vector2 position { get; set; }
+        public Vector2 position { get; }
         public Vector2 delta { get; set; }
-
-        // Settable here (read-only in Unity) so a caller can say which camera saw the press.
-        public Camera pressEventCamera { get; set; }
+        public Camera pressEventCamera { get; }
     }
 }

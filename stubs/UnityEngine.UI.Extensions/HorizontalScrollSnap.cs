@@ -31,7 +31,6 @@ namespace UnityEngine.UI.Extensions
         public SelectionPageChangedEvent OnSelectionPageChangedEvent
         {
             get { return m_OnSelectionPageChangedEvent; }
-            set { m_OnSelectionPageChangedEvent = value; }
         }
 
         // The pages are the children of the scroll rect's content (of this object when it has none).

@@ -28,13 +28,11 @@ namespace UnityEngine.UI
         public RectTransform content
         {
             get { return m_Content; }
-            set { m_Content = value; }
         }
 
         public ScrollRectEvent onValueChanged
         {
             get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
 
         // (0, 1) is the top-left; (1, 0) the bottom-right.

@@ -38,13 +38,11 @@ namespace UnityEngine.UI
         public Graphic targetGraphic
         {
             get { return m_TargetGraphic != null ? m_TargetGraphic : (m_TargetGraphic = GetComponent<Graphic>()); }
-            set { m_TargetGraphic = value; }
         }
 
         public Image image
         {
             get { return targetGraphic as Image; }
-            set { m_TargetGraphic = value; }
         }
 
         public SpriteState spriteState

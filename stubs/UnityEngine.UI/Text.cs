@@ -9,7 +9,6 @@ namespace UnityEngine.UI
         public virtual string text
         {
             get { return m_Text; }
-            set { m_Text = value ?? ""; }
         }
     }
 }

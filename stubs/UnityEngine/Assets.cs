@@ -31,8 +31,6 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public virtual int width { get; set; } = 1;
-        public virtual int height { get; set; } = 1;
     }
 
     public sealed class Texture2D : Texture
@@ -43,8 +41,6 @@ namespace UnityEngine
 
         public Texture2D(int width, int height)
         {
-            this.width = width;
-            this.height = height;
         }
     }
 
@@ -54,11 +50,8 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Vector2 mainTextureOffset { get; set; }
-
         public void SetTextureOffset(string name, Vector2 value)
         {
-            mainTextureOffset = value;
         }
     }
 
@@ -92,11 +85,11 @@ namespace UnityEngine
 
     public sealed class AssetBundleCreateRequest : AsyncOperation
     {
-        public AssetBundle assetBundle { get; internal set; }
+        public AssetBundle assetBundle { get; }
     }
 
     public sealed class AssetBundleRequest : AsyncOperation
     {
-        public Object asset { get; internal set; }
+        public Object asset { get; }
     }
 }

@@ -30,7 +30,6 @@ namespace UnityEngine
         public string tag
         {
             get { return m_gameObject.tag; }
-            set { m_gameObject.tag = value; }
         }
 
         public bool CompareTag(string tag)

@@ -31,7 +31,7 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public TouchPhase phase { get; set; }
+        public TouchPhase phase { get; }
     }
 
     public enum TouchPhase

@@ -39,7 +39,6 @@ namespace UnityEngine
         public Vector2 pivot
         {
             get { return m_pivot; }
-            set { m_pivot = value; }
         }
 
         public Vector2 sizeDelta

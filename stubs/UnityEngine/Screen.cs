@@ -1,9 +1,9 @@
-// Stand-in for UnityEngine.Screen (Unity engine): a fixed portrait phone screen; stub-only setters for the host.
+// Stand-in for UnityEngine.Screen (Unity engine): a fixed portrait phone screen.
 namespace UnityEngine
 {
     public static class Screen
     {
-        public static int width { get; set; } = 1080;
-        public static int height { get; set; } = 1920;
+        public static int width { get; } = 1080;
+        public static int height { get; } = 1920;
     }
 }

@@ -17,8 +17,8 @@ namespace UnityEngine
         public static float unscaledTime { get { return s_unscaledTime; } }
         public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
         public static float smoothDeltaTime { get { return s_smoothDeltaTime; } }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float timeScale { get; set; } = 1f;
+        public static float fixedDeltaTime { get; } = 0.02f;
+        public static float timeScale { get; } = 1f;
         public static int frameCount { get { return s_frameCount; } }
     }
 }

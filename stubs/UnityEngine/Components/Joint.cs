@@ -24,7 +24,6 @@ namespace UnityEngine
         public Vector3 connectedAnchor
         {
             get { return m_ConnectedAnchor; }
-            set { m_ConnectedAnchor = value; }
         }
     }
 

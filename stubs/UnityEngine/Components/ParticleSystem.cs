@@ -26,7 +26,6 @@ namespace UnityEngine
             public int maxParticles
             {
                 get { return m_system.m_MaxParticles; }
-                set { m_system.m_MaxParticles = Math.Max(0, value); }
             }
         }
 

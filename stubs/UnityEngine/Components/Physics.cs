@@ -23,13 +23,11 @@ namespace UnityEngine
         public Vector3 origin
         {
             get { return m_Origin; }
-            set { m_Origin = value; }
         }
 
         public Vector3 direction
         {
             get { return m_Direction; }
-            set { m_Direction = value.normalized; }
         }
     }
 
@@ -38,13 +36,13 @@ namespace UnityEngine
         public Vector3 point { get; }
     }
 
-    // Physics never reports collisions here; the setters (read-only in Unity) let a test describe one to send.
+    // Physics never reports collisions here.
     public class Collision
     {
-        public Collider collider { get; set; }
-        public Rigidbody rigidbody { get; set; }
-        public Vector3 relativeVelocity { get; set; }
-        public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
+        public Collider collider { get; }
+        public Rigidbody rigidbody { get; }
+        public Vector3 relativeVelocity { get; }
+        public ContactPoint[] contacts { get; } = new ContactPoint[0];
 
         public Transform transform
         {

@@ -14,13 +14,11 @@ namespace UnityEngine
         public bool enabled
         {
             get { return m_Enabled; }
-            set { m_Enabled = value; }
         }
 
         public Material[] materials
         {
             get { return m_Materials; }
-            set { m_Materials = value ?? new Material[0]; }
         }
     }
 

@@ -40,14 +40,12 @@ namespace UnityEngine
         public Vector3 velocity
         {
             get { return m_Velocity; }
-            set { m_Velocity = value; }
         }
 
         // The body's pose is its transform's pose.
         public Vector3 position
         {
             get { return transform.position; }
-            set { transform.position = value; }
         }
 
         // Without a physics step the move happens at once.

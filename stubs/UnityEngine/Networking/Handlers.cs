@@ -9,8 +9,6 @@ namespace UnityEngine.Networking
     {
         byte[] m_data;
 
-        public bool isDone { get; private set; }
-
         public virtual string text
         {
             get { return m_data != null ? Encoding.UTF8.GetString(m_data) : null; }
@@ -19,7 +17,6 @@ namespace UnityEngine.Networking
         internal virtual void Receive(byte[] body, string url)
         {
             m_data = body;
-            isDone = true;
         }
 
         internal virtual void Abort()

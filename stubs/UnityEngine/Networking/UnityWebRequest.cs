@@ -55,7 +55,6 @@ namespace UnityEngine.Networking
 
         public string url { get; set; }
         public string method { get; set; }
-        public int timeout { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandler uploadHandler { get; set; }
         public bool isDone { get; private set; }
@@ -80,10 +79,8 @@ namespace UnityEngine.Networking
         {
             if (m_operation != null)
                 return m_operation;
-            m_operation = new UnityWebRequestAsyncOperation(this);
+            m_operation = new UnityWebRequestAsyncOperation();
             m_cancel = new CancellationTokenSource();
-            if (timeout > 0)
-                m_cancel.CancelAfter(TimeSpan.FromSeconds(timeout));
             var token = m_cancel.Token;
             try
             {
@@ -216,12 +213,9 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        internal UnityWebRequestAsyncOperation(UnityWebRequest request)
+        internal UnityWebRequestAsyncOperation()
         {
-            webRequest = request;
         }
-
-        public UnityWebRequest webRequest { get; private set; }
     }
 
     public static class UnityWebRequestTexture
