@@ -4,7 +4,6 @@ namespace UnityEngine
     public enum ConfigurableJointMotion
     {
         Locked = 0,
-        Limited = 1,
         Free = 2
     }
 
@@ -25,7 +24,6 @@ namespace UnityEngine
         public Vector3 connectedAnchor
         {
             get { return m_ConnectedAnchor; }
-            set { m_ConnectedAnchor = value; }
         }
     }
 
