@@ -59,11 +59,6 @@ namespace GameServer
             get { return "http://127.0.0.1:" + port + "/api"; }
         }
 
-        public string versionUrl
-        {
-            get { return "http://127.0.0.1:" + port + "/version"; }
-        }
-
         public StandInGameServer Start()
         {
             m_listener.Start();

@@ -35,13 +35,6 @@ namespace UnityEngine
 
     public sealed class Texture2D : Texture
     {
-        public Texture2D()
-        {
-        }
-
-        public Texture2D(int width, int height)
-        {
-        }
     }
 
     public sealed class AudioClip : Object
