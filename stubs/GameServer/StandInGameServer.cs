@@ -172,13 +172,12 @@ namespace GameServer
 
         JsonObject Dispatch(string method, string session, JsonObject args)
         {
-            var token = (string)args["token"];
-            switch (method)
+            if (method == "authGooglePlay")
             {
-                case "authGooglePlay":
-                    if (token == null || !token.StartsWith(GOOGLE_TOKEN_PREFIX, StringComparison.Ordinal))
-                        throw new InvalidOperationException("invalid Google Play token");
-                    return SignIn("gp:" + token.Substring(GOOGLE_TOKEN_PREFIX.Length));
+                var token = (string)args["token"];
+                if (token == null || !token.StartsWith(GOOGLE_TOKEN_PREFIX, StringComparison.Ordinal))
+                    throw new InvalidOperationException("invalid Google Play token");
+                return SignIn("gp:" + token.Substring(GOOGLE_TOKEN_PREFIX.Length));
             }
 
             int userId;
