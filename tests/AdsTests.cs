@@ -49,6 +49,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASpentInterstitialIsLoadedAgain()
+        {
+            if (Isolated.Enter(this)) return;
+            using (var game = GameDriver.Boot())
+            {
+                var service = game.Resolve<IAdsService>();
+                // The start showed the one it cached: caching again loads a new one.
+                Assert.False(service.isInterstitialAdAvailable);
+                ServerTests.Await(service.CacheInterstitial());
+                Assert.True(service.isInterstitialAdAvailable);
+                // With auto caching on, the next one loads once this one closes.
+                service.interstitialAutoCaching = true;
+                ServerTests.Await(service.ShowInterstitialAd());
+                Assert.True(EngineRunner.RunUntil(() => service.isInterstitialAdAvailable, 5f));
+            }
+        }
+
+        [Fact]
         public void ARewardedAdPaysItsReward()
         {
             if (Isolated.Enter(this)) return;

@@ -1,5 +1,6 @@
 using System;
 using Assets.game.logic.account;
+using Assets.game.logic.adsTimeBonus;
 using Assets.game.logic.weekBonus;
 using Assets.utils;
 using DraneTro.Storage;
@@ -94,6 +95,26 @@ namespace Game.Tests
             game.Resolve<IStorage>().SetString("dbl", DateTimeUtils.Stringify(DateTime.Now.AddMinutes(-31)));
             EngineRunner.SendApplicationPause(true);
             Isolated.Call(this, nameof(AdsTimeBonusTimerEnded), dir);
+        }
+
+        [Fact]
+        public void AdsTimeBonus_AGrantedFirstBonusIsStillThereAfterARestart()
+        {
+            if (Isolated.Enter(this)) return;
+            var dir = MenuDriver.NewSaveDir();
+            var game = GameDriver.BootToMenu(dir);
+            Assert.DoesNotContain("gift: Free gold!", game.screen);
+            game.Resolve<AdsTimeBonus>().GrantFirst();
+            EngineRunner.SendApplicationPause(true);
+            Isolated.Call(this, nameof(AdsTimeBonusGranted), dir);
+        }
+
+        void AdsTimeBonusGranted(string dir)
+        {
+            using (var game = GameDriver.BootToMenu(dir))
+            {
+                Assert.Contains("gift: Free gold!", game.screen);
+            }
         }
 
         void AdsTimeBonusTimerEnded(string dir)

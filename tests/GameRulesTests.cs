@@ -12,6 +12,33 @@ namespace Game.Tests
     public class GameRulesTests
     {
         [Fact]
+        public void AFanThatIsOnBlowsThePlayerUpStrongestAtItsBase()
+        {
+            if (Isolated.Enter(this)) return;
+            var fan = new GameObject("Fan").AddComponent<PhysFan>();
+            fan.gameObject.AddComponent<BoxCollider>();
+            fan.transform.localScale = new Vector3(4f, 10f, 4f);
+            fan.fan = new GameObject("Propeller");
+            fan.directionWind = PhysFan.DirectionType.Up;
+            fan.softStrength = new AnimationCurve { keys = new[] { new Keyframe { time = 0f, value = 0f }, new Keyframe { time = 1f, value = 1f } } };
+            var player = new GameObject("Player") { tag = "Player" };
+            var body = player.AddComponent<Rigidbody>();
+            var collider = player.AddComponent<BoxCollider>();
+            EngineRunner.Frame(); // Start reads the fan's bounds: y from -5 to 5
+            System.Func<float, float> push = height =>
+            {
+                player.transform.position = new Vector3(0f, height, 0f);
+                var before = body.velocity.y;
+                typeof(PhysFan).GetMethod("OnTriggerStay", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(fan, new object[] { collider });
+                return body.velocity.y - before;
+            };
+            Assert.Equal(0f, push(-5f));
+            fan.active = true;
+            Assert.True(push(0f) > 0f);
+            Assert.Equal(2f * push(0f), push(-5f), 3);
+        }
+
+        [Fact]
         public void StarsDropAtEachThresholdAndTheBestStarsAndTimeAreKept()
         {
             if (Isolated.Enter(this)) return;

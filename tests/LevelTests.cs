@@ -200,14 +200,19 @@ namespace Game.Tests
                 level.Enter(level.coins[1]);
                 // Two wooden chests: each drops the music knife, not owned yet.
                 level.goldenChest.cheastType = Chest.CheastMode.Wooden;
-                foreach (var chest in new[] { level.chest, level.goldenChest })
-                {
-                    level.Enter(chest);
-                    game.Press("unlockButton");
-                    game.Press("grabButton");
-                    level.Exit(chest);
-                    game.Wait(1.5f);
-                }
+                level.Enter(level.chest);
+                game.Press("unlockButton");
+                game.Press("grabButton");
+                level.Exit(level.chest);
+                game.Wait(1.5f);
+                // The second is unlocked after stepping out, within the close delay: the game runs on all the same.
+                level.Enter(level.goldenChest);
+                level.Exit(level.goldenChest);
+                game.Press("unlockButton");
+                game.Press("grabButton");
+                var stopped = level.game.time;
+                game.Wait(1.5f);
+                Assert.True(level.game.time > stopped);
                 level.Enter(level.door);
                 var result = Section(game.screen, "gameResult");
                 Assert.StartsWith("  title: Level 1\n  starsReward: +60\n  label: New stars!\n", result);

@@ -77,6 +77,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Stored_atoms_read_back_what_was_written()
+        {
+            if (Isolated.Enter(this)) return;
+            var target = new JsonFileStorage(Path.Combine(MenuDriver.NewSaveDir(), "atoms.dat"), new XorCrypt("k"));
+            var count = target.NullableUIntValue("n");
+            count.value = 3;
+            count.value = null;
+            Assert.Null(target.NullableUIntValue("n").value);
+
+            var utc = new DateTime(2026, 12, 14, 18, 0, 0, DateTimeKind.Utc);
+            SetTime(target, "t", utc);
+            var read = target.DateTimeValue("t").value;
+            Assert.Equal(utc, read);
+            Assert.Equal(DateTimeKind.Utc, read.Kind);
+        }
+
+        [Fact]
         public void Starter_pack_is_offered_for_the_first_hour_of_each_day()
         {
             if (Isolated.Enter(this)) return;

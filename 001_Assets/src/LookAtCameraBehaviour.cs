@@ -12,12 +12,12 @@ public class LookAtCameraBehaviour : MonoBehaviour
 
     void Update()
     {
-        if (Camera.current == null)
+        if (Camera.main == null)
         {
             return;
         }
 
         // The target keeps this object's own height, so it yaws without tilting up or down.
-        transform.LookAt(new Vector3(Camera.current.transform.position.x, transform.position.y, Camera.current.transform.position.z));
+        transform.LookAt(new Vector3(Camera.main.transform.position.x, transform.position.y, Camera.main.transform.position.z));
     }
 }

@@ -49,13 +49,20 @@ public class PhysFan : MonoBehaviour {
 
     void OnTriggerStay(Collider other)
     {
-        if (other.transform.tag == "Player")
+        if (active && other.transform.tag == "Player")
         {
             switch (directionWind)
             {
                 case DirectionType.Up:
                     {
-                        other.GetComponent<Rigidbody> ().AddForce (new Vector3 (0f, 1f, 0f));
+                        var posCharY = other.transform.position.y;
+                        var intervalY = m_Max.y - m_Min.y;
+                        // Mirrors Left along y: the factor is 1 at the min-y edge, where the wind
+                        // comes from, and 0 at the max-y edge.
+                        var intervalDist = posCharY - m_Min.y;
+                        var currentDistance = 1 - Mathf.Clamp01 (intervalDist / intervalY);
+
+                        other.GetComponent<Rigidbody> ().AddForce (new Vector3 (0f, windStrength * softStrength.Evaluate (currentDistance), 0f));
                     }
                     break;
                 case DirectionType.Left:

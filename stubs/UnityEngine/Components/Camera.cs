@@ -31,12 +31,6 @@ namespace UnityEngine
             }
         }
 
-        // Nothing renders here, so the camera "currently rendering" is taken to be the main one.
-        public static Camera current
-        {
-            get { return main; }
-        }
-
         // Screen pixels (x right, y up) and z = depth along the view direction.
         public Vector3 WorldToScreenPoint(Vector3 position)
         {

@@ -197,8 +197,8 @@ namespace Assets.game
         {
             get
             {
-                // Loaded lazily and cached; a missing manifest yields a null Resources.Load result
-                // and throws on .text.
+                // Loaded lazily and cached; a missing manifest leaves it null, so the inspector's
+                // values are used.
                 if (m_cloudManifest == null)
                 {
                     LoadCloudManifest();
@@ -211,7 +211,7 @@ namespace Assets.game
         private void LoadCloudManifest()
         {
             var textAsset = (TextAsset)Resources.Load(Defines.System.UnityCloudBuildManifest);
-            m_cloudManifest = JsonUtility.FromJson<CloudBuildManifest>(textAsset.text);
+            m_cloudManifest = textAsset != null ? JsonUtility.FromJson<CloudBuildManifest>(textAsset.text) : null;
         }
 	}
 }

@@ -18,8 +18,9 @@ namespace Assets.utils
 
         public static DateTime Parse(string str)
         {
-            // Accepts only this exact pattern; any other string throws FormatException.
-            return DateTime.ParseExact(str, FMT, CultureInfo.InvariantCulture);
+            // Accepts only this exact pattern; any other string throws FormatException. The kind
+            // (UTC, local or unspecified) comes back as it was written.
+            return DateTime.ParseExact(str, FMT, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
         }
     }
 }

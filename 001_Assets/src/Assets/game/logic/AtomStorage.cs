@@ -49,8 +49,8 @@ namespace Assets.game.logic {
     }
 
     public static Atom<uint?> NullableUIntValue(this IStorage storage, string key, uint? defaultValue = null) {
-      // A stored empty or non-numeric string throws on read.
-      return Atom.Func(() => storage.HasKey(key) ? uint.Parse(storage.GetString(key, string.Empty)) : defaultValue, (next) => {
+      // null is stored as an empty string and reads back as null; a non-numeric string throws on read.
+      return Atom.Func(() => storage.HasKey(key) ? ParseNullableUInt(storage.GetString(key, string.Empty)) : defaultValue, (next) => {
         storage.SetString(key, next.ToString());
       });
     }
@@ -65,6 +65,10 @@ namespace Assets.game.logic {
       return Atom.Func(() => storage.HasKey(key) ? ParseDateTimeArray(storage.GetString(key, string.Empty)) : defaultValue, (next) => {
         storage.SetString(key, Stringify(next));
       });
+    }
+
+    static uint? ParseNullableUInt(string str) {
+      return str.Length == 0 ? (uint?) null : uint.Parse(str);
     }
 
     static string[] ParseStringArray(string str) {

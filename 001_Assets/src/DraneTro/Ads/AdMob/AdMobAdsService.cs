@@ -208,7 +208,7 @@ namespace DraneTro.Ads.AdMob
 
                 m_log.Debug("CacheInterstitial");
 
-                if (m_interstitialAd != null)
+                if (isInterstitialAdAvailable)
                 {
                     return Future.Value();
                 }
@@ -376,7 +376,7 @@ namespace DraneTro.Ads.AdMob
             m_interstitialCompleter.Complete();
             m_interstitialCompleter = null;
 
-            if (m_autocacheInterstitial)
+            if (interstitialAutoCaching)
             {
                 LoadInterstitial();
             }

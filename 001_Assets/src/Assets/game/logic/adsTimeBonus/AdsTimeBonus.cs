@@ -28,7 +28,7 @@ namespace Assets.game.logic.adsTimeBonus {
             m_lastTime = m_storage.DateTimeValue("dbl", new DateTime());
             
             // A missing timestamp starts the countdown from now, not from the default date.
-            if (m_lastTime.value == new DateTime()) {
+            if (!m_storage.HasKey("dbl")) {
                 m_lastTime.value = DateTime.Now;
             }
 

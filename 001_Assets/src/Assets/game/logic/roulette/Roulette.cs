@@ -192,6 +192,10 @@ namespace Assets.game.logic.roulette
 				// A saved probability overrides the default from the definition.
 				m_propability = m_storage.GetFloat(key + name, def.probability);
 			}
+			else
+			{
+				m_propability = def.probability;
+			}
 			switch (def.amountType)
 			{
 			case "range_gold_multiplied":

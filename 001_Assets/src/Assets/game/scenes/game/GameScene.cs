@@ -386,7 +386,10 @@ namespace Assets.game.scenes.game {
 			m_game.UnlockChest(m_lastChestId.Value);
 			m_lastChestId = null;
 			// Cancels any pending close timer; the chest view is hidden in the chain below
-			// instead.
+			// instead, and the Chest pause that the timer would have lifted is lifted here.
+			if(null != m_chestHideTimer) {
+				m_game.SetPaused(GameControl.PauseMask.Chest, false);
+			}
 			UpdateTimer(ref m_chestHideTimer, null);
 			Future.Value()
 				.Then(() => m_gameView.chest.Hide())

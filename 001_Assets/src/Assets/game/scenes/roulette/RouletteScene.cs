@@ -234,7 +234,13 @@ namespace Assets.game.scenes.roulette
                     var title = Localization.Localize("YOUR_AWARD");
                     return this.router.OpenGrab(title, reward, true);
                 })
-                .WhenComplete(() => this.context.UpdateAmounts());
+                .WhenComplete(() =>
+                {
+                    // A failed spin skips the steps above, so the wheel is released here too.
+                    this.m_isRolling.value = false;
+                    this.m_theme.Stop();
+                    this.context.UpdateAmounts();
+                });
         }
     }
 }

@@ -45,8 +45,6 @@ namespace Assets.game.views.game
                 joystick.rectTransform.anchoredPosition = new Vector2(inputVector.x * (joystickBG.rectTransform.sizeDelta.x / 2), inputVector.y * (joystickBG.rectTransform.sizeDelta.y / 2));
                 print(inputVector);
             }
-
-            inputVector = pos;
         }
 
         public Vector2 positionJoystick { get { return inputVector; } }

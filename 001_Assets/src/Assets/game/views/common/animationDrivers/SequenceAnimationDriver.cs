@@ -36,7 +36,7 @@ namespace Assets.game.views.common.animationDrivers {
 				var completer = new Completer();
 				// The returned future completes after both the delay and the animation have run.
 				tween.externComplete = () => { completer.Complete(); };
-				gameObject.StartTween(tween);
+				gameObject.StartTween(m_tween = tween);
 				return completer.future;
 			}
 

@@ -83,7 +83,7 @@ namespace Assets.game.views.common.grid {
 
 					// The row is aligned within the free width. For example, maxWidth 600, row
 					// width 400 and centre alignment with zero padding give x = 100.
-					x = (maxWidth - width) * alignOffset + m_offset.left - m_offset.right;
+					x = (maxWidth - width) * alignOffset + m_offset.left;
 				}
 
 				var position = new Vector2(x, -y);
