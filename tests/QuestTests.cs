@@ -3,6 +3,7 @@ using Assets.game.commands;
 using Assets.game.logic.account;
 using Assets.game.logic.quests;
 using Assets.game.model.shared.award;
+using DraneTro.Quests;
 using Xunit;
 
 namespace Game.Tests
@@ -89,6 +90,10 @@ namespace Game.Tests
             using (var game = GameDriver.Boot())
             {
                 var quests = game.Resolve<Quests>();
+                // The two-part quest is not revealed yet: applying it does nothing.
+                var composite = game.Resolve<QuestSystem>().quests[3];
+                Assert.False(composite.revealed);
+                composite.Apply();
                 Action<int> grantGold = amount => new GrantAwardCommand(AwardDef.NewGoldAward(amount)).Execute();
 
                 grantGold(60);

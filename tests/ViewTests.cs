@@ -69,5 +69,22 @@ namespace Game.Tests
             Assert.Equal("30", Text(shown()[1], "amount"));
             Assert.Empty(m_errors);
         }
+
+        [Fact]
+        public void A_shake_moves_the_element_around_its_own_place_and_puts_it_back()
+        {
+            if (Isolated.Enter(this)) return;
+            var rect = new GameObject("Panel").AddComponent<RectTransform>();
+            rect.anchoredPosition = new Vector2(100f, 50f);
+            var shake = rect.gameObject.AddComponent<Utilities.CameraShake.CameraShake>();
+            typeof(Utilities.CameraShake.CameraShake).GetField("m_Props", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(shake, new List<Utilities.CameraShake.CameraShakeSettings> { (Utilities.CameraShake.CameraShakeSettings)ScriptableObject.CreateInstance(typeof(Utilities.CameraShake.CameraShakeSettings)) });
+            var done = false;
+            shake.Shake(callback: () => done = true);
+            EngineRunner.RunSeconds(0.05f);
+            Assert.InRange((rect.anchoredPosition - new Vector2(100f, 50f)).magnitude, 0.001f, 0.2f);
+            Assert.True(EngineRunner.RunUntil(() => done, 5f));
+            Assert.Equal(new Vector2(100f, 50f), rect.anchoredPosition);
+        }
     }
 }

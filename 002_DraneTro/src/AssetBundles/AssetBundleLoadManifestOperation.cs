@@ -53,7 +53,7 @@ namespace AssetBundles
                 // asset 0.8–1; a cache read at half progress gives 0.6.
                 if (m_WebRequest != null)
                     return m_WebRequest.downloadProgress * 0.4f;
-                if (m_CacheRequest != null)
+                if (m_CacheRequest != null && m_CreateRequest == null)
                     return 0.4f + m_CacheRequest.progress * 0.4f;
                 if (m_CreateRequest != null)
                     return 0.8f + m_CreateRequest.progress * 0.2f;

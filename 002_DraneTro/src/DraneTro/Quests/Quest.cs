@@ -116,7 +116,7 @@ namespace DraneTro.Quests
         {
             if (settings.requirementType == RequerementType.Quests)
             {
-                if (unlocked)
+                if (unlocked || !revealed)
                     return;
 
                 var currentQuest = m_subQuests[value];

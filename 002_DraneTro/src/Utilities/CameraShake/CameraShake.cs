@@ -77,11 +77,11 @@ namespace Utilities.CameraShake
                 // shake in slow motion and flattens it at timeScale 0.
                 var scale = props.useUnscaledTime ? 1 : Time.timeScale;
 
-                m_rectTransform.anchoredPosition = new Vector3( 
+                m_rectTransform.anchoredPosition = initialPosition + new Vector2( 
                                                     seed.x * Mathf.Sin( elapsed ) * ( props.shakeAmount.x * shakeDistance * scale ), 
                                                     seed.y * Mathf.Cos( elapsed ) * ( props.shakeAmount.y * shakeDistance * scale ) );
                  
-                m_rectTransform.localRotation = Quaternion.Euler( 0, 0, seed.z * Mathf.Sin( elapsed ) * ( props.rotationAmount * rotationStrength * scale ) );
+                m_rectTransform.localRotation = initialRotation * Quaternion.Euler( 0, 0, seed.z * Mathf.Sin( elapsed ) * ( props.rotationAmount * rotationStrength * scale ) );
 
                 // Completes shake iteration
                 if( elapsed > Mathf.PI * 2 ) {
