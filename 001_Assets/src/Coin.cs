@@ -23,7 +23,7 @@ public class Coin : MonoComponent<Coin>
 
     void OnTriggerEnter(Collider other)
     {
-        if (other.transform.tag == "Player" || other.transform.tag == "Hammer")
+        if (!destroyed && (other.transform.tag == "Player" || other.transform.tag == "Hammer"))
         {
             // Set so that CoinSystem stops moving this coin during the frame before Unity actually
             // destroys it.

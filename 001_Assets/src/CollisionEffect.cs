@@ -38,9 +38,9 @@ public class CollisionEffect : MonoBehaviour
     {
         if (activeEffect)
         {
-            // Compares squared speed against the threshold. Example: a threshold of 5 fires above
-            // roughly 2.24 units per second.
-            if (GetComponent<Rigidbody>().velocity.sqrMagnitude > speedCharacter)
+            // Compares squared speed against the squared threshold, so a threshold of 5 fires above
+            // 5 units per second.
+            if (GetComponent<Rigidbody>().velocity.sqrMagnitude > speedCharacter * speedCharacter)
             {
                 this.particle.transform.position = collision.contacts[0].point;
 

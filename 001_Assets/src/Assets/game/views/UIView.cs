@@ -140,7 +140,7 @@ namespace Assets.game.views
 
 			if (m_render != null)
 			{
-				m_render.Update(false);
+				ReRenderInternal();
 			}
 			// Zero means no stored position, and the view keeps its layout position.
 			if (m_position != Vector2.zero)

@@ -248,8 +248,8 @@ namespace Assets.game.views
 		/// </summary>
 		public TView GetViewAt(int index)
 		{
-			if (index < 0 || index > m_items.Count)
-				throw new ArgumentNullException("index");
+			if (index < 0 || index >= m_items.Count)
+				throw new ArgumentOutOfRangeException("index");
 
 			return m_items[index].view;
 		}

@@ -221,9 +221,9 @@ namespace Assets.game.scenes.missionMap
                                 }
                                 m_account.AddLevel(chapterDef.levels[0].key);
                                 m_account.AddChapter(chapterDef.key);
+                                m_analytics.BuyChapter(chapterDef.key);
                             }
-                        })
-                        .Then(() => m_analytics.BuyChapter(chapterDef.key));
+                        });
                 });
         }
 
