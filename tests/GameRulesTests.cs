@@ -29,7 +29,7 @@ namespace Game.Tests
             {
                 player.transform.position = new Vector3(0f, height, 0f);
                 var before = body.velocity.y;
-                typeof(PhysFan).GetMethod("OnTriggerStay", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(fan, new object[] { collider });
+                MenuDriver.Call(fan, "OnTriggerStay", collider);
                 return body.velocity.y - before;
             };
             Assert.Equal(0f, push(-5f));

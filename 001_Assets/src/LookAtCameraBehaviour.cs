@@ -12,12 +12,13 @@ public class LookAtCameraBehaviour : MonoBehaviour
 
     void Update()
     {
-        if (Camera.main == null)
+        var camera = Camera.main;
+        if (camera == null)
         {
             return;
         }
 
         // The target keeps this object's own height, so it yaws without tilting up or down.
-        transform.LookAt(new Vector3(Camera.main.transform.position.x, transform.position.y, Camera.main.transform.position.z));
+        transform.LookAt(new Vector3(camera.transform.position.x, transform.position.y, camera.transform.position.z));
     }
 }

@@ -138,10 +138,7 @@ namespace Assets.game.views
 		{
 			base.OnEnable();
 
-			if (m_render != null)
-			{
-				ReRenderInternal();
-			}
+			ReRenderInternal();
 			// Zero means no stored position, and the view keeps its layout position.
 			if (m_position != Vector2.zero)
 			{

@@ -19,7 +19,6 @@ namespace DraneTro.Ads.AdMob
         readonly string m_appId;
         readonly AdMobAdUnitIDs m_adUnitIDs;
         readonly bool m_testMode;
-        readonly bool m_autocacheInterstitial;
 
         bool m_isInitialized;
 
