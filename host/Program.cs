@@ -12,7 +12,7 @@ public static class Program
     public static int Main(string[] args)
     {
         var host = new GameHost();
-        host.Boot(args.Length > 0 ? args[0] : Path.Combine(Application.dataPath, "../../../host/save"));
+        host.Boot(args.Length > 0 ? args[0] : Path.Combine(Application.dataPath, "../../host/save"));
         host.Frames(3f);
         Console.Write(host.Screen());
         Console.WriteLine("--");

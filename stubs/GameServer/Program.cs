@@ -39,7 +39,7 @@ namespace GameServer
         {
             for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
             {
-                var path = Path.Combine(dir.FullName, "001_Assets", "src", "Assets", "Resources", "system", "AppSettings.json");
+                var path = Path.Combine(dir.FullName, "src", "Assets", "Resources", "system", "AppSettings.json");
                 if (File.Exists(path))
                     return path;
             }

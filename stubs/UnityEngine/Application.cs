@@ -47,11 +47,11 @@ namespace UnityEngine
         {
             for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
             {
-                var candidate = Path.Combine(dir.FullName, "001_Assets", "src", "Assets");
+                var candidate = Path.Combine(dir.FullName, "src", "Assets");
                 if (Directory.Exists(Path.Combine(candidate, "Resources")))
                     return candidate;
             }
-            throw new DirectoryNotFoundException("001_Assets/src/Assets/Resources not found above " + AppContext.BaseDirectory);
+            throw new DirectoryNotFoundException("src/Assets/Resources not found above " + AppContext.BaseDirectory);
         }
 
         public static bool isEditor { get { return false; } }
