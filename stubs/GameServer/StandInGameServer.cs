@@ -1,6 +1,6 @@
 // Stand-in for the game's own server (AppSettings.serverApiUrl, serverVersionUrl): an HTTP server on 127.0.0.1 that
 // keeps each player's data and answers the version string it is given. Follows the protocol written at the top of
-// 002_DraneTro/src/DraneTro/Server/ServerConnection.cs. Compiled into Stubs (tests start their own instance on a
+// src/DraneTro/Server/ServerConnection.cs. Compiled into Stubs (tests start their own instance on a
 // free port) and into the GameServer console (the start).
 using System;
 using System.Collections.Generic;
