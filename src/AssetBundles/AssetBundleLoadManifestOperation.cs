@@ -14,7 +14,7 @@ namespace AssetBundles
         private string m_Error;
         private UnityWebRequest m_WebRequest;
         private AssetBundleCreateRequest m_CacheRequest;
-        private AssetBundleRequest m_CreateRequest;
+        private AssetBundleRequest m_ManifestRequest;
 
         public AssetBundleLoadManifestOperation(string assetBundleName, string url, string version)
         {
@@ -53,10 +53,10 @@ namespace AssetBundles
                 // asset 0.8–1; a cache read at half progress gives 0.6.
                 if (m_WebRequest != null)
                     return m_WebRequest.downloadProgress * 0.4f;
-                if (m_CacheRequest != null && m_CreateRequest == null)
+                if (m_CacheRequest != null && m_ManifestRequest == null)
                     return 0.4f + m_CacheRequest.progress * 0.4f;
-                if (m_CreateRequest != null)
-                    return 0.8f + m_CreateRequest.progress * 0.2f;
+                if (m_ManifestRequest != null)
+                    return 0.8f + m_ManifestRequest.progress * 0.2f;
                 return 1;
             }
         }
@@ -67,7 +67,7 @@ namespace AssetBundles
             {
                 if (m_WebRequest != null)
                     return AssetBundleLoadState.Downloading;
-                if (m_CreateRequest != null && m_CreateRequest.isDone)
+                if (m_ManifestRequest != null && m_ManifestRequest.isDone)
                     return AssetBundleLoadState.Completed;
                 return AssetBundleLoadState.Creating;
             }
@@ -96,7 +96,7 @@ namespace AssetBundles
             if (!m_CacheRequest.isDone)
                 return true;
 
-            if (m_CreateRequest == null)
+            if (m_ManifestRequest == null)
             {
                 var assetBundle = m_CacheRequest.assetBundle;
                 // A missing or unreadable cache file ends the operation here with an error.
@@ -105,13 +105,13 @@ namespace AssetBundles
                     m_Error = string.Format("Failed to read AssetBundleManifest from {0}", GetCachePath());
                     return false;
                 }
-                m_CreateRequest = assetBundle.LoadAssetAsync("AssetBundleManifest", typeof(AssetBundleManifest));
+                m_ManifestRequest = assetBundle.LoadAssetAsync("AssetBundleManifest", typeof(AssetBundleManifest));
             }
-            if (!m_CreateRequest.isDone)
+            if (!m_ManifestRequest.isDone)
                 return true;
 
             // Register manifest
-            var manifest = m_CreateRequest.asset as AssetBundleManifest;
+            var manifest = m_ManifestRequest.asset as AssetBundleManifest;
             if (manifest == null)
             {
                 m_Error = string.Format("Failed to create manifest from " + GetCachePath());
@@ -124,7 +124,7 @@ namespace AssetBundles
         public override bool IsDone()
         {
             // Finished either with an error or once the manifest asset load completes.
-            return m_Error != null || (m_CreateRequest != null && m_CreateRequest.isDone);
+            return m_Error != null || (m_ManifestRequest != null && m_ManifestRequest.isDone);
         }
 
         /// <summary>

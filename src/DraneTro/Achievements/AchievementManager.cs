@@ -25,10 +25,10 @@ namespace DraneTro.Achievements {
 				}
 				m_achievements = new Achievement[settings.achievements.Length];
 				for(int i = 0; i < settings.achievements.Length; ++i) {
-					var propSettings = settings.achievements[i];
-					var property = new Achievement(propSettings, storage);
-					m_achievements[i] = property;
-					property.achievementChanged += CheckAchievement;
+					var achievementSettings = settings.achievements[i];
+					var achievement = new Achievement(achievementSettings, storage);
+					m_achievements[i] = achievement;
+					achievement.achievementChanged += CheckAchievement;
 				}
 				m_log.DebugFormat("Initialized");
 			});
@@ -36,7 +36,7 @@ namespace DraneTro.Achievements {
 
 		public Achievement GetAchievement(string achievementID) {
 			int index;
-			if(!TryGetPropertyIndex(achievementID, out index)) {
+			if(!TryGetAchievementIndex(achievementID, out index)) {
 				m_log.WarnFormat("Achievement {0} not exists", achievementID);
 				return null;
 			}
@@ -112,10 +112,10 @@ namespace DraneTro.Achievements {
 			}
 		}
 
-		bool TryGetPropertyIndex(string propertyID, out int index) {
+		bool TryGetAchievementIndex(string achievementID, out int index) {
 			for(int i = 0; i < m_achievements.Length; ++i) {
 				// Ordinal match. With duplicate ids, the first in settings order wins.
-				if(m_achievements[i].settings.id.Equals(propertyID, StringComparison.Ordinal)) {
+				if(m_achievements[i].settings.id.Equals(achievementID, StringComparison.Ordinal)) {
 					index = i;
 					return true;
 				}

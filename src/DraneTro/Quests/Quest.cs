@@ -26,8 +26,8 @@ namespace DraneTro.Quests
 
             if (m_settings.requirementType == RequerementType.Quests)
             {
-                foreach (var requiredQuests in m_settings.requiredQuests) {
-		  m_subQuests.Add (m_system.CreateQuest (m_storage, requiredQuests));
+                foreach (var requiredQuest in m_settings.requiredQuests) {
+		  m_subQuests.Add (m_system.CreateQuest (m_storage, requiredQuest));
 		}
 
                 if (revealed && !unlocked)

@@ -143,12 +143,11 @@ namespace DraneTro.Quests
             }
         }
 
-        private bool TryGetQuestIndex(string propertyID, out int index)
+        private bool TryGetQuestIndex(string questID, out int index)
         {
             for (var i = 0; i < m_quests.Length; i++)
             {
-                var p = m_quests[i];
-                if (p.settings.ID.Equals(propertyID))
+                if (m_quests[i].settings.ID.Equals(questID))
                 {
                     index = i;
                     return true;

@@ -1,4 +1,4 @@
-// Protocol (the stand-in server follows it)
+// Protocol
 //
 // Every call is one HTTP POST to apiUrl. The request body is the JSON text
 //     {"method": "<name>", "session": "<session>" or null, "params": {...}}

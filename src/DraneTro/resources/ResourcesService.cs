@@ -34,7 +34,7 @@ namespace DraneTro.resources
 			UnityEngine.Object loaded;
             if (!m_cache.TryGetValue(path, out loaded))
             {
-				loaded = Resources.Load<T>(path) as UnityEngine.Object;
+				loaded = Resources.Load<T>(path);
                 m_cache.Add(path, loaded);
             }
 
