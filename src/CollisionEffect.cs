@@ -45,8 +45,7 @@ public class CollisionEffect : MonoBehaviour
                 this.particle.transform.position = collision.contacts[0].point;
 
                 // Points the particles along the relative velocity of the collision.
-                var rot = Quaternion.LookRotation(collision.relativeVelocity);
-                this.particle.transform.rotation = rot;
+                this.particle.transform.rotation = Quaternion.LookRotation(collision.relativeVelocity);
 
                 this.particle.Emit(numParticleCount);
                 

@@ -158,8 +158,7 @@ public class GameControl : MonoBehaviour {
     public void Relive()
     {
         // Requires a CharacterDeath in the scene; the first one found is used.
-        CharacterDeath cc = GameObject.FindObjectOfType<CharacterDeath>();
-        cc.DeactiveDeath();
+        GameObject.FindObjectOfType<CharacterDeath>().DeactiveDeath();
     }
 
 

@@ -51,9 +51,7 @@ public class HammerController : MonoBehaviour {
             }
 
             // 65% across and 40% up the screen; on 1920x1080 that is (1248, 432).
-            Vector3 pos = new Vector3 (Screen.width * 0.65f, Screen.height * 0.4f, 0f);
-
-            CalculatePhysics (pos);
+            CalculatePhysics (new Vector3 (Screen.width * 0.65f, Screen.height * 0.4f, 0f));
         }
 
         // With no pointer down the target is left as is; during the delay the aim is computed

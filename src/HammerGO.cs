@@ -16,9 +16,8 @@ public class HammerGO : MonoBehaviour {
         handL.SetActive(false);
         handR.SetActive(false);
         this.gameObject.AddComponent<Rigidbody>();
-        RigidbodyConstraints rigidbodyConstraints = RigidbodyConstraints.FreezePositionZ |
+        this.gameObject.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionZ |
             RigidbodyConstraints.FreezeRotationX |
             RigidbodyConstraints.FreezeRotationY;
-        this.gameObject.GetComponent<Rigidbody>().constraints = rigidbodyConstraints;
     }
 }

@@ -69,12 +69,12 @@ public class PhysFan : MonoBehaviour {
                     {
                         var posCharX = other.transform.position.x;
                         //от минимального до макcимального
-                        var intervalZ = m_Max.x - m_Min.x;
+                        var intervalX = m_Max.x - m_Min.x;
                         // The factor is 0 at the max-x edge and 1 at the min-x edge. For a box
                         // from x 0 to 10 with the player at 7: 1 - 3/10 = 0.7, and the curve is
                         // sampled there.
                         var intervalDist = m_Max.x - posCharX;
-                        var currentDistance = 1 - Mathf.Clamp01 (intervalDist / intervalZ);
+                        var currentDistance = 1 - Mathf.Clamp01 (intervalDist / intervalX);
 
                         other.GetComponent<Rigidbody> ().AddForce (new Vector3 (-1 * (windStrength * softStrength.Evaluate (currentDistance)), 0f, 0f));
                     }

@@ -13,7 +13,9 @@ namespace Assets.game {
         /// GetTypes throws on an assembly whose types cannot all be loaded.
         /// </summary>
         public static IEnumerable<Type> ResolveCommandHandlers() {
-            var handlers = AppDomain
+            // Inherited attributes are not counted (inherit is false), so each handler class must
+            // carry the attribute itself.
+            return AppDomain
                 // current app domain by default contains references to whole .NET framework
                 // and to Unity too for Unity projects 
                 .CurrentDomain
@@ -21,9 +23,6 @@ namespace Assets.game {
                 .SelectMany(asm => asm.GetTypes())
                 // we need only types that contain 'CommandHandlerAttribute'
                 .Where(type => type.GetCustomAttributes(typeof(CommandHandlerAttribute), false).Length > 0);
-            // Inherited attributes are not counted (inherit is false), so each handler class must
-            // carry the attribute itself.
-            return handlers;
         }
     }
 }

@@ -19,8 +19,7 @@ namespace Assets.game {
         public Future<TResult> Handle(ICommand<TResult> command) {
             // Throws InvalidCastException if the command is not a TCommand; callers must pair each
             // command with its own wrapper.
-            var cmd = (TCommand) command;
-            return m_handler.Execute(cmd);
+            return m_handler.Execute((TCommand) command);
         }
     }
 
@@ -39,8 +38,7 @@ namespace Assets.game {
         }
 
         public Future Handle(ICommand command) {
-            var cmd = (TCommand) command;
-            return m_handler.Execute(cmd);
+            return m_handler.Execute((TCommand) command);
         }
     }
 }

@@ -181,12 +181,12 @@ namespace Assets.game.app
 
 		private Future<AlertButton> AlertDlcAvailable()
 		{
-			var message = Localization.Localize("DLC_AVAILABLE_TITLE");
+			var title = Localization.Localize("DLC_AVAILABLE_TITLE");
 			var desc = Localization.Localize("DLC_AVAILABLE_DESC");
 			var buttonOk = Localization.Localize("DLC_AVAILABLE_OK");
 			var buttonNo = Localization.Localize("DLC_AVAILABLE_NO");
 
-			return m_router.Alert(message, desc, false, buttonOk, buttonNo);
+			return m_router.Alert(title, desc, false, buttonOk, buttonNo);
 		}
 
 		/// <summary>
@@ -266,18 +266,18 @@ namespace Assets.game.app
 						pair = "0/default".Split('/');
 					}
 
-					var server = 0;
+					var serverBuild = 0;
 
-					if (!int.TryParse(pair[0], out server))
+					if (!int.TryParse(pair[0], out serverBuild))
 					{
 						Debug.LogErrorFormat("CheckForUpdates: wrong serverBuild ({0})", pair[0]);
-						server = 0;
+						serverBuild = 0;
 					}
 
 					// Only pair[0] and pair[1] are used. Any further "/" parts are ignored.
 					m_BUNDLESVERSION = pair[1];
 
-					return new CheckForUpdatesCommand(m_router, m_app.applicationBuild, m_app.updateLink).Execute(server);
+					return new CheckForUpdatesCommand(m_router, m_app.applicationBuild, m_app.updateLink).Execute(serverBuild);
 				})
 				;
 		}
@@ -487,8 +487,7 @@ namespace Assets.game.app
 			{
 				// Loads every audio event listed in PATHES. InitAudio must finish before the menu
 				// theme plays in Setup.
-				var list = Defines.Audio.PATHES.Select(Resources.Load<AudioEvent>).ToArray();
-				Audio.Init(list);
+				Audio.Init(Defines.Audio.PATHES.Select(Resources.Load<AudioEvent>).ToArray());
 			});
 		}
 
@@ -974,9 +973,7 @@ namespace Assets.game.app
 				rewarded = app.admobRewardedAdUnitID
 			};
 
-			var adService = new AdMobAdsService(app.admobAppID, adUnitIDs, isAdsTesting());
-
-			return adService;
+			return new AdMobAdsService(app.admobAppID, adUnitIDs, isAdsTesting());
 		}
 
 		private static bool isAdsTesting()

@@ -78,8 +78,7 @@ namespace Assets.game.app
         public void SimulateCurrency(string item, int amount, Vector2 position, CurrencyPositionType type = CurrencyPositionType.Legacy)
         {
             m_app.currenciesView.SimulateCurrency(item, amount, position, type);
-            var currentSound = Audio.GetPlayer(Defines.Audio.CURRENCY);
-            currentSound.Play();
+            Audio.GetPlayer(Defines.Audio.CURRENCY).Play();
         }
 
         /// <summary>
