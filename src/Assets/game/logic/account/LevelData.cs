@@ -18,10 +18,10 @@ namespace Assets.game.logic.account {
         /// are ignored.
         /// </summary>
         public static LevelData Parse(string str) {
-            var str2 = str.Split(':');
+            var parts = str.Split(':');
             return new LevelData {
-                stars = int.Parse(str2[0]),
-                seconds = int.Parse(str2[1]),
+                stars = int.Parse(parts[0]),
+                seconds = int.Parse(parts[1]),
             };
         }
     }

@@ -87,9 +87,9 @@ namespace Assets.game.logic.adsTimeBonus {
                 
                 // Gold is a share of the spin fee with a floor, e.g. fee 1000 at 0.05 with min 30
                 // gives 50.
-                var goldFee = Math.Max(award.awardMin,
+                var gold = Math.Max(award.awardMin,
                         (int) (m_account.spinGoldFee.value * award.awardRoulettePercent));
-                return AwardDef.NewGoldAward(goldFee);
+                return AwardDef.NewGoldAward(gold);
             });
         }
     }

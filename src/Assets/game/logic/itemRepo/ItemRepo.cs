@@ -71,7 +71,7 @@ namespace Assets.game.logic.itemRepo {
     /// message, and never returns null.
     /// </summary>
     static ItemDef FindItem(ItemDef[] items, string key, string type) {
-      var it = Array.Find(items, it1 => it1.key == key);
+      var it = Array.Find(items, o => o.key == key);
       if (it == null) {
         throw new ArgumentException("Unknown " + type + " - " + key);
       }

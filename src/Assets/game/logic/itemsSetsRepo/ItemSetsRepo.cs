@@ -22,8 +22,8 @@ namespace Assets.game.logic.itemsSetsRepo {
     /// <summary>
     /// Unlike ItemRepo, this returns null for an unknown key instead of throwing.
     /// </summary>
-    public ItemSetDef GetItemSet(string knifeSet) {
-      return Array.Find(m_def.sets, s => s.key == knifeSet);
+    public ItemSetDef GetItemSet(string key) {
+      return Array.Find(m_def.sets, s => s.key == key);
     }
   }
 }

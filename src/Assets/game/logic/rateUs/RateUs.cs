@@ -19,10 +19,9 @@ namespace Assets.game.logic.rateUs
 		{
 			get
 			{
-				var counter = m_counter.value;
 				// Equality, not at-least, so levels completed after 5 without an answer stop the
 				// prompt.
-				return counter == 5;
+				return m_counter.value == 5;
 			}
 		}
 

@@ -99,7 +99,7 @@ namespace Assets.game.logic.roulette
 		{
 			get 
 			{
-				return (float)(count-goods)/(float)(m_roulette.totalCount - m_roulette.tries);
+				return (float)(count-goods)/(m_roulette.totalCount - m_roulette.tries);
 			}
 		}
 

@@ -22,8 +22,7 @@ namespace Assets.game.model.quests {
             var cExtraAwards = config.GetNode("extra_awards");
             foreach (var pair in cExtraAwards.dictionary) {
                 var cAwards = cExtraAwards.GetNode(pair.Key);
-                var list = cAwards.array;
-                var awards = new AwardDef[list.Count];
+                var awards = new AwardDef[cAwards.array.Count];
                 for (int i = 0; i < awards.Length; i++) {
                     awards[i] = new AwardDef(cAwards.GetNode(i));
                 }

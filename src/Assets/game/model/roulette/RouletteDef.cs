@@ -47,11 +47,11 @@ namespace Assets.game.model.roulette {
         public RouletteDef(RawNode config) {
             key = config.GetString("key");
 
-            var itemsNode = config.GetNode("categories");
+            var categoriesNode = config.GetNode("categories");
             // Categories keep their order from the config array.
-            categories = new RouletteCategoryDef[itemsNode.array.Count];
+            categories = new RouletteCategoryDef[categoriesNode.array.Count];
             for (int i = 0; i < categories.Length; i++) {
-                categories[i] = new RouletteCategoryDef(itemsNode.GetNode(i));
+                categories[i] = new RouletteCategoryDef(categoriesNode.GetNode(i));
             }
         }
     }

@@ -40,7 +40,7 @@ namespace Assets.game.logic.account.local
 		private readonly Atom<int> m_spinTicketsFeeIndex;
 
 		private readonly Atom<string> m_activeKnife;
-		private readonly Atom<string> m_activeCharacters;
+		private readonly Atom<string> m_activeCharacter;
 		private readonly Atom<string> m_activeBox;
 
 		private readonly Atom<string[]> m_levels;
@@ -77,7 +77,7 @@ namespace Assets.game.logic.account.local
 			m_spinTicketsFeeIndex = AtomStorage.IntValue(m_storage, "st", settings.m_initialSpinTicketFeeIndex);
 
 			m_activeKnife = AtomStorage.StringValue(m_storage, "ak", settings.m_initialActiveKnife);
-			m_activeCharacters = AtomStorage.StringValue(m_storage, "ac", settings.m_initialActiveCharacter);
+			m_activeCharacter = AtomStorage.StringValue(m_storage, "ac", settings.m_initialActiveCharacter);
 			m_activeBox = AtomStorage.StringValue(m_storage, "ab", settings.m_initialActiveBox);
 
 			m_knives = AtomStorage.StringArrayValue(m_storage, "k", settings.m_initialKnives);
@@ -149,7 +149,7 @@ namespace Assets.game.logic.account.local
 		public IAtom<int> gold { get { return m_gold; } }
 		public IAtom<int> tickets { get { return m_tickets; } }
 		public IAtom<string> activeKnife { get { return m_activeKnife; } }
-		public IAtom<string> activeCharacter { get { return m_activeCharacters; } }
+		public IAtom<string> activeCharacter { get { return m_activeCharacter; } }
 		public IAtom<string> activeBox { get { return m_activeBox; } }
 		public IAtom<string[]> knives { get { return m_knives; } }
 		public IAtom<string[]> characters { get { return m_characters; } }
@@ -237,7 +237,7 @@ namespace Assets.game.logic.account.local
 
 			m_log.DebugFormat("ActivateCharacter: {0}", character);
 
-			m_activeCharacters.value = character;
+			m_activeCharacter.value = character;
 		}
 
 		public void ActivateBox(string box)

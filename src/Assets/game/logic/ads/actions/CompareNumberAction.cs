@@ -15,7 +15,7 @@ namespace Assets.game.logic.ads.actions {
         private readonly IComp m_comp;
 
         private int m_offset = 0;
-        private int m_clampedValue;
+        private int m_relativeValue;
 
         public CompareNumberAction(AdsActionDef def, AdsEngine ads) {
             m_def = def;
@@ -54,12 +54,12 @@ namespace Assets.game.logic.ads.actions {
         /// 2 against the threshold.
         /// </summary>
         public bool IsTrue(string caller) {
-            m_clampedValue = GetValue() - m_offset;
-            if (m_comp.IsTrue(m_clampedValue, m_def.value)) {
+            m_relativeValue = GetValue() - m_offset;
+            if (m_comp.IsTrue(m_relativeValue, m_def.value)) {
                 return true;
             }
 
-            m_log.DebugFormat("{0} locked by {1}: {2}", caller, m_def.name, m_comp.Stringify(m_clampedValue, m_def.value));
+            m_log.DebugFormat("{0} locked by {1}: {2}", caller, m_def.name, m_comp.Stringify(m_relativeValue, m_def.value));
             return false;
         }
 
