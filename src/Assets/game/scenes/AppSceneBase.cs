@@ -260,7 +260,7 @@ namespace Assets.game.scenes
 		{
 			object userObject;
 			if (!this.m_cache.TryGetValue(cacheName, out userObject))
-				this.m_cache.Add(cacheName, userObject = (object)factory());
+				this.m_cache.Add(cacheName, userObject = factory());
 
 			return (T)userObject;
 		}

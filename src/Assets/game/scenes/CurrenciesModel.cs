@@ -59,12 +59,12 @@ namespace Assets.game.scenes
             m_settingsVisibility.value = visible;
         }
         
-        public void SetTicketVisible(bool ticket) {
-            m_ticketModel.SetVisible(ticket);
+        public void SetTicketVisible(bool visible) {
+            m_ticketModel.SetVisible(visible);
         }
         
-        public void SetGoldVisible(bool gold) {
-            m_goldModel.SetVisible(gold);
+        public void SetGoldVisible(bool visible) {
+            m_goldModel.SetVisible(visible);
         }
         
         /// <summary>

@@ -50,11 +50,11 @@ namespace Assets.game.scenes.collection
                 footer = true
             });
 
-            var model = new SetsViewModel(CreatSetsListModel());
+            var model = new SetsViewModel(CreateSetsListModel());
             CreateView(Defines.UI.Sets, model, parent);
         }
 
-        ISetsListModel CreatSetsListModel()
+        ISetsListModel CreateSetsListModel()
         {
             // Cached under a fixed key, so the list model is built once per scene and later calls
             // reuse it; the Atom funcs inside recompute when their inputs change.
@@ -133,7 +133,7 @@ namespace Assets.game.scenes.collection
                         {
 
 
-                            IEnumerable<ICollectionItemViewModel> coll = def.items
+                            return def.items
                                 .Select(set =>
                                 {
                                     switch (set.type)
@@ -152,10 +152,8 @@ namespace Assets.game.scenes.collection
                                 .Union(new ICollectionItemViewModel[]
                                 {
                                     m_SetsInteractor.IsGrabbed(def.key).value ? CreateSetUnlockedAwardItemModel(def) : CreateSetLockedAwardItemModel(def)
-                                });
-
-
-                            return coll.ToArray();
+                                })
+                                .ToArray();
                         });
 
 
@@ -177,22 +175,22 @@ namespace Assets.game.scenes.collection
         /// </summary>
         ICollectionItemViewModel CreateItemViewModel(ItemSetType type, ItemDef item)
         {
-            ICollectionKnifeViewModel collection = null;
+            ICollectionKnifeViewModel viewModel = null;
             switch (type)
             {
                 case ItemSetType.KNIFE:
-                    collection = (CreateKnife(item, onChoice)) as ICollectionKnifeViewModel;
+                    viewModel = (CreateKnife(item, onChoice)) as ICollectionKnifeViewModel;
                     break;
                 case ItemSetType.BOX:
-                    collection = (CreateBox(item, onChoice)) as ICollectionKnifeViewModel;
+                    viewModel = (CreateBox(item, onChoice)) as ICollectionKnifeViewModel;
                     break;
                 case ItemSetType.CHAR:
-                    collection = (CreateCharacter(item, onChoice)) as ICollectionKnifeViewModel;
+                    viewModel = (CreateCharacter(item, onChoice)) as ICollectionKnifeViewModel;
                     break;
                 default:
                     throw new ArgumentException("Unknown item set type " + type);
             }
-            return collection;
+            return viewModel;
         }
 
         ICollectionItemViewModel CreateSetUnlockedAwardItemModel(ItemSetDef def)
@@ -214,8 +212,8 @@ namespace Assets.game.scenes.collection
                     var boxitem = m_itemRepo.GetBox(def.reward.awardKey);
                     return CreateBox(boxitem, onChoice);
                 case AwardType.Character:
-                    var chaaritem = m_itemRepo.GetCharacter(def.reward.awardKey);
-                    return CreateCharacter(chaaritem, onChoice);
+                    var charitem = m_itemRepo.GetCharacter(def.reward.awardKey);
+                    return CreateCharacter(charitem, onChoice);
                 default:
                     throw new ArgumentException("Unknown set award type " + def.reward.type);
             }
@@ -237,21 +235,21 @@ namespace Assets.game.scenes.collection
                         string message = Localization.Localize("YOUR_AWARD");
                         return router.OpenGrab(message, def.reward, true);
                     };
-                    var sequense = Future.Value();
+                    var sequence = Future.Value();
                     // Item rewards are granted before the grab screen opens; currency rewards are
                     // granted only after the screen completes, and WhenComplete grants them even
                     // if the screen fails.
                     if (def.reward.type == AwardType.Box || def.reward.type == AwardType.Character || def.reward.type == AwardType.Knife)
                     {
-                        sequense = sequense.Then(grantAward).Then(openGrabScreen);
+                        sequence = sequence.Then(grantAward).Then(openGrabScreen);
                     }
                     else
                     {
-                        sequense = sequense.Then(openGrabScreen).WhenComplete(grantAward);
+                        sequence = sequence.Then(openGrabScreen).WhenComplete(grantAward);
                     }
                     // The set is marked grabbed and the claim is reported to analytics only after
                     // the award steps, on the same sequence.
-                    sequense.Then(() => m_account.GrabSet(def.key))
+                    sequence.Then(() => m_account.GrabSet(def.key))
                         .Then(() => m_analytics.GrabCollectionReward(def.key));
 
                 },

@@ -9,7 +9,7 @@ namespace Assets.game.scenes.commands
         readonly IAppRouter m_router;
         readonly AppSettings m_appSettings = Locator.Resolve<AppSettings>();
         readonly Assets.game.logic.rateUs.RateUs m_rateUs = Locator.Resolve<Assets.game.logic.rateUs.RateUs>();
-        readonly Assets.game.logic.analytics.IAnalytics m_analuytics = Locator.Resolve<Assets.game.logic.analytics.IAnalytics>();
+        readonly Assets.game.logic.analytics.IAnalytics m_analytics = Locator.Resolve<Assets.game.logic.analytics.IAnalytics>();
         
         public ShowRateUsCommand(IAppRouter router)
         {
@@ -27,7 +27,7 @@ namespace Assets.game.scenes.commands
                 {
                     if (stars != null)
                     {
-                        m_analuytics.RateUsSetRate(stars.Value);
+                        m_analytics.RateUsSetRate(stars.Value);
 
                         if (stars == 5)
                         {
@@ -37,7 +37,7 @@ namespace Assets.game.scenes.commands
                     }
                     else
                     {
-                        m_analuytics.RateUsCancelled();
+                        m_analytics.RateUsCancelled();
                         m_rateUs.OnRateUsCancel();
                     }
                 }));

@@ -211,12 +211,12 @@ namespace Assets.game.scenes.game {
 
 		void OnUpdate() {
 			int starsCount = GetCurrentStarsCount();
-			float t1 = m_bundle.levelDef.timeForTwoStars;
+			float twoStarsTime = m_bundle.levelDef.timeForTwoStars;
 			// Clamped at zero so the bar stops emptying after the two-star time; e.g. with
 			// timeForTwoStars 60 and time 45 the bar shows 0.25, and from 60 on it stays at 0.
-			float ct1 = Math.Max(0, t1 - m_game.time);
-			float x = ct1 / t1;
-			m_gameView.SetTime(x, starsCount);
+			float timeLeft = Math.Max(0, twoStarsTime - m_game.time);
+			float timePercent = timeLeft / twoStarsTime;
+			m_gameView.SetTime(timePercent, starsCount);
 		}
 
 		void PauseGame(bool showUI = true) {
@@ -312,12 +312,12 @@ namespace Assets.game.scenes.game {
 				case AwardType.Character:
 				case AwardType.Box:
 					var def = m_itemRepo.GetItem(award);
-					string name = def.key;
-					var link = Atom.Func<string>(() => string.Empty);
+					string key = def.key;
+					var price = Atom.Func<string>(() => string.Empty);
 					return new CollectionKnifeViewModel(
-						key: name,
+						key: key,
 						state: Atom.Func<KnifeState>(() => KnifeState.None),
-						price: link,
+						price: price,
 						rarity: Atom.Func<string>(() => ItemUtils.GetRarityKey(def.rarity)),
 						sprite: Atom.Func<Sprite>(() => m_resources.LoadSprite(def.icon)),
 						requirement: Atom.Func<string>(() => string.Empty),

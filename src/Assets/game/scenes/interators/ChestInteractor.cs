@@ -113,23 +113,23 @@ namespace Assets.game.scenes.interators
         }
 
         protected override ItemsCollection CreateCollection() {
-            var collecton = new ItemsCollection();      
-            collecton.Add("knife", new Items(
+            var collection = new ItemsCollection();      
+            collection.Add("knife", new Items(
                 () => m_itemRepo.GetKnives(),
                 def=>def.droppableFromGoldenChest && // only from golden chest
                 !m_account.HasKnife(def)// only not bought
                 ));
-            collecton.Add("character", new Items(
+            collection.Add("character", new Items(
                 () => m_itemRepo.GetCharacters(),
                 def=>def.droppableFromGoldenChest &&
                 !m_account.HasCharacter(def)
                 ));
-            collecton.Add("box", new Items(
+            collection.Add("box", new Items(
                 () => m_itemRepo.GetBoxes(),
                 def=>def.droppableFromGoldenChest &&
                 !m_account.HasBox(def)
                 ));
-            return collecton;
+            return collection;
         }
 
         /// <summary>
@@ -144,7 +144,7 @@ namespace Assets.game.scenes.interators
         protected override ISwitcher<RouletteCategory> CreateRouletteCategorySwitcher() {
             var switcher = SwitcherOverride.From(base.CreateRouletteCategorySwitcher());
             // Forces box_police in the common box category while the player does not own it.
-            AddCategoryOverride(switcher,"box", ItemRarity.Common,"box_police",knife=>!m_account.HasBox(knife));
+            AddCategoryOverride(switcher,"box", ItemRarity.Common,"box_police",box=>!m_account.HasBox(box));
             return switcher;
         }
 
@@ -152,7 +152,7 @@ namespace Assets.game.scenes.interators
             // Wraps the knife switcher's default, which is the same random switcher the base gives
             // for boxes.
             var switcher = SwitcherOverride.From(base.CreateKnifeSwitcher());
-            AddItemOverride(switcher,"box_police",knife=>!m_account.HasBox(knife));
+            AddItemOverride(switcher,"box_police",box=>!m_account.HasBox(box));
             return switcher;
         }
     }

@@ -223,10 +223,10 @@ namespace Assets.game.scenes.interators
             // Number of completed sets not yet claimed; clamped at zero so a grabbed count above
             // the collected count never shows as negative.
             newItemSets = new Atom<int>(() => {
-                var collectedItemjSets = itemSetsRepo.GetItemsSets().Count(o => IsCollected(o).value);
+                var collectedItemSets = itemSetsRepo.GetItemsSets().Count(o => IsCollected(o).value);
                 var grabbedSets = m_account.grabbedSets.value.Length;
 
-                return Math.Max(0, collectedItemjSets - grabbedSets);
+                return Math.Max(0, collectedItemSets - grabbedSets);
             });
         }
 

@@ -36,7 +36,7 @@ namespace Assets.game.scenes.mainScrollView
 			// of m_scenes below.
 			m_startSceneIndex = (int)screenType;
 
-			CreateView(Defines.UI.MainScrollView, CreateMainScollModel());
+			CreateView(Defines.UI.MainScrollView, CreateMainScrollModel());
 			m_scenes = new ISceneWithView[]
 			{
 				new StoreScene(),
@@ -215,7 +215,7 @@ namespace Assets.game.scenes.mainScrollView
             m_menuController.SetCharacterProfile(profile);
         }
 
-        IMainScrollModel CreateMainScollModel()
+        IMainScrollModel CreateMainScrollModel()
         {
             return new MainScrollModel();
         }

@@ -104,9 +104,9 @@ namespace Assets.game.scenes.roulette
 
                 var items = this.m_roulette.GetItems(cat).Where(visible).ToArray();
 
-                RouletteItem rouladeItem = items[UnityEngine.Random.Range(0, items.Length)];
+                RouletteItem rouletteItem = items[UnityEngine.Random.Range(0, items.Length)];
 
-                item = GetRandomElement(rouladeItem);
+                item = GetRandomElement(rouletteItem);
             }while(i++ < 5 && !CanBeNextReward(item));
 
             // The history keeps at most six rewards: with six already queued, the oldest is

@@ -79,8 +79,8 @@ namespace Assets.game.scenes.roulette
             });
             ticketFee = Atom.Func(() =>
             {
-                var locale = canTicketRoll.value ? "ROULETTE_FEE_TICKET" : "ROULETTE_FEE_TICKET_LOCKED";
-                return Localization.Localize(locale, "num", m_account.spinTicketsFee.value);
+                var key = canTicketRoll.value ? "ROULETTE_FEE_TICKET" : "ROULETTE_FEE_TICKET_LOCKED";
+                return Localization.Localize(key, "num", m_account.spinTicketsFee.value);
             });
 
             // Both buttons are locked during a spin, which keeps Roll from being entered again
