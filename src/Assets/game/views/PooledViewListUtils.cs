@@ -10,10 +10,10 @@ namespace Assets.game.views
 														   Func<Transform> parentSelector, bool worldPositionStays)
 			where TView : IView<TViewModel>
 		{
-			var v = prefabSelector(model);
+			var prefab = prefabSelector(model);
 			// Instantiates from the pool a copy of the prefab chosen for this model, under the
 			// chosen parent.
-			var go = GameObjectPool.Instantiate(v.gameObject, parentSelector(), worldPositionStays);
+			var go = GameObjectPool.Instantiate(prefab.gameObject, parentSelector(), worldPositionStays);
 			var view = go.GetComponent<TView>();
 			// Clears any position left over from the prefab or from pooled reuse.
 			view.rectTransform.anchoredPosition = Vector2.zero;

@@ -232,9 +232,9 @@ namespace Assets.game.views
 
 		public IEnumerator<TView> GetEnumerator()
 		{
-			foreach (var viewModel in m_items)
+			foreach (var item in m_items)
 			{
-				yield return viewModel.view;
+				yield return item.view;
 			}
 		}
 

@@ -55,7 +55,7 @@ namespace Assets.game.views.currencies {
 
             // Vector from target to emitter; a particle whose offset from the target points the
             // other way has passed the target.
-            var center = transform.position - m_target.position;
+            var targetToEmitter = transform.position - m_target.position;
 
             var aliveCount = m_particleSystem.GetParticles(m_particles);
 
@@ -84,7 +84,7 @@ namespace Assets.game.views.currencies {
                 // A non-positive dot product means the particle reached or crossed the plane
                 // through the target facing the emitter; it is killed and onParticleDestroyed
                 // fires once per particle.
-                if (Vector3.Dot(center, particle.position - m_target.position) <= 0) {
+                if (Vector3.Dot(targetToEmitter, particle.position - m_target.position) <= 0) {
                     particle.remainingLifetime = 0;
                     m_onParticleDestroyed.Invoke();
                 }

@@ -55,10 +55,10 @@ namespace Assets.game.views.footerPanel {
             base.Start();
             // Waits for end of frame so layout has given the play button its final rect before the
             // highlight copies its size.
-            StartCoroutine(YieldWidthButtin());
+            StartCoroutine(YieldWidthButton());
         }
 
-        IEnumerator YieldWidthButtin() {
+        IEnumerator YieldWidthButton() {
             yield return new WaitForEndOfFrame();
             Vector2 newSize = new Vector2(
                 m_playButton.image.rectTransform.rect.width,

@@ -35,22 +35,22 @@ namespace Assets.game.views.levelsMap {
 			throw new ArgumentException("Unexpected model " + itemModel.GetType().Name);
 		}
 
-		TweenBase m_scrollToButtonTween;
+		TweenBase m_scrollToBottomTween;
 		internal void ScrollToEnd() {
 			// Cancels any running scroll so two tweens never write the position at once.
-			m_scrollToButtonTween?.Cancel();
+			m_scrollToBottomTween?.Cancel();
 
 			// In a ScrollRect, vertical normalized position 1 is the top and 0 the bottom, so this
 			// always animates from top to bottom, whatever the current position.
 			float startPosition = 1f;
 			float endPosition = 0f;
 
-			m_scrollToButtonTween = Tween
+			m_scrollToBottomTween = Tween
 				.fromTo(startPosition, endPosition, m_scrollToBottomDuration, Easings.CircEaseOut,
 				(float v) => {
 					scroll.verticalNormalizedPosition = v;
 				});
-			gameObject.StartTween(m_scrollToButtonTween);
+			gameObject.StartTween(m_scrollToBottomTween);
 		}
 
 		protected override void Deactivate() {
@@ -58,7 +58,7 @@ namespace Assets.game.views.levelsMap {
 
 			// Stops the tween when the list is hidden so it does not keep writing to the scroll
 			// rect.
-			m_scrollToButtonTween?.Cancel();
+			m_scrollToBottomTween?.Cancel();
 		}
 	}
 

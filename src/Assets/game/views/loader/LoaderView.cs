@@ -24,8 +24,7 @@ namespace Assets.game.views.loader {
 			// Rises toward the target at m_progressSpeed units per second, e.g. 200 × 0.016 s =
 			// 3.2 per frame. When the target falls below the bar, the bar jumps straight down
 			// instead of easing.
-			float value = target < current ? target : Mathf.MoveTowards(m_progress.value, target, m_progressSpeed * Time.deltaTime);
-			m_progress.value = value;
+			m_progress.value = target < current ? target : Mathf.MoveTowards(m_progress.value, target, m_progressSpeed * Time.deltaTime);
 		}
 
 

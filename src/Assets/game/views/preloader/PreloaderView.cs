@@ -86,10 +86,10 @@ namespace Assets.game.views.preloader
         /// <summary>
         /// Exactly one of the auth and loading roots is active.
         /// </summary>
-        private void SetAuth(bool flag)
+        private void SetAuth(bool showAuth)
         {
-            m_authRoot.SetActive(flag);
-            m_loadingRoot.SetActive(!flag);
+            m_authRoot.SetActive(showAuth);
+            m_loadingRoot.SetActive(!showAuth);
         }
 
         public void SetAds(bool visible)

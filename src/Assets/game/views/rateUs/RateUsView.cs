@@ -43,15 +43,15 @@ namespace Assets.game.views.rateUs
             base.Render();
 
             // Converts to a 0-based index; no rating (null) gives -1, which lights no star.
-            var stars = (model.stars.value ?? 0) - 1;
+            var starIndex = (model.stars.value ?? 0) - 1;
             for (int i = 0; i < m_starSets.Length; i++)
             {
                 // Only the chosen star is set to "on", not every star up to it.
-                m_starSets[i].SetImage(stars == i ? "on" : "off");
+                m_starSets[i].SetImage(starIndex == i ? "on" : "off");
             }
 
             // Rating can only be sent after a star was picked.
-            m_rateUsButton.interactable = stars != -1;
+            m_rateUsButton.interactable = starIndex != -1;
         }
     }
 }

@@ -110,13 +110,13 @@ namespace Assets.game.views.weekBonus
                 if (x + width > maxWidth)
                 {
                     y += height;
-                    var c = 0;
+                    var rowWidth = 0;
                     // Measures the rest of the row from this tile onward by counting prefab widths
                     // until the next one would not fit. Example: maxWidth 500 with tiles of 200
                     // each gives innerWidth 400.
                     var innerWidth = items
                         .Skip(count)
-                        .TakeWhile(o => (c += GetSize(o)) <= maxWidth)
+                        .TakeWhile(o => (rowWidth += GetSize(o)) <= maxWidth)
                         .Sum(o => GetSize(o));
                     
                     // Centres the row. For the example above, x = (500 - 400) / 2 = 50. The first
@@ -156,24 +156,23 @@ namespace Assets.game.views.weekBonus
         /// </summary>
         private int GetSize(IWeekBonusItemViewModel model)
         {
-            IWeekBonusItemView prefabMaybe;
+            IWeekBonusItemView prefab;
             switch (model)
             {
                 case IWeekBonusCurrencyItemViewModel _:
-                    prefabMaybe = m_currencyViewPrefab;
+                    prefab = m_currencyViewPrefab;
                     break;
                 case IWeekBonusKnifeItemViewModel _:
-                    prefabMaybe = m_knifeViewPrefab;
+                    prefab = m_knifeViewPrefab;
                     break;
                 case IWeekBonusCharacterItemViewModel _:
-                    prefabMaybe = m_characterViewPrefab;
+                    prefab = m_characterViewPrefab;
                     break;
                 default:
                     // An unknown model type leaves this null, and the next line then fails on it.
-                    prefabMaybe = null;
+                    prefab = null;
                     break;
             }
-            var prefab = prefabMaybe;
             return (int) prefab.rectTransform.sizeDelta.x;
         }
     }

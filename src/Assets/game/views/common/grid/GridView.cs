@@ -49,7 +49,7 @@ namespace Assets.game.views.common.grid {
 				// rises once per item, so it equals this item's index, and the scan measures the
 				// items that follow it.
 				if (!height.HasValue || x + size.x > maxWidth) {
-					float tmpHeight = size.y;
+					float rowHeight = size.y;
 
 					float width = size.x;
 
@@ -57,11 +57,11 @@ namespace Assets.game.views.common.grid {
 					// CalcSize below, so keep the two in step.
 					for (int i = startIndex + 1; i < items.Length; i++) {
 						var itemModel = items[i];
-						var itemView = CalcSize(itemModel);
-						float requiredWidth = itemView.x + m_space.x;
+						var itemSize = CalcSize(itemModel);
+						float requiredWidth = itemSize.x + m_space.x;
 
 						if (width + requiredWidth <= maxWidth) {
-							tmpHeight = Mathf.Max(tmpHeight, itemView.y);
+							rowHeight = Mathf.Max(rowHeight, itemSize.y);
 							width += requiredWidth;
 						}
 						else {
@@ -73,7 +73,7 @@ namespace Assets.game.views.common.grid {
 						y += height.Value + m_space.y;
 					}
 
-					height = tmpHeight;
+					height = rowHeight;
 
 					float alignOffset = m_horizontalAlignment == HorizontalAlignment.Left
 						? 0f
@@ -124,12 +124,12 @@ namespace Assets.game.views.common.grid {
 		/// </summary>
 		[UsedImplicitly]
 		public Vector2 CalcSize(IGridViewModel<TItemViewModel> model) {
-			var rect = rectTransform.rect.size;
+			var rectSize = rectTransform.rect.size;
 			float height = 0f, rowWidth = 0f, maxWidth = rectTransform.rect.size.x - m_offset.horizontal;
 			var items = model.items.value;
 
 			if (items.Length == 0) {
-				return new Vector2(rect.x, m_offset.vertical);
+				return new Vector2(rectSize.x, m_offset.vertical);
 			}
 
 			var size = CalcSize(items[0]);
@@ -153,7 +153,7 @@ namespace Assets.game.views.common.grid {
 
 			height += rowHeight + m_offset.vertical;
 
-			return new Vector2(rect.x, height);
+			return new Vector2(rectSize.x, height);
 		}
 
 		#endregion

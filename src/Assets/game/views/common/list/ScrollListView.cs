@@ -165,8 +165,8 @@ namespace Assets.game.views.common.list {
 			// This relies on the hidden count having been computed from the current items. A stale
 			// count larger than the array would index past its end.
 			while (index < visibleFromStart) {
-				var v = CalcSize(items[index]);
-				float panelSize = m_vertical ? v.y : v.x;
+				var size = CalcSize(items[index]);
+				float panelSize = m_vertical ? size.y : size.x;
 				position += panelSize;
 
 				if (index < scrollableCount) {
@@ -183,9 +183,9 @@ namespace Assets.game.views.common.list {
 			// horizontal ones grow to the right.
 			m_panelViews.Render(m_visiblePanels.value, (v, m) => {
 				SetChildAnchor(v.rectTransform);
-				var v2 = v.CalcSize(m);
-				float panelSize = m_vertical ? v2.y : v2.x;
-				v.rectTransform.anchoredPosition = FixPosition(dir * position, v.rectTransform.pivot, v2);
+				var size = v.CalcSize(m);
+				float panelSize = m_vertical ? size.y : size.x;
+				v.rectTransform.anchoredPosition = FixPosition(dir * position, v.rectTransform.pivot, size);
 				position += panelSize;
 
 				if (index < scrollableCount) {
@@ -197,8 +197,8 @@ namespace Assets.game.views.common.list {
 
 			//skip the rest
 			while (index < items.Length) {
-				var v = CalcSize(items[index]);
-				float panelSize = m_vertical ? v.y : v.x;
+				var size = CalcSize(items[index]);
+				float panelSize = m_vertical ? size.y : size.x;
 				position += panelSize;
 
 				// Only the first scrollableItemsCount items extend the content. For example, 10
